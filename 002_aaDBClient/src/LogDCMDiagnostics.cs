@@ -1,8 +1,8 @@
 using System;
 using System.Data;
 using System.Text;
-using ArchestrA.Diagnostics;
-using ArchestrA.Database.ConnectionManager;
+using ElleLix.Diagnostics;
+using ElleLix.Database.ConnectionManager;
 
 /// <summary>
 /// Writes connection-manager diagnostics to the log as comma-separated text, one line per header

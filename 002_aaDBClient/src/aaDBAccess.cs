@@ -4,8 +4,8 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Collections ;
 using aaDBClient ;
-using ArchestrA.Diagnostics;
-using ArchestrA.Database.ConnectionManager;
+using ElleLix.Diagnostics;
+using ElleLix.Database.ConnectionManager;
 
 
 

@@ -9,4 +9,5 @@ public enum aaDBTransactionState
 	Created,
 	Canceled,
 	Disposed,
+	NotSet,
 }

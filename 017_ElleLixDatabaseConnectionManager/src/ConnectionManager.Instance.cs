@@ -656,6 +656,10 @@ namespace ElleLix.Database.ConnectionManager
             {
                 dbProviderType = "System.Data.OracleClient";
             }
+            else if (provideType == DCMProviderType.DCM_DB_PROVIDER_ODBC)
+            {
+                dbProviderType = "System.Data.Odbc";
+            }
             else
             {
                 dbProviderType = "System.Data.SqlClient";
@@ -773,6 +777,10 @@ namespace ElleLix.Database.ConnectionManager
             else if (provideType == DCMProviderType.OracleClient)
             {
                 dbProviderType = "System.Data.OracleClient";
+            }
+            else if (provideType == DCMProviderType.DCM_DB_PROVIDER_ODBC)
+            {
+                dbProviderType = "System.Data.Odbc";
             }
             else
             {

@@ -3,8 +3,8 @@ namespace aaDBClient
     using System;
     using System.Collections;
 
-    using ArchestrA.Diagnostics;
-    using ArchestrA.Database.ConnectionManager;    
+    using ElleLix.Diagnostics;
+    using ElleLix.Database.ConnectionManager;    
     
 
     #region class aaDbImplementation

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Data;
-using ArchestrA.Database.ConnectionManager;
-using ArchestrA.Diagnostics;
+using ElleLix.Database.ConnectionManager;
+using ElleLix.Diagnostics;
 
 namespace aaDBClient
 {
@@ -400,12 +400,12 @@ namespace aaDBClient
             m_transactions = new List<aaDBTransaction>();
 
             // Figure out DCM Provider for connType
-            ArchestrA.Database.ConnectionManager.DCMProviderType DCMProvider = ArchestrA.Database.ConnectionManager.DCMProviderType.DCM_DB_PROVIDER_ODBC;
+            ElleLix.Database.ConnectionManager.DCMProviderType DCMProvider = ElleLix.Database.ConnectionManager.DCMProviderType.DCM_DB_PROVIDER_ODBC;
             switch (this.m_connType)
             {
-                case aaDBConnectionType.Sql: DCMProvider = ArchestrA.Database.ConnectionManager.DCMProviderType.DCM_DB_PROVIDER_ODBC; break;
-                case aaDBConnectionType.OleDb: DCMProvider = ArchestrA.Database.ConnectionManager.DCMProviderType.DCM_DB_PROVIDER_OLEDB; break;
-                case aaDBConnectionType.Oracle: DCMProvider = ArchestrA.Database.ConnectionManager.DCMProviderType.DCM_DB_PROVIDER_ORACLE; break;
+                case aaDBConnectionType.Sql: DCMProvider = ElleLix.Database.ConnectionManager.DCMProviderType.DCM_DB_PROVIDER_ODBC; break;
+                case aaDBConnectionType.OleDb: DCMProvider = ElleLix.Database.ConnectionManager.DCMProviderType.DCM_DB_PROVIDER_OLEDB; break;
+                case aaDBConnectionType.Oracle: DCMProvider = ElleLix.Database.ConnectionManager.DCMProviderType.DCM_DB_PROVIDER_ORACLE; break;
                 default:
                     m_LastError = "Unsupported provider";
                     return;

@@ -39,5 +39,13 @@ namespace aaDBClient
 		SaveChangesNotSupportedForStoredProcedure= 1012,
 		InvalidRequestNotSupportedInCurrentState= 1013,
 		InvalidRequestPartOfTransaction		= 1014,
+
+		// The names the transaction and command wrappers return, for the same codes
+		aaFailure						= UnknownFailure,
+		aadbNoError						= Success,
+		aadbNotValid					= DCMObjectInvalid,
+		aadbObjectDisposed				= ObjectIsDisposed,
+		aadbAlreadyActive				= InvalidRequestOperationInProgress,
+		aadbNotActive					= InvalidRequestNotSupportedInCurrentState,
 	}
 }

@@ -34,7 +34,7 @@ namespace aaDBClient
 			// and a lookup past the shorter list throws.
 			if (Names.Count != Values.Count)
 			{
-				ArchestrA.Diagnostics.Logger.LogWarning(
+				ElleLix.Diagnostics.Logger.LogWarning(
 					"aaDBRow constructor called with " + Names.Count.ToString() + " names but " +
 					Values.Count.ToString() + " values, sizes should match");
 			}

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using ArchestrA.Database.ConnectionManager;
-using ArchestrA.Diagnostics;
+using ElleLix.Database.ConnectionManager;
+using ElleLix.Diagnostics;
 
 namespace aaDBClient
 {
@@ -43,7 +43,7 @@ namespace aaDBClient
             }
             else
             {
-                ArchestrA.Diagnostics.Logger.LogWarning("aaDBTransaction constructor called with invalid DCM connection object");
+                ElleLix.Diagnostics.Logger.LogWarning("aaDBTransaction constructor called with invalid DCM connection object");
                 // m_dcmTransaction stays null here, so every execute call returns aadbNotValid and
                 // FailedCommandID returns "".
                 this.m_transState = aaDBTransactionState.Failed;
@@ -57,7 +57,7 @@ namespace aaDBClient
         {
             if (disposed)
             {
-                ArchestrA.Diagnostics.Logger.LogWarning("aaDBTransaction.GetID: This object is disposed, and cannot be used");
+                ElleLix.Diagnostics.Logger.LogWarning("aaDBTransaction.GetID: This object is disposed, and cannot be used");
                 return string.Empty;
             }
             // The transaction is persisted before m_Id is read. Dispose later removes the
@@ -89,7 +89,7 @@ namespace aaDBClient
             {
                 if (disposed)
                 {
-                    ArchestrA.Diagnostics.Logger.LogWarning("aaDBTransaction.LastExecutionError: This object is disposed, and cannot be used");
+                    ElleLix.Diagnostics.Logger.LogWarning("aaDBTransaction.LastExecutionError: This object is disposed, and cannot be used");
                     return string.Empty;
                 }
                 else
@@ -105,7 +105,7 @@ namespace aaDBClient
             {
                 if (disposed)
                 {
-                    ArchestrA.Diagnostics.Logger.LogWarning("aaDBTransaction.FailedCommandID: This object is disposed, and cannot be used");
+                    ElleLix.Diagnostics.Logger.LogWarning("aaDBTransaction.FailedCommandID: This object is disposed, and cannot be used");
                     return string.Empty;
                 }
                 // m_failedCommandIndex is only meaningful after a Failed completion.
@@ -153,7 +153,7 @@ namespace aaDBClient
         }
 
         // members
-        internal ArchestrA.Database.ConnectionManager.DCMTransaction m_dcmTransaction;
+        internal ElleLix.Database.ConnectionManager.DCMTransaction m_dcmTransaction;
         private string m_Id;					// unique and persistable ID for this transaction
         internal aaDBConnection m_connection;  // reference to the connection that created us
         private bool disposed;
@@ -170,14 +170,14 @@ namespace aaDBClient
         {
             if (disposed)
             {
-                ArchestrA.Diagnostics.Logger.LogWarning("aaDBTransaction.CreateCommand: This object is disposed, and cannot be used");
+                ElleLix.Diagnostics.Logger.LogWarning("aaDBTransaction.CreateCommand: This object is disposed, and cannot be used");
                 return null;
             }
             // Callers must check for null. This method never throws for a disposed or invalid
             // transaction.
             if (m_dcmTransaction == null || (!m_dcmTransaction.isValid))
             {
-                ArchestrA.Diagnostics.Logger.LogWarning("aaDBTransaction.CreateCommand: DCM transaction object is not valid");
+                ElleLix.Diagnostics.Logger.LogWarning("aaDBTransaction.CreateCommand: DCM transaction object is not valid");
                 return null;
             }
             aaDBCommand cmd = new aaDBCommand(CommandText, CommandType, ReturnDataset, m_dcmTransaction.Connection, m_dcmTransaction);
@@ -193,19 +193,19 @@ namespace aaDBClient
         {
             if (disposed)
             {
-                ArchestrA.Diagnostics.Logger.LogWarning("aaDBTransaction.ExecuteAsync: This object is disposed, and cannot be used");
+                ElleLix.Diagnostics.Logger.LogWarning("aaDBTransaction.ExecuteAsync: This object is disposed, and cannot be used");
                 return (int)ErrorCode.aadbObjectDisposed;
             }
             if (m_dcmTransaction == null || (!m_dcmTransaction.isValid))
             {
-                ArchestrA.Diagnostics.Logger.LogWarning("aaDBTransaction.ExecuteAsync: DCM transaction object is invalid");
+                ElleLix.Diagnostics.Logger.LogWarning("aaDBTransaction.ExecuteAsync: DCM transaction object is invalid");
                 return (int)ErrorCode.aadbNotValid;
             }
 
             // if the transaction is executing, we cannot do again because we need the same callback
             if (m_dcmTransaction.TransactionStatus == DCMTransactionStatus.Executing || m_dcmTransaction.TransactionStatus == DCMTransactionStatus.Cancelling)
             {
-                ArchestrA.Diagnostics.Logger.LogWarning(string.Format(
+                ElleLix.Diagnostics.Logger.LogWarning(string.Format(
                 "Invalid request, previous call to DCMTransaction::ExecuteAsync is still in progress."));
                 return (int)ErrorCode.aadbAlreadyActive;     // now in that state
             }
@@ -274,12 +274,12 @@ namespace aaDBClient
         {
             if (disposed)
             {
-                ArchestrA.Diagnostics.Logger.LogWarning("aaDBTransaction.ExecuteAsyncCancel: This object is disposed, and cannot be used");
+                ElleLix.Diagnostics.Logger.LogWarning("aaDBTransaction.ExecuteAsyncCancel: This object is disposed, and cannot be used");
                 return (int)ErrorCode.aadbObjectDisposed;
             }
             if (m_dcmTransaction == null || (!m_dcmTransaction.isValid))
             {
-                ArchestrA.Diagnostics.Logger.LogWarning("aaDBTransaction.ExecuteAsyncCancel: DCM transaction object is invalid");
+                ElleLix.Diagnostics.Logger.LogWarning("aaDBTransaction.ExecuteAsyncCancel: DCM transaction object is invalid");
                 return (int)ErrorCode.aadbNotValid;
             }
 
@@ -305,18 +305,18 @@ namespace aaDBClient
         {
             if (disposed)
             {
-                ArchestrA.Diagnostics.Logger.LogWarning("aaDBTransaction.ExecuteSync: This object is disposed, and cannot be used");
+                ElleLix.Diagnostics.Logger.LogWarning("aaDBTransaction.ExecuteSync: This object is disposed, and cannot be used");
                 return (int)ErrorCode.aadbObjectDisposed;
             }
             if (m_dcmTransaction == null || (!m_dcmTransaction.isValid))
             {
-                ArchestrA.Diagnostics.Logger.LogWarning("aaDBTransaction.ExecuteSync: DCM transaction object is invalid");
+                ElleLix.Diagnostics.Logger.LogWarning("aaDBTransaction.ExecuteSync: DCM transaction object is invalid");
                 return (int)ErrorCode.aadbNotValid;
             }
             // if the transaction is executing, we cannot do again because we need the same callback
             if (m_dcmTransaction.TransactionStatus == DCMTransactionStatus.Executing || m_dcmTransaction.TransactionStatus == DCMTransactionStatus.Cancelling)
             {
-                ArchestrA.Diagnostics.Logger.LogWarning(string.Format(
+                ElleLix.Diagnostics.Logger.LogWarning(string.Format(
                 "Invalid request, previous call to DCMTransaction::ExecuteAsync is still in progress."));
                 return (int)ErrorCode.aadbAlreadyActive;     // now in that state
             }
@@ -464,11 +464,11 @@ namespace aaDBClient
 
             try
             {
-                ArchestrA.Diagnostics.Logger.LogTrace("DCMTransaction_ExecuteCompleted callback from DCM");
+                ElleLix.Diagnostics.Logger.LogTrace("DCMTransaction_ExecuteCompleted callback from DCM");
                 aaDBTransactionState completion = aaDBTransactionState.NotSet;
                 if (m_dcmTransaction == null || (!m_dcmTransaction.isValid))
                 {
-                    ArchestrA.Diagnostics.Logger.LogWarning("Callback from DCM, but DCM command object is invalid");
+                    ElleLix.Diagnostics.Logger.LogWarning("Callback from DCM, but DCM command object is invalid");
                     // An invalid DCM transaction at completion is treated as a cancel, so every
                     // command gets SetCanceled.
                     completion = aaDBTransactionState.Canceled;
@@ -528,7 +528,7 @@ namespace aaDBClient
                             completion = aaDBTransactionState.Completed;
                             break;
                         default:
-                            ArchestrA.Diagnostics.Logger.LogWarning("Transaction callback with unexpected DCM status :" + m_dcmTransaction.TransactionStatus.ToString());
+                            ElleLix.Diagnostics.Logger.LogWarning("Transaction callback with unexpected DCM status :" + m_dcmTransaction.TransactionStatus.ToString());
                             // For any other status the method returns early. The transaction and
                             // command states are left as they were, and a Queued state keeps
                             // Dispose waiting until its timeout.
@@ -544,7 +544,7 @@ namespace aaDBClient
             }
             catch (Exception ex)
             {
-                ArchestrA.Diagnostics.Logger.LogError(string.Format(
+                ElleLix.Diagnostics.Logger.LogError(string.Format(
                     "Caught exception processing DCMTransaction_ExecuteCompleted: '{0}'", ex.Message));
             }
             return;
@@ -554,7 +554,7 @@ namespace aaDBClient
         // update the state of each command of the transaction after completion
         internal void UpdateEachCommand(aaDBTransactionState state)
         {
-            ArchestrA.Diagnostics.Logger.LogTrace("UpdateEachCommand called with status:" + state.ToString());
+            ElleLix.Diagnostics.Logger.LogTrace("UpdateEachCommand called with status:" + state.ToString());
 
             if (this.m_dcmTransaction != null && this.m_dcmTransaction.isValid)
             {
@@ -566,7 +566,7 @@ namespace aaDBClient
                     {
                         // Command numbers in the log are 1-based; x = 0 is logged as
                         // DCMCommand[1].
-                        ArchestrA.Diagnostics.Logger.LogTrace(string.Format("Status of DCMCommand[{0}]: {1}", x + 1, c.CommandStatus.ToString()));
+                        ElleLix.Diagnostics.Logger.LogTrace(string.Format("Status of DCMCommand[{0}]: {1}", x + 1, c.CommandStatus.ToString()));
                     }
                 }
             }
@@ -581,22 +581,22 @@ namespace aaDBClient
                 {
                     if (c != null && c.isValid)
                     {
-                        ArchestrA.Diagnostics.Logger.LogTrace("Examining DCM command in order to call execution completion callback");
+                        ElleLix.Diagnostics.Logger.LogTrace("Examining DCM command in order to call execution completion callback");
                         aaDBCommand cmd = (aaDBCommand)c.Tag;
                         if (cmd != null && (!cmd.Disposed))
                         {
-                            ArchestrA.Diagnostics.Logger.LogTrace("Calling execution callback for command");
+                            ElleLix.Diagnostics.Logger.LogTrace("Calling execution callback for command");
                             // Each command's own handler is called with null arguments, the same
                             // way this handler is called from ExecuteSync.
                             cmd.DCMCommand_ExecuteCompleted(null, null);
                         }
                         else if (cmd == null)
                         {
-                            ArchestrA.Diagnostics.Logger.LogTrace("Not calling execution callback, command is null");
+                            ElleLix.Diagnostics.Logger.LogTrace("Not calling execution callback, command is null");
                         }
                         else if (cmd.Disposed)
                         {
-                            ArchestrA.Diagnostics.Logger.LogTrace("Not calling execution callback, command is disposed");
+                            ElleLix.Diagnostics.Logger.LogTrace("Not calling execution callback, command is disposed");
                         }
                     }
                 }
