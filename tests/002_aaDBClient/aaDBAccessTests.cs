@@ -104,7 +104,9 @@ namespace Tests.DatabaseClientPart
                 aaDBCommand a = commit.CreateCommand("insert into " + table + " values (?)", aaDBCommandType.SqlStatement, false);
                 a.SetParameter(1, 1, aaDBParameterDirection.Input);
                 aaDBCommand b = commit.CreateCommand("insert into " + table + " values (2)", aaDBCommandType.SqlStatement, false);
-                Assert.Equal(0, commit.ExecuteSync());
+                Assert.Equal(0, commit.ExecuteAsync());
+                for (int i = 0; i < 2000 && commit.ExecutionState == aaDBTransactionState.Queued; i++)
+                    Thread.Sleep(10);
                 Assert.Equal(aaDBTransactionState.Completed, commit.ExecutionState);
                 Assert.Equal(aaDBCommandState.Completed, a.ExecutionState);
                 Assert.Equal(1, b.RecordsAffected);
