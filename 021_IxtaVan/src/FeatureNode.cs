@@ -52,6 +52,10 @@ namespace IxtaVan
             CheckedForInstall,
             NotSet,
             InstalledPreviously,
+            SuggestCheckForInstall, // checked by the setup's recommendation, user may uncheck
+            ImplicitlyCheckedForInstall, // checked because a checked feature needs it
+            Install = CheckedForInstall,
+            Unselected = NotCheckedForInstall,
         }
 
         /// <summary>

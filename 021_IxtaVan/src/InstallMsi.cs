@@ -9,7 +9,6 @@ using System.Collections;
 using System.Text;
 using System.Security;
 using System.Security.Permissions;
-using InstallTypes;
 namespace IxtaVan
 {
 	/// <summary>

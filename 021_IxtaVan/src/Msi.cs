@@ -1,5 +1,4 @@
 using IxtaVan;
-using msi = WW.MSI.Interop;
 using Microsoft.Win32;
 
 namespace IxtaVan

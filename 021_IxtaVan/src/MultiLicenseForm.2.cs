@@ -2,7 +2,6 @@ using Microsoft.Win32;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using InterfaceSI;
 using System.Diagnostics.CodeAnalysis;
 using System.Security.Principal;
 

@@ -11,7 +11,6 @@ using System.Text;
 using System.Security;
 using System.Security.Permissions;
 using System.Threading;
-using WindowsFormsApplication2;
 
 namespace IxtaVan
 {

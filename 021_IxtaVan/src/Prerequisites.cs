@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using QUAVIRA.MSI.Interop;
 
 namespace IxtaVan
 {

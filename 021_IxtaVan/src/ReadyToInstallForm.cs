@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Collections;
 using System.Diagnostics;
-using QUAVIRA.Winforms;
 
 namespace IxtaVan
 {

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Diagnostics;
 using System.Security;
 using System.Text;
-using QUAVIRA.Winforms;
 
 namespace IxtaVan
 {

@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.Security.Principal;
 using System.Reflection.Emit;
 using WW.MSI;
-using WWFramework;
 namespace IxtaVan
 {
     public class MyListener : TraceListener

@@ -195,7 +195,7 @@ namespace IxtaVan
 
 				using (Database db = new Database(sMsiPath, Database.OpenMode.ReadOnly))
 				{
-					using (View upgadeSelect = db.OpenView("Select `UpgradeCode`, `VersionMin`, `VersionMax`, `Attributes` from `Upgrade`"))
+					using (QUAVIRA.MSI.View upgadeSelect = db.OpenView("Select `UpgradeCode`, `VersionMin`, `VersionMax`, `Attributes` from `Upgrade`"))
 					{
 						List<MsiUpgradeRow> ListOfUpgrades = new List<MsiUpgradeRow>();
 						upgadeSelect.Execute();
