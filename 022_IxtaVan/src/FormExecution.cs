@@ -403,7 +403,7 @@ namespace IxtaVan
 			RegistryKey theKey = Registry.LocalMachine.OpenSubKey(@"Software\Galleto\Installs\" + mainProductGuid, true);
 			if (theKey == null)
 			{
-				theKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\\\Galleto\\\\Installs");
+				theKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Galleto\\Installs");
 				theKey = theKey.CreateSubKey(mainProductGuid);
 			}
 			if (theKey != null)
