@@ -16,25 +16,4 @@ namespace IxtaVan
         public string FeatureParentList;
         public bool DefaultShowEULA;
     }
-
-    /// <summary>
-    /// A group of quick picks (a product role) shown on the product group page.
-    /// </summary>
-    [Serializable]
-    public class QPGroups
-    {
-        public string QPGroupName;
-        public string QPGroupDescription;
-        public System.Collections.ArrayList QPGroupList = new System.Collections.ArrayList();
-    }
-
-    /// <summary>
-    /// A localized product: its product code and its languages (code to description).
-    /// </summary>
-    [Serializable]
-    public class LocalizedLanguages
-    {
-        public string LocalizedProductID;
-        public System.Collections.Generic.SortedDictionary<string, string> LangDictDesc = new System.Collections.Generic.SortedDictionary<string, string>();
-    }
 }

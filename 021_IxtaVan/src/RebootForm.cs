@@ -21,33 +21,13 @@ namespace IxtaVan
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterScreen;
             MaximizeBox = MinimizeBox = false;
-            textBox2 = new TextBox { Location = new Point(12, 12), Size = new Size(376, 70), Multiline = true, ReadOnly = true, BorderStyle = BorderStyle.None,
+            textBox2 = new TextBox { Location = new Point(12, 12), Size = new Size(376, 70), Multiline = true, ReadOnly = true, BorderStyle = BorderStyle.None, TabStop = false,
                 Text = "The computer must be restarted to finish the setup. Restart now?" };
             RebootFormRebootNow = new Button { Location = new Point(196, 100), Size = new Size(92, 26), Text = "Restart now", DialogResult = DialogResult.OK };
             RebootFormRebootLater = new Button { Location = new Point(296, 100), Size = new Size(92, 26), Text = "Restart later", DialogResult = DialogResult.Cancel };
             Controls.AddRange(new Control[] { textBox2, RebootFormRebootNow, RebootFormRebootLater });
             AcceptButton = RebootFormRebootNow;
             CancelButton = RebootFormRebootLater;
-        }
-    }
-
-    /// <summary>
-    /// Tells the user that the setup was canceled.
-    /// </summary>
-    public class CanceledForm : Form
-    {
-        public CanceledForm(Hashtable _state)
-        {
-            Text = _state[StateConstants.MAINPRODUCTNAME] as string ?? "Setup";
-            ClientSize = new Size(360, 100);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterScreen;
-            MaximizeBox = MinimizeBox = false;
-            Label message = new Label { Location = new Point(12, 12), Size = new Size(336, 40),
-                Text = "The setup was canceled before it finished. Run it again to install the product." };
-            Button ok = new Button { Location = new Point(264, 64), Size = new Size(84, 26), Text = "OK", DialogResult = DialogResult.OK };
-            Controls.AddRange(new Control[] { message, ok });
-            AcceptButton = ok;
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Windows.Forms.VisualStyles;
 
 namespace IxtaVan
 {
@@ -32,18 +31,25 @@ namespace IxtaVan
         {
             ImageList images = new ImageList();
             images.ImageSize = new Size(16, 16);
-            foreach (CheckBoxState state in new CheckBoxState[] { CheckBoxState.UncheckedNormal, CheckBoxState.CheckedNormal, CheckBoxState.MixedNormal })
+            for (int state = (int)CheckBoxStates.Unchecked; state <= (int)CheckBoxStates.Indeterminate; state++)
             {
                 Bitmap bmp = new Bitmap(16, 16);
                 using (Graphics g = Graphics.FromImage(bmp))
                 {
-                    ButtonState bs = state == CheckBoxState.CheckedNormal ? ButtonState.Checked
-                        : state == CheckBoxState.MixedNormal ? ButtonState.Checked | ButtonState.Inactive : ButtonState.Normal;
-                    ControlPaint.DrawCheckBox(g, 1, 1, 14, 14, bs | ButtonState.Flat);
+                    g.FillRectangle(Brushes.White, 2, 2, 12, 12);
+                    g.DrawRectangle(Pens.DimGray, 2, 2, 12, 12);
+                    if (state == (int)CheckBoxStates.Checked)
+                    {
+                        using (Pen pen = new Pen(Color.Black, 2))
+                            g.DrawLines(pen, new Point[] { new Point(4, 8), new Point(7, 11), new Point(12, 5) });
+                    }
+                    else if (state == (int)CheckBoxStates.Indeterminate)
+                        g.FillRectangle(Brushes.DimGray, 5, 5, 7, 7);
                 }
                 images.Images.Add(bmp);
             }
             ImageList = images;
+            ImageIndex = SelectedImageIndex = (int)CheckBoxStates.Unchecked;
         }
 
         protected override void OnNodeMouseClick(TreeNodeMouseClickEventArgs e)
@@ -89,7 +95,7 @@ namespace IxtaVan
             bool any = false, all = true;
             foreach (TreeNode child in node.Nodes)
             {
-                if (child.ImageIndex != (int)CheckBoxStates.Unchecked)
+                if (child.ImageIndex == (int)CheckBoxStates.Checked || child.ImageIndex == (int)CheckBoxStates.Indeterminate)
                     any = true;
                 if (child.ImageIndex != (int)CheckBoxStates.Checked)
                     all = false;
@@ -97,12 +103,5 @@ namespace IxtaVan
             int state = all ? (int)CheckBoxStates.Checked : any ? (int)CheckBoxStates.Indeterminate : (int)CheckBoxStates.Unchecked;
             node.ImageIndex = node.SelectedImageIndex = state;
         }
-    }
-
-    /// <summary>
-    /// The list box of the quick-pick and language pages (drawn by its owner).
-    /// </summary>
-    public class CQPCheckListBox : ListBox
-    {
     }
 }

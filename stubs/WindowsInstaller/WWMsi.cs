@@ -358,12 +358,10 @@ namespace WW.MSI
         }
     }
 
-    /// <summary>A costing session on an open package: feature selection by level or state, and costs.</summary>
+    /// <summary>A costing session on an open package: the disk cost of putting a feature in a state.</summary>
     public class Session
     {
         Database db;
-        Dictionary<string, InstallState> requested = new Dictionary<string, InstallState>(StringComparer.OrdinalIgnoreCase);
-        int installLevel = 1;
 
         public Session(int databaseHandle)
         {
@@ -391,10 +389,10 @@ namespace WW.MSI
             }
         }
 
+        /// <summary>Costs here are asked per feature and state, so the level only needs to be valid.</summary>
         public int SetInstallLevel(int level)
         {
-            installLevel = level;
-            return 0;
+            return level < 0 ? 87 : 0; // ERROR_INVALID_PARAMETER
         }
 
         public int SetFeatureState(string feature, InstallState state)
@@ -402,10 +400,7 @@ namespace WW.MSI
             PackageTable ft = db.Package.Table("Feature");
             foreach (string[] row in ft.Rows)
                 if (ft.Value(row, "Feature") == feature)
-                {
-                    requested[feature] = state;
                     return 0;
-                }
             return Engine.ERROR_UNKNOWN_FEATURE;
         }
 
