@@ -62,14 +62,13 @@ namespace IxtaVan
 
         private const string INIFILENAME = "prerequisites.ini";
         private string IniFile;
-        private bool Modify;
         private bool AllMet = true;
         private Hashtable SectionPrereq = new Hashtable();
 
+        /// <summary>Checks against directory\prerequisites.ini; a change (modify) is checked the same way as an install.</summary>
         public CheckPrereqIniFile(string directory, bool modify)
         {
             IniFile = Path.Combine(directory ?? "", INIFILENAME);
-            Modify = modify;
         }
 
         /// <summary>True while every prerequisite checked so far is met.</summary>

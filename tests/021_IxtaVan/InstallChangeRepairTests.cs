@@ -74,11 +74,17 @@ namespace Tests
                 const string Absent = "{BBBBBBBB-0000-0000-0000-000000000002}";
                 files.Store(InstallerFiles.Product(A, "2.0.0", "Core;;0 Tools;Core;4 Docs;;2"), InstallerFiles.Product(Absent, "1.0.0", "Core;;0", 2));
                 Hashtable state = State();
-                state[StateConstants.FEATUREDATACOLLECTOR] = new CollectFeatureData(new MsiCollection(), false);
+                // The repair first waits for the feature data being read in the background.
+                MsiCollection msis = new MsiCollection();
+                MsiForInstall mfi = new MsiForInstall(A, files.Package("a", A, "2.0.0"), "INSTALLDIR", null, "", 1, null, false, null, false);
+                msis.AddOne(mfi);
+                state[StateConstants.FEATUREDATACOLLECTOR] = new CollectFeatureData(msis, false);
                 state[StateConstants.INSTALLINFODIR] = files.Dir;
                 Type repairType = typeof(InstallMsi).Assembly.GetType("IxtaVan.RepairMsiFiles");
                 object repair = Activator.CreateInstance(repairType, state);
                 repairType.GetMethod("Repair").Invoke(repair, new object[] { new List<string> { A, Absent } });
+                Assert.True(msis.CostingComplete);
+                Assert.Equal(3, mfi.FeatureCosts.Count);
                 string store = files.ReadStore();
                 Assert.Contains("Feature=Core;;3", store);
                 Assert.Contains("Feature=Tools;Core;3", store);
