@@ -182,7 +182,6 @@ namespace Configurator
         private void AddStatusText(ListBox statusListBox, ListBoxItemObject item)
         {
             statusListBox.Items.Add(item);
-            statusListBox.TopIndex = statusListBox.Items.Count - 1;
         }
 
         /// <summary>A plug-in's log message (category "log"): into the message list and the status list.</summary>

@@ -229,7 +229,7 @@ namespace Tests.ConfiguratorPart
         }
 
         [Fact]
-        public void MessagesWindowListsExportsAndDetailsThePluginMessages()
+        public void MessagesWindowSortsExportsAndDetailsThePluginMessages()
         {
             using (Shown shown = ShowWindow(""))
             {
@@ -239,6 +239,7 @@ namespace Tests.ConfiguratorPart
                 Click(window, MessagesX, ButtonY);
                 string messages = Window("Configurator Message Lists");
 
+                Click(messages, 278, 11); // sorts by the Action column
                 Click(messages, 196, 247); // Export to file
                 string save = Window("Save As");
                 Click(save, 309, 336); // the file name
@@ -249,7 +250,7 @@ namespace Tests.ConfiguratorPart
                 Thread.Sleep(500);
                 string exported = File.ReadAllText(Path.Combine(dir, "exported.txt"));
                 Assert.Contains("Feature Name: Sample server\nUser Name: " + Environment.UserName + "\nAction: Configure\nInfo message: \nShort Message: Settings written", exported);
-                Assert.Contains("Action: Initialize", exported);
+                Assert.True(exported.IndexOf("Action: Configure") < exported.IndexOf("Action: Initialize"));
 
                 Click(messages, 106, 29, 2); // the first message
                 Window("Message Detail View");
