@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Runtime.Remoting.Messaging;
 using System.Windows.Forms;
 using IWWPluginInterfaces;
 
@@ -18,7 +17,6 @@ namespace Configurator
         /// <summary>Every log message of this run, for the Messages window and the detail view.</summary>
         public List<MessageObject> m_MessageObjectCollection = new List<MessageObject>();
 
-        private List<FeaturePluginCollection> m_ProductPlugins;
         private DebugTracing m_DebugTracing;
         private int m_Configuring = 0;
 
@@ -27,8 +25,7 @@ namespace Configurator
             InitializeComponent();
             m_DebugTracing = new DebugTracing();
             Trace.Listeners.Add(new ConfigStatusTraceListener(AddMessage));
-            m_ProductPlugins = productPlugins;
-            foreach (FeaturePluginCollection fpc in m_ProductPlugins)
+            foreach (FeaturePluginCollection fpc in productPlugins)
             {
                 TreeNode productNode = FeatureTree.Nodes.Add(fpc.m_Productname);
                 foreach (FeaturePlugin fp in fpc)
@@ -126,6 +123,7 @@ namespace Configurator
         private void CallPlugin(TreeNode featureNode, string action, PluginCall call, bool configuring)
         {
             FeaturePlugin fp = (FeaturePlugin)featureNode.Tag;
+            AsyncInfo info = new AsyncInfo(featureNode, fp, this);
             Trace.WriteLine("Calling " + action + " for " + fp.FeatureNameForDisplay);
             if (configuring)
                 m_Configuring++;
@@ -139,23 +137,22 @@ namespace Configurator
                 {
                     LogError(fp, action, ex);
                 }
-                CallDone(new AsyncInfo(featureNode, fp, this), configuring);
+                CallDone(info, configuring);
             }
             else
             {
-                AsyncInfo info = new AsyncInfo(featureNode, fp, this);
                 call.BeginInvoke(delegate(IAsyncResult ar)
                 {
                     try
                     {
-                        ((PluginCall)((AsyncResult)ar).AsyncDelegate).EndInvoke(ar);
+                        call.EndInvoke(ar);
                     }
                     catch (Exception ex)
                     {
                         LogError(fp, action, ex);
                     }
                     BeginInvoke(new Action<AsyncInfo, bool>(CallDone), info, configuring);
-                }, info);
+                }, null);
             }
         }
 

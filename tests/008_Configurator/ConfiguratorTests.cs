@@ -8,12 +8,20 @@ using Xunit;
 
 namespace Tests.ConfiguratorPart
 {
+    /// <summary>The Configurator tests click in windows of the shared display, so they run alone.</summary>
+    [CollectionDefinition("Configurator windows", DisableParallelization = true)]
+    public class ConfiguratorWindows
+    {
+    }
+
     /// <summary>
     /// Starts Configurator.exe from its build output, as a user does, with the sample product's two feature
-    /// plug-ins registered (Server; Client, which depends on Server) and installed in the msi store; HOME (user
+    /// plug-ins registered (Server; Client, which depends on Server) and installed in the msi store (a third, Extra,
+    /// is registered but not installed); HOME (user
     /// registry, settings files, debug log) and the msi store are in a temporary folder, which is also the
     /// working folder (response and command files are named relative to it).
     /// </summary>
+    [Collection("Configurator windows")]
     public class ConfiguratorTests : IDisposable
     {
         const string ProductCode = "{6F1A2B3C-0000-4000-8000-000000000001}";
@@ -142,7 +150,7 @@ namespace Tests.ConfiguratorPart
         /// <summary>Clicks at a point of the window (relative to its top left corner).</summary>
         static void Click(string window, int x, int y, int clicks = 1)
         {
-            Xdotool("mousemove --window " + window + " " + x + " " + y + " click --repeat " + clicks + " --delay 100 1");
+            Xdotool("windowraise " + window + " mousemove --window " + window + " " + x + " " + y + " click --repeat " + clicks + " --delay 100 1");
             Thread.Sleep(700);
         }
 
