@@ -87,6 +87,7 @@ namespace IxtaVan
             // Response file: <responsefile> with one element per value, named "<Page>.<Property>"
             // for page properties and "Install.<Name>" for install properties.
             Hashtable responses = new Hashtable();
+            string responseFeatures = null;
             if (responseFile != null)
             {
                 XmlDocument resp = new XmlDocument();
@@ -94,6 +95,9 @@ namespace IxtaVan
                 resp.Load(responseFile);
                 foreach (XmlNode n in resp.DocumentElement.ChildNodes)
                 {
+                    // "features": the features to install, comma-separated (written for /mingui runs).
+                    if (n.Name == "features")
+                        responseFeatures = n.InnerText;
                     if (n.NodeType != XmlNodeType.Element || n.Name.IndexOf('.') < 0)
                         continue;
                     responses[n.Name] = n.InnerText;
@@ -114,6 +118,16 @@ namespace IxtaVan
             state[StateConstants.REPORTERRORS] = re;
 
             ReadSetupXml(root, state, lss, setupDir);
+            if (responseFeatures != null)
+            {
+                FeatureCollection features = (FeatureCollection)state[StateConstants.LISTFEATURENODES];
+                foreach (string name in responseFeatures.Split(','))
+                {
+                    FeatureNode fn = features.GetFeatureNode(name.Trim(), null);
+                    if (fn != null)
+                        fn.SelectedState = FeatureNode.SelectedStates.CheckedForInstall;
+                }
+            }
 
             // Install, upgrade or maintenance.
             CheckInstalledProducts cip = new CheckInstalledProducts(state);
@@ -138,6 +152,24 @@ namespace IxtaVan
                 state[StateConstants.MAINTMODE] = "no";
             state[StateConstants.FORM_SEQUENCE_TO_FOLLOW] = sequence;
 
+            // Resume after a reboot: the state the engine saved before each page, and the page it
+            // recorded.
+            string stateFile = Path.Combine((string)state[StateConstants.INSTALLINFODIR], "SetupState.xml");
+            state[StateConstants.XML_SERIALIZESTATE] = new XMLHashSerialization(stateFile);
+            int formIx = 0;
+            using (RegistryKey resume = Registry.LocalMachine.OpenSubKey(@"Software\Galleto\Installs\" + state[StateConstants.MAINPRODUCTGUID]))
+            {
+                if (!mingui && resume != null && "True".Equals(resume.GetValue("RestartOnReboot")))
+                {
+                    RestoreState(stateFile, state);
+                    formIx = (int)resume.GetValue("JumpTo", 0);
+                    state[StateConstants.RESTARTEDONREBOOT] = true;
+                    sequence = (string)state[StateConstants.FORM_SEQUENCE_TO_FOLLOW];
+                }
+            }
+            state[StateConstants.FORM_Ix] = formIx;
+            state[StateConstants.FEATUREDATACOLLECTOR] = new CollectFeatureData((MsiCollection)state[StateConstants.LISTMSIS], Helper.DoingModify(state));
+
             List<Type> forms = new List<Type>();
             List<KeyValuePair<string, string>> customForms = new List<KeyValuePair<string, string>>();
             XmlNode list = root.SelectSingleNode(sequence);
@@ -157,19 +189,6 @@ namespace IxtaVan
             }
             state[StateConstants.FORM_TO_CALL] = forms;
             state[StateConstants.CUSTOM_FORM_GUID] = customForms;
-            state[StateConstants.XML_SERIALIZESTATE] = new XMLHashSerialization();
-
-            // Resume after a reboot at the page the engine recorded.
-            int formIx = 0;
-            using (RegistryKey resume = Registry.LocalMachine.OpenSubKey(@"Software\Galleto\Installs\" + state[StateConstants.MAINPRODUCTGUID]))
-            {
-                if (!mingui && resume != null && "True".Equals(resume.GetValue("RestartOnReboot")))
-                {
-                    formIx = Math.Min((int)resume.GetValue("JumpTo", 0), forms.Count);
-                    state[StateConstants.RESTARTEDONREBOOT] = true;
-                }
-            }
-            state[StateConstants.FORM_Ix] = formIx;
 
             FormExecution fe = new FormExecution(ref state);
             if (mingui)
@@ -308,7 +327,36 @@ namespace IxtaVan
                 HelpFileNode.ProcessHelpFileSection(help);
 
             state[StateConstants.CANCELFORM] = new CancelSetupForm(lss.LocalizedFormTitle);
-            state[StateConstants.FEATUREDATACOLLECTOR] = new CollectFeatureData(state);
+        }
+
+        /// <summary>
+        /// Puts the plain entries XMLHashSerialization saved (strings, numbers, bools, enums, string
+        /// lists) back into the state.
+        /// </summary>
+        static void RestoreState(string stateFile, Hashtable state)
+        {
+            if (!File.Exists(stateFile))
+                return;
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            using (FileStream fs = File.OpenRead(stateFile))
+                doc.Load(fs);
+            foreach (XmlElement e in doc.SelectNodes("state/entry"))
+            {
+                string typeName = e.GetAttribute("type");
+                Type t = Type.GetType(typeName) ?? typeof(StateConstants).Assembly.GetType(typeName);
+                if (typeName.StartsWith("System.Collections.Generic.List`1"))
+                {
+                    List<string> items = new List<string>();
+                    foreach (XmlNode item in e.SelectNodes("item"))
+                        items.Add(item.InnerText);
+                    state[e.GetAttribute("key")] = items;
+                }
+                else if (t != null && t.IsEnum)
+                    state[e.GetAttribute("key")] = Enum.Parse(t, e.GetAttribute("value"));
+                else if (t != null)
+                    state[e.GetAttribute("key")] = Convert.ChangeType(e.GetAttribute("value"), t, System.Globalization.CultureInfo.InvariantCulture);
+            }
         }
 
         static string NullIfEmpty(string s)
