@@ -78,6 +78,7 @@ namespace IxtaVan
             state[StateConstants.LOCALIZECLASS] = lss;
 
             ManageInstallProperties mip = new ManageInstallProperties(state);
+            mip.StoreInstallProperty("Install.CurrentXmlFolder", CommonUtil.EnsureQuoted(setupDir.TrimEnd(Path.DirectorySeparatorChar)));
             state[StateConstants.INSTALLPROPERTYMANAGER] = mip;
             state[StateConstants.INSTALLPROPERTYINTERFACE] = mip;
             ManageUserProperties mup = new ManageUserProperties(state);
@@ -118,6 +119,12 @@ namespace IxtaVan
             state[StateConstants.REPORTERRORS] = re;
 
             ReadSetupXml(root, state, lss, setupDir);
+            // The setup program, its pages and the files setup.xml lists go to the product's install
+            // information folder, where the prerequisite check and later maintenance runs find them.
+            ArpFileCopyList copyList = new ArpFileCopyList(state);
+            copyList.BuildPathList();
+            copyList.CopyTheFiles();
+            state[StateConstants.COPYFILES] = copyList;
             if (responseFeatures != null)
             {
                 FeatureCollection features = (FeatureCollection)state[StateConstants.LISTFEATURENODES];
@@ -141,6 +148,7 @@ namespace IxtaVan
             else if (cip.CheckForUpgrades() != CheckInstalledProducts.UpgradeType.None)
             {
                 state[StateConstants.INSTALLACTION] = StateConstants.InstallActions.DoingUpgrade;
+                mip.StoreInstallProperty("Install.Upgrading", "true");
                 sequence = silent ? "silentupgradeforms" : "upgradeforms";
             }
             else
@@ -378,8 +386,8 @@ namespace IxtaVan
             MaximizeBox = MinimizeBox = ShowInTaskbar = false;
             StartPosition = FormStartPosition.Manual;
             Controls.Add(new Label { Text = "Do you want to cancel setup?", Location = new System.Drawing.Point(12, 20), Size = new System.Drawing.Size(276, 20) });
-            Button yes = new Button { Text = "&Yes", DialogResult = DialogResult.Cancel, Location = new System.Drawing.Point(132, 65) };
-            Button no = new Button { Text = "&No", DialogResult = DialogResult.OK, Location = new System.Drawing.Point(213, 65) };
+            Button yes = new Button { Text = "&Yes", DialogResult = DialogResult.Cancel, Location = new System.Drawing.Point(132, 65), TabIndex = 1 };
+            Button no = new Button { Text = "&No", DialogResult = DialogResult.OK, Location = new System.Drawing.Point(213, 65), TabIndex = 0 };
             Controls.Add(yes);
             Controls.Add(no);
             AcceptButton = no;
