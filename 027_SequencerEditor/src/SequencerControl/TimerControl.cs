@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using SequencerEditor;
+using DaysOfWeek = System.DayOfWeek;
 
 namespace SequencerControl
 {

@@ -6,6 +6,8 @@ using System.Resources;
 
 namespace SequencerEditor
 {
+	public delegate void BrowseEvent();
+
 	public class TextBoxWithButton : System.Windows.Forms.UserControl
 	{
 		private System.Windows.Forms.ImageList imageList1;

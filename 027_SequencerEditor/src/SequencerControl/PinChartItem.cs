@@ -1,0 +1,7 @@
+namespace SequencerControl
+{
+	/// <summary>An item of the pin chart that a BrowseAttributeEventArgs names.</summary>
+	public class PinChartItem
+	{
+	}
+}
