@@ -103,7 +103,7 @@ namespace ArchestraEditorFramework
             {
                 phrases = new Dictionary<string, string>();
                 string file = dictionary.Substring(dictionary.IndexOf(':') + 1);
-                string dir = Path.GetDirectoryName(GetType().Assembly.Location);
+                string dir = Path.GetDirectoryName(new Uri(GetType().Assembly.CodeBase).LocalPath);
                 foreach (string path in Directory.GetFiles(dir))
                 {
                     if (string.Compare(Path.GetFileName(path), file, true) != 0)

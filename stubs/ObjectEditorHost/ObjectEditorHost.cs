@@ -120,7 +120,7 @@ namespace ObjectEditorHost
         /// <summary>Creates the editor registered under progId by an assembly in the host's folder.</summary>
         public static aaBaseEditorForm Create(string progId)
         {
-            string dir = System.IO.Path.GetDirectoryName(typeof(EditorFactory).Assembly.Location);
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
             foreach (string dll in Directory.GetFiles(dir, "*.dll"))
             {
                 Type[] types;
