@@ -163,5 +163,170 @@ namespace Tests.SequencerEditorPart
                 Assert.Contains(outs.Cast<XmlElement>(), o => o.GetAttribute("value") == "42");
             }
         }
+    
+        static ListView Aliases(EditorSession s) { return EditorSession.Get<ListView>(s.Editor, "InOutList"); }
+
+        [Fact]
+        public void AliasesAreAddedRenamedBrowsedAndCrossReferenced()
+        {
+            using (EditorSession s = new EditorSession("Sequencer1.xml").Open())
+            {
+                EditorSession.Get<TabControl>(s.Editor, "MainTabControl").SelectedIndex = 1;
+                ListView aliases = Aliases(s);
+
+                EditorSession.Get<Button>(s.Editor, "btnAddInOut").PerformClick();
+                TextBox name = EditorSession.Get<TextBox>(s.Editor, "m_edtName");
+                Assert.True(name.Visible);
+                Assert.Equal("Alias_1", name.Text);
+                name.Text = "Drain";
+                EditorSession.Call(aliases, "EndEditing", true);
+                Assert.Equal("Drain", aliases.Items[5].SubItems[1].Text);
+
+                // rename Heater, which steps use as an output
+                EditorSession.ClickCell(aliases, 2, 1, MouseButtons.Left);
+                name.Text = "Burner";
+                EditorSession.Call(aliases, "EndEditing", true);
+                Assert.Equal("Burner", aliases.Items[2].SubItems[1].Text);
+
+                // browse the new alias's attribute reference in the host
+                s.Object.Browse = refs => "me.PrgInitialCommand";
+                EditorSession.ClickCell(aliases, 5, 2, MouseButtons.Left);
+                Control attr = EditorSession.Get<Control>(s.Editor, "m_attributeBox");
+                Assert.True(attr.Visible);
+                EditorSession.Call(attr, "m_btnMore_Click", null, EventArgs.Empty);
+                EditorSession.Call(aliases, "EndEditing", true);
+                Assert.Equal("me.PrgInitialCommand", aliases.Items[5].SubItems[2].Text);
+
+                aliases.Items[2].Selected = true;
+                ListView crossRefs = EditorSession.Get<ListView>(s.Editor, "InOutStepCrossReference");
+                Assert.Equal("Heat", crossRefs.Items[0].SubItems[1].Text);
+
+                s.Host.Apply();
+                XmlDocument saved = SavedXml(s, "PrgAliasConfig");
+                Assert.Equal("me.PrgInitialCommand", ((XmlElement)saved.SelectSingleNode("SEQ_PRG/ALIASES/ALIAS[@name='Drain']")).GetAttribute("attr"));
+                Assert.NotNull(saved.SelectSingleNode("SEQ_PRG/ALIASES/ALIAS[@name='Burner']"));
+                Assert.NotNull(SavedXml(s, "PrgStepProgram").SelectSingleNode("SEQ_PRG/STEPS/STEP[@name='Heat']/ONENTRY/OUT[@name='Burner']"));
+            }
+        }
+
+        [Fact]
+        public void SettingsAreWrittenToTheObject()
+        {
+            using (EditorSession s = new EditorSession("Sequencer1.xml").Open())
+            {
+                EditorSession.Get<TabControl>(s.Editor, "MainTabControl").SelectedIndex = 2;
+                EditorSession.Get<ComboBox>(s.Editor, "cbInitialCmd").SelectedItem = "Hold";
+                EditorSession.Get<CheckBox>(s.Editor, "chkHaltOnConditionError").Checked = false;
+                EditorSession.Get<CheckBox>(s.Editor, "chkHaltOnOutputError").Checked = true;
+                EditorSession.Get<CheckBox>(s.Editor, "chkAutoResume").Checked = false;
+                EditorSession.Get<TextBox>(s.Editor, "txtTimeout").Text = "7000";
+                CheckBox alarm = EditorSession.Get<CheckBox>(s.Editor, "chkAlarmConditionTriggerFailure");
+                alarm.Checked = true;
+                Assert.True(EditorSession.Get<Panel>(s.Editor, "pnlAlarmConditionTriggerFailure").Enabled);
+                EditorSession.Get<TextBox>(s.Editor, "edtAlarmConditionTriggerFailurePriority").Text = "900";
+
+                s.Host.Apply();
+                ObjectEditorHost.ObjectFile saved = ObjectEditorHost.ObjectFile.Load(s.FilePath);
+                Assert.Equal("Hold", saved.Value("PrgInitialCommand"));
+                Assert.Equal("false", saved.Value("PrgHaltOnConditionError"));
+                Assert.Equal("true", saved.Value("PrgHaltOnOutputError"));
+                Assert.Equal("false", saved.Value("AutoResume"));
+                Assert.Equal("7000", saved.Value("InitializationTimeout"));
+                Assert.Equal("true", saved.Value("ConditionTriggerFailure.Alarmed"));
+                Assert.Equal("900", saved.Value("ConditionTriggerFailure.Priority"));
+            }
+        }
+
+        [Fact]
+        public void ValidateShowsTheErrorsAndANameTheCodeRejectsIsRefused()
+        {
+            using (EditorSession s = new EditorSession("Sequencer1.xml").Open())
+            {
+                EditorSession.Get<Button>(s.Editor, "btnValidateSteps").PerformClick();
+                Control panel = EditorSession.Get<Control>(s.Editor, "m_ValidationOutput");
+                Assert.True(panel.Visible);
+                Assert.Contains("Alias 'Pump' has no attribute reference.", EditorSession.Get<TextBox>(panel, "m_edtOutput").Text);
+
+                string message = null;
+                EditorSession.ClickCell(Steps(s), 0, 1, MouseButtons.Left);
+                EditorSession.Get<TextBox>(s.Chart, "stepNameBox").Text = "1Fill";
+                s.WhenModal(f => { message = EditorSession.Get<string>(f, "msgbox_text"); EditorSession.Press(f, "OK"); });
+                EditorSession.Call(Steps(s), "EndEditing", true);
+                Assert.Contains("A name must begin with a letter or an underscore.", message);
+                Assert.Equal("Fill", Steps(s).Items[0].SubItems[1].Text);
+            }
+        }
+
+        /// <summary>Types path into a file dialog and presses its button.</summary>
+        static void ChooseFile(Form dialog, string path, string button)
+        {
+            foreach (Control c in dialog.Controls)
+                if (c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
+                    c.Text = path;
+            EditorSession.Press(dialog, button);
+        }
+
+        [Fact]
+        public void ExportClearAndImportRestoreTheProgram()
+        {
+            using (EditorSession s = new EditorSession("Sequencer1.xml").Open())
+            {
+                string file = Path.Combine(Path.GetDirectoryName(s.FilePath), "export.xml");
+                s.WhenModal(select =>
+                {
+                    EditorSession.Get<CheckBox>(select, "chkInputsOutputs").Checked = true;
+                    EditorSession.Get<CheckBox>(select, "chkConfiguration").Checked = true;
+                    s.WhenModal(save => ChooseFile(save, file, "Save"));
+                    EditorSession.Press(select, "OK");
+                });
+                EditorSession.Get<Button>(s.Editor, "btnExportSteps").PerformClick();
+                XmlDocument exported = new XmlDocument();
+                exported.Load(file);
+                Assert.Equal(3, exported.SelectNodes("SEQ_PRG/STEPS/STEP").Count);
+                Assert.Equal(5, exported.SelectNodes("SEQ_PRG/ALIASES/ALIAS").Count);
+                Assert.Equal("Stop", ((XmlElement)exported.SelectSingleNode("SEQ_PRG/SETTINGS/InitialCommand")).GetAttribute("value"));
+
+                s.WhenModal(select =>
+                {
+                    s.WhenModal(sure => EditorSession.Press(sure, "Yes"));
+                    EditorSession.Press(select, "OK");
+                });
+                EditorSession.Get<Button>(s.Editor, "btnClear").PerformClick();
+                Assert.Empty(StepNames(s));
+                Assert.Equal("", EditorSession.Get<TextBox>(s.Editor, "edtPrgName").Text);
+
+                s.WhenModal(open =>
+                {
+                    s.WhenModal(select => EditorSession.Press(select, "OK"));
+                    ChooseFile(open, file, "Open");
+                });
+                EditorSession.Get<Button>(s.Editor, "btnImportSteps").PerformClick();
+                Assert.Equal(new[] { "Fill", "Heat", "Drain" }, StepNames(s));
+                Assert.Equal("TankBatch", EditorSession.Get<TextBox>(s.Editor, "edtPrgName").Text);
+            }
+        }
+
+        [Fact]
+        public void ApplyWritesTheProgramBackAndALockedProgramStaysReadOnly()
+        {
+            using (EditorSession s = new EditorSession("Sequencer1.xml").Open())
+            {
+                EditorSession.Get<TextBox>(s.Editor, "edtPrgName").Text = "Batch2";
+                s.Host.Apply();
+                Assert.Equal("Batch2", ((XmlElement)SavedXml(s, "PrgStepProgram").SelectSingleNode("SEQ_PRG/STEPS")).GetAttribute("name"));
+            }
+            using (EditorSession s = new EditorSession("Sequencer1.xml").With("PrgStepProgram", "lock", "MxLockedInParent").Open())
+            {
+                Assert.False(EditorSession.Get<Button>(s.Editor, "btnAddStep").Enabled);
+                Assert.False(EditorSession.Get<TextBox>(s.Editor, "edtPrgName").Enabled);
+                EditorSession.Get<TabControl>(s.Editor, "MainTabControl").SelectedIndex = 1;
+                EditorSession.Get<Button>(s.Editor, "btnAddInOut").PerformClick();
+                EditorSession.Call(Aliases(s), "EndEditing", true);
+                s.Host.Apply();
+                Assert.Equal(6, SavedXml(s, "PrgAliasConfig").SelectNodes("SEQ_PRG/ALIASES/ALIAS").Count);
+                Assert.Equal(ObjectEditorHost.ObjectFile.Load(Path.Combine(TestPaths.Root, "stubs", "ObjectEditorHost", "Sequencer1.xml")).Value("PrgStepProgram"),
+                    ObjectEditorHost.ObjectFile.Load(s.FilePath).Value("PrgStepProgram"));
+            }
+        }
     }
 }

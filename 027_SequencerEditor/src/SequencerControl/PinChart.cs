@@ -1692,12 +1692,12 @@ namespace SequencerControl
 					{
 						if(m_aliasSelectType == eAliasSelectType.eJumpTrigger)
 						{
-							s2.SetStepTrigger(m_aliasSelect.Text);
+							s2.SetJumpTrigger(m_aliasSelect.Text);
 							break;
 						}
 						else if(m_aliasSelectType == eAliasSelectType.eStepTrigger)
 						{
-							s2.SetJumpTrigger(m_aliasSelect.Text);
+							s2.SetStepTrigger(m_aliasSelect.Text);
 							break;
 						}
 						break;
