@@ -141,6 +141,10 @@ namespace SequencerControl
 
 			Rectangle rc = GetSubItemBounds(item, subItem);
 			rc.Width += extraWidth;
+			// An editor placed in the list itself would lie under the list's own item area, so it
+			// is shown from the list's container.
+			if (editor.Parent == this && Parent != null)
+				Parent.Controls.Add(editor);
 			if (editor.Parent != null && editor.Parent != this)
 				rc = editor.Parent.RectangleToClient(RectangleToScreen(rc));
 			editor.Bounds = rc;
