@@ -11,24 +11,30 @@ namespace SequencerEditor
 	public class ValidationOutput : Control
 	{
 		private SequencerEditor m_SeqEditor;
-		private Label m_caption;
+		private Panel m_caption;
 		private Button m_btnClose;
 		private TextBox m_edtOutput;
 
 		public ValidationOutput()
 		{
-			m_caption = new Label();
-			m_caption.Text = "Validation Output";
+			m_caption = new Panel();
 			m_caption.Dock = DockStyle.Top;
-			m_caption.Height = 18;
+			m_caption.Height = 22;
 			m_caption.BackColor = SystemColors.InactiveCaption;
-			m_caption.TextAlign = ContentAlignment.MiddleLeft;
+
+			Label title = new Label();
+			title.Text = "Validation Output";
+			title.Dock = DockStyle.Fill;
+			title.TextAlign = ContentAlignment.MiddleLeft;
 
 			m_btnClose = new Button();
 			m_btnClose.Text = "x";
-			m_btnClose.Size = new Size(18, 18);
+			m_btnClose.Size = new Size(24, 22);
+			m_btnClose.FlatStyle = FlatStyle.Flat;
+			m_btnClose.BackColor = SystemColors.Control;
 			m_btnClose.Dock = DockStyle.Right;
 			m_btnClose.Click += new EventHandler(btnClose_Click);
+			m_caption.Controls.Add(title);
 			m_caption.Controls.Add(m_btnClose);
 
 			m_edtOutput = new TextBox();
