@@ -328,5 +328,54 @@ namespace Tests.SequencerEditorPart
                     ObjectEditorHost.ObjectFile.Load(s.FilePath).Value("PrgStepProgram"));
             }
         }
+    
+        [Fact]
+        public void ATypedTimerPresetOutOfItsTimersRangeIsRefused()
+        {
+            using (EditorSession s = new EditorSession("Sequencer1.xml").Open())
+            {
+                EditorSession.ClickCell(Steps(s), 1, 4, MouseButtons.Left);
+                EditorSession.Get<Control>(s.Chart, "m_boxTimerPresets").Text = "100:00:00:00";
+                string message = null;
+                s.WhenModal(f => { message = EditorSession.Get<string>(f, "msgbox_text"); EditorSession.Press(f, "OK"); });
+                EditorSession.Call(Steps(s), "EndEditing", true);
+                Assert.Equal("Invalid step timer value", message);
+                Assert.Equal("00:00:05:00", Steps(s).Items[1].SubItems[4].Text);
+            }
+        }
+
+        [Fact]
+        public void AnAliasUsedInAConditionCannotBeDeleted()
+        {
+            using (EditorSession s = new EditorSession("Sequencer1.xml").Open())
+            {
+                EditorSession.Get<TabControl>(s.Editor, "MainTabControl").SelectedIndex = 1;
+                Aliases(s).Items[0].Selected = true;
+                string message = null;
+                s.WhenModal(f => { message = EditorSession.Get<string>(f, "msgbox_text"); EditorSession.Press(f, "OK"); });
+                EditorSession.Get<Button>(s.Editor, "btnDeleteInOut").PerformClick();
+                Assert.Contains("cannot be deleted", message);
+                Assert.Equal(5, Aliases(s).Items.Count);
+            }
+        }
+
+        [Fact]
+        public void ImportRefusesAFileWithoutSequencerData()
+        {
+            using (EditorSession s = new EditorSession("Sequencer1.xml").Open())
+            {
+                string file = Path.Combine(Path.GetDirectoryName(s.FilePath), "other.xml");
+                File.WriteAllText(file, "<object />");
+                string message = null;
+                s.WhenModal(open =>
+                {
+                    s.WhenModal(f => { message = EditorSession.Get<string>(f, "msgbox_text"); EditorSession.Press(f, "OK"); });
+                    ChooseFile(open, file, "Open");
+                });
+                EditorSession.Get<Button>(s.Editor, "btnImportSteps").PerformClick();
+                Assert.Equal("File does not contain sequencer data.", message);
+                Assert.Equal(3, Steps(s).Items.Count);
+            }
+        }
     }
 }
