@@ -28,11 +28,6 @@ namespace SequencerControl
 			base.OnDrawColumnHeader(e);
 		}
 
-		protected override void OnDrawItem(DrawListViewItemEventArgs e)
-		{
-			base.OnDrawItem(e);
-		}
-
 		protected override void OnDrawSubItem(DrawListViewSubItemEventArgs e)
 		{
 			base.OnDrawSubItem(e);
