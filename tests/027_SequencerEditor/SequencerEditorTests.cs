@@ -377,5 +377,18 @@ namespace Tests.SequencerEditorPart
                 Assert.Equal(3, Steps(s).Items.Count);
             }
         }
+    
+        [Fact]
+        public void AnAliasAddedInTheChartIsScrolledIntoView()
+        {
+            using (EditorSession s = new EditorSession("Sequencer1.xml").Open())
+            {
+                ListView outputs = EditorSession.Get<ListView>(s.Chart, "OutputList");
+                EditorSession.Get<Button>(s.Editor, "btnAddOutput").PerformClick();
+                Assert.Equal(12, outputs.Columns.Count);
+                int left = 10 * 50 - (int)EditorSession.Call(outputs, "GetHScrollPos");
+                Assert.InRange(left, 0, outputs.ClientSize.Width - 100);
+            }
+        }
     }
 }

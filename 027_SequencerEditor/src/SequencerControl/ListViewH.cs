@@ -84,6 +84,11 @@ namespace SequencerControl
 		/// <summary>Scrolls the list by dx pixels sideways and dy pixels down.</summary>
 		public void Scroll(int dx, int dy)
 		{
+			// Mono's ListView widens its scroll ranges for new columns and rows only when it
+			// next lays out, so it lays out now.
+			MethodInfo redraw = typeof(ListView).GetMethod("Redraw", BindingFlags.NonPublic | BindingFlags.Instance);
+			if (redraw != null)
+				redraw.Invoke(this, new object[] { true });
 			ScrollBy(ScrollBarOf("h_scroll"), dx);
 			ScrollBy(ScrollBarOf("v_scroll"), dy);
 		}
