@@ -35,6 +35,9 @@ namespace Tests.SequencerEditorPart
 
         public EditorSession Open()
         {
+            // Mono's file dialogs open on the desktop folder (or the last folder used, while it exists) and
+            // stop with a message box where it is missing, as on a fresh machine.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             Object = ObjectFile.Load(FilePath);
             Host = new HostForm(Object);
             Host.Show();
