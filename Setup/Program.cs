@@ -158,6 +158,18 @@ namespace IxtaVan
             }
             if (state[StateConstants.MAINTMODE] == null)
                 state[StateConstants.MAINTMODE] = "no";
+            else
+            {
+                // A maintenance run changes the features a response file names that are not installed yet.
+                FeatureCollection added = new FeatureCollection();
+                if (responseFeatures != null)
+                    foreach (FeatureNode fn in (FeatureCollection)state[StateConstants.LISTFEATURENODES])
+                        if (fn.SelectedState == FeatureNode.SelectedStates.CheckedForInstall
+                            && MsiForInstall.IsFeatureInstalled(fn.MSIProdGuid, fn.FeatureName) != WW.MSI.InstallState.Local)
+                            added.AddFeature(fn);
+                state[StateConstants.FEATURENODESADDED] = added;
+                state[StateConstants.FEATURENODESREMOVED] = new FeatureCollection();
+            }
             state[StateConstants.FORM_SEQUENCE_TO_FOLLOW] = sequence;
 
             // Resume after a reboot: the state the engine saved before each page, and the page it

@@ -347,9 +347,8 @@ namespace IxtaVan
             CreateLocalAccount = chkLocalAccount.Checked;
             //store the state into hash so that prereq form can uptake it
             m_StateValues[StateConstants.ADMINUSERNEXT] = true;
-            // OK is set up front; every failing check below resets it to None before returning,
+            // The result is set at the end (AddUserPrivileges); every failing check below sets None,
             // which keeps the modal form open.
-            DialogResult = System.Windows.Forms.DialogResult.OK;
 
             // The name is checked for null or empty before IsUserNameMatchComputer, which calls
             // ToUpper on it.

@@ -50,13 +50,11 @@ namespace IxtaVan
         //Remove duplicates file names from the list
         private void AddPath(string path)
         {
-            //always make it lower case
-            path = path.ToLower();
             // Hashtable.Add throws on a duplicate key, so this check is what lets the same path be
-            // offered more than once.
-            if (!AllPaths.ContainsKey(path))
+            // offered more than once; the key is lower case, the value the path as given.
+            if (!AllPaths.ContainsKey(path.ToLower()))
             {
-                AllPaths.Add(path, path);
+                AllPaths.Add(path.ToLower(), path);
             }
         }
 

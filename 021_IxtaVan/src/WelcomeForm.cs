@@ -94,7 +94,7 @@ namespace IxtaVan {
 
         private void WelcomeForm_FormClosing(object sender, FormClosingEventArgs e) {
 			// Only user-started closes ask for confirmation; other close reasons skip it.
-			if (e.CloseReason == CloseReason.UserClosing) {
+			if (e.CloseReason == CloseReason.UserClosing && this.DialogResult == DialogResult.None) {
 				WelcomeFormCancel_Click(sender, e);
 			}
 		}

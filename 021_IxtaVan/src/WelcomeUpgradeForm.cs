@@ -96,7 +96,7 @@ namespace IxtaVan
         private void WelcomeUpgradeForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Any close by the user goes through the same confirmation as the Cancel button.
-            if(e.CloseReason == CloseReason.UserClosing)
+            if(e.CloseReason == CloseReason.UserClosing && this.DialogResult == DialogResult.None)
             {
                 WelcomeUpgradeFormCancel_Click(sender, e);
             }
