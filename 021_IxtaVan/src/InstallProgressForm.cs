@@ -83,9 +83,13 @@ namespace IxtaVan
                     foreach (DictionaryEntry de in msi.UpgradeFeatures)
                         if (!features.Contains((string)de.Value))
                             features.Add((string)de.Value);
-                    if (features.Count == 0)
+                    // A package upgrading an installed product with no features chosen takes the
+                    // package's own feature states.
+                    if (features.Count == 0 && !msi.IsAnUpgradeTarget)
                         continue;
-                    string cmd = msi.MsiCommandString + " ADDLOCAL=" + string.Join(",", features.ToArray());
+                    string cmd = msi.MsiCommandString;
+                    if (features.Count > 0)
+                        cmd += " ADDLOCAL=" + string.Join(",", features.ToArray());
                     Trace.WriteLine("Installing " + msi.PathTo + " with" + cmd, TraceEventType.Information.ToString());
                     result = new InstallMsi(msi.PathTo, cmd, props, Helper.SilentRunning(props) ? IntPtr.Zero : Handle).Run(Progress);
                 }

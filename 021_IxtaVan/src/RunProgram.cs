@@ -33,7 +33,7 @@ namespace IxtaVan
                 theProcess.StartInfo = theInfo;
                 theProcess.Start();
 
-                Trace.WriteLine("RunProgram has started " + theProcess.ProcessName + " with Command line " + CommandLine, TraceEventType.Information.ToString());                
+                Trace.WriteLine("RunProgram has started " + theInfo.FileName + " with Command line " + CommandLine, TraceEventType.Information.ToString());                
                 if (WaitForFinish)
                 {
                     theProcess.WaitForExit();

@@ -17,7 +17,8 @@ namespace WW.MSI
         static int nextRecord = 1;
 
         public const int ERROR_SUCCESS = 0, ERROR_UNKNOWN_PRODUCT = 1605, ERROR_UNKNOWN_FEATURE = 1606,
-            ERROR_INSTALL_USEREXIT = 1602, ERROR_INSTALL_FAILURE = 1603, ERROR_INSTALL_PACKAGE_OPEN_FAILED = 1619;
+            ERROR_INSTALL_USEREXIT = 1602, ERROR_INSTALL_FAILURE = 1603, ERROR_INSTALL_PACKAGE_OPEN_FAILED = 1619,
+            ERROR_SUCCESS_REBOOT_REQUIRED = 3010;
 
         public static void SetHandler(Installer.UIHandlerDelegateRecord h, int filter)
         {
@@ -209,7 +210,11 @@ namespace WW.MSI
             product.SetAll("Component", components);
             store.Add(product);
             Store.Save(store);
-            return ERROR_SUCCESS;
+            // REBOOT=Force (command line or Property table): installed, the machine must restart to finish.
+            string reboot;
+            if (!props.TryGetValue("REBOOT", out reboot))
+                reboot = pkg.Property("REBOOT");
+            return string.Equals(reboot, "Force", StringComparison.OrdinalIgnoreCase) ? ERROR_SUCCESS_REBOOT_REQUIRED : ERROR_SUCCESS;
         }
 
         /// <summary>Compares dotted versions field by field as numbers.</summary>

@@ -77,7 +77,7 @@ namespace Tests
         }
     }
 
-    [CollectionDefinition("Installer store")]
+    [CollectionDefinition("Installer store", DisableParallelization = true)]
     public class InstallerStoreCollection
     {
     }
