@@ -53,6 +53,11 @@ namespace Tests.SetupProgram
 
         Process Setup(string args = "")
         {
+            // Each run's trace log is the only one there while it runs.
+            string logs = Path.Combine(media, "ArchestrA\\Install");
+            if (Directory.Exists(logs))
+                foreach (string log in Directory.GetFiles(logs, "ILog*.log", SearchOption.AllDirectories))
+                    File.Delete(log);
             var info = new ProcessStartInfo("mono", Path.Combine(media, "setup.exe") + " " + args) { UseShellExecute = false, WorkingDirectory = dir };
             info.EnvironmentVariables["HOME"] = Path.Combine(dir, "home");
             info.EnvironmentVariables["MSI_STORE"] = Path.Combine(dir, "msi-store");
@@ -69,7 +74,7 @@ namespace Tests.SetupProgram
             return p.ExitCode;
         }
 
-        /// <summary>The trace log of the latest run (in the media folder, where the setup runs).</summary>
+        /// <summary>The trace log of the run (in the media folder, where the setup runs).</summary>
         string Log
         {
             get
@@ -190,7 +195,7 @@ namespace Tests.SetupProgram
         }
 
         [Fact]
-        public void SilentInstall_ThenMinGuiAddsAFeature_ThenRemove()
+        public void SilentInstall_ThenMinGuiAddsAFeature_ThenRepairAndRemove()
         {
             Assert.Equal(0, Exit(Setup("/silent " + Path.Combine(media, "response.xml"))));
             Assert.Contains("Feature=Core;;3\nFeature=Tools;;2", Store);
@@ -200,6 +205,18 @@ namespace Tests.SetupProgram
             // Maintenance from a response file: the feature it names is added.
             File.WriteAllText(Path.Combine(dir, "features.xml"), "<responsefile><features>Tools</features></responsefile>");
             Assert.Equal(0, Exit(Setup("/mingui " + Path.Combine(dir, "features.xml"))));
+            Assert.Contains("Feature=Core;;3\nFeature=Tools;;3", Store);
+
+            // Repair, confirmed: a damaged feature (state 4, run from source) comes back.
+            string stored = Path.Combine(dir, "msi-store");
+            File.WriteAllText(stored, Store.Replace("Feature=Core;;3", "Feature=Core;;4"));
+            Process repair = Setup();
+            string choice = Page("AddRemovePrograms");
+            Click(choice, 34, 179);
+            Click(choice, NextX, ButtonY);
+            Click(choice, NextX, ButtonY);
+            Click(Page("ProcessCompletedForm"), 450, 356);
+            Assert.Equal(0, Exit(repair));
             Assert.Contains("Feature=Core;;3\nFeature=Tools;;3", Store);
 
             // Remove, confirmed.
