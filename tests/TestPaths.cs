@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using Xunit;
+
+// Windows Forms under Mono is not safe to drive from several test threads at once: the tests run one by one.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
