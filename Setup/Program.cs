@@ -57,7 +57,9 @@ namespace IxtaVan
             string xmlFile = Path.Combine(setupDir, StateConstants.XMLFILENAME);
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            xmlDoc.Load(xmlFile);
+            // From a stream: a path read as a URI turns the '\' of the install information folder's name into '/'.
+            using (FileStream fs = File.OpenRead(xmlFile))
+                xmlDoc.Load(fs);
             XmlElement root = xmlDoc.DocumentElement;
 
             Hashtable state = new Hashtable();

@@ -143,6 +143,29 @@ namespace WW.MSI
             if (existing != null)
                 return Configure(code, commandLine);
 
+            // Related products in the Upgrade table's version ranges are removed by this install; with
+            // the migrate-features attribute (1) their feature states carry over.
+            List<StoredProduct> upgraded = new List<StoredProduct>();
+            Dictionary<string, string> migrated = new Dictionary<string, string>();
+            PackageTable ut = pkg.Table("Upgrade");
+            foreach (string[] row in ut.Rows)
+            {
+                int atts;
+                int.TryParse(ut.Value(row, "Attributes"), out atts);
+                if ((atts & 2) != 0)
+                    continue;
+                foreach (StoredProduct p in store)
+                    if (string.Equals(p.Get("UpgradeCode"), ut.Value(row, "UpgradeCode"), StringComparison.OrdinalIgnoreCase)
+                        && InRange(p.Get("Version"), ut.Value(row, "VersionMin"), ut.Value(row, "VersionMax"), atts)
+                        && !upgraded.Contains(p))
+                    {
+                        upgraded.Add(p);
+                        if ((atts & 1) != 0)
+                            foreach (string[] f in p.Features)
+                                migrated[f[0]] = f[2];
+                    }
+            }
+
             PackageTable ft = pkg.Table("Feature");
             int level = 1;
             if (props.ContainsKey("INSTALLLEVEL")) int.TryParse(props["INSTALLLEVEL"], out level);
@@ -158,27 +181,14 @@ namespace WW.MSI
                 bool local = addLocal.Count > 0
                     ? addLocal.Contains("ALL") || addLocal.Contains(name) || (int.Parse("0" + ft.Value(row, "Attributes")) & 16) != 0
                     : flevel > 0 && flevel <= level;
+                // Features chosen on the command line win over the migrated states.
+                if (addLocal.Count == 0 && remove.Count == 0 && migrated.ContainsKey(name))
+                    local = migrated[name] != "2";
                 if (remove.Contains(name) || remove.Contains("ALL"))
                     local = false;
                 features.Add(new string[] { name, ft.Value(row, "Feature_Parent"), local ? "3" : "2" });
                 if (local)
                     toInstall.Add(name);
-            }
-
-            // Related products in the Upgrade table's version ranges are removed by this install.
-            List<StoredProduct> upgraded = new List<StoredProduct>();
-            PackageTable ut = pkg.Table("Upgrade");
-            foreach (string[] row in ut.Rows)
-            {
-                int atts;
-                int.TryParse(ut.Value(row, "Attributes"), out atts);
-                if ((atts & 2) != 0)
-                    continue;
-                foreach (StoredProduct p in store)
-                    if (string.Equals(p.Get("UpgradeCode"), ut.Value(row, "UpgradeCode"), StringComparison.OrdinalIgnoreCase)
-                        && InRange(p.Get("Version"), ut.Value(row, "VersionMin"), ut.Value(row, "VersionMax"), atts)
-                        && !upgraded.Contains(p))
-                        upgraded.Add(p);
             }
 
             string productName = pkg.Property("ProductName") ?? code;
