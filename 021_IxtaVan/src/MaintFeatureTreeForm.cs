@@ -27,6 +27,7 @@ namespace IxtaVan
                 props[StateConstants.SKIPTHISFORM] = 1;
                 return;
             }
+            Name = "MaintFeatureTreeForm";
             Text = (props[StateConstants.LOCALIZECLASS] as LocalizedStrings).LocalizedFormTitle;
             ClientSize = new Size(500, 380);
             FormBorderStyle = FormBorderStyle.FixedSingle;
