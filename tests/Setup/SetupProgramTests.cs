@@ -13,15 +13,14 @@ namespace Tests.SetupProgram
     /// there; pages are driven with xdotool clicks at points of the page (relative to its corner) and
     /// keys, each step waiting for the page in the setup's trace log.
     /// </summary>
-    [Collection("Installer store")]
-    public class SetupProgramTests : IDisposable
+    public abstract class SetupRun : IDisposable
     {
-        const string Core = "{5A0C2D31-7E44-4B1A-9C6E-2F3B8D4A1E11}", Docs = "{5A0C2D31-7E44-4B1A-9C6E-2F3B8D4A1E21}";
-        readonly string dir = Path.Combine(Path.GetTempPath(), "setup-program-" + Guid.NewGuid().ToString("N"));
-        readonly string media;
+        protected const string Core = "{5A0C2D31-7E44-4B1A-9C6E-2F3B8D4A1E11}", Docs = "{5A0C2D31-7E44-4B1A-9C6E-2F3B8D4A1E21}";
+        protected readonly string dir = Path.Combine(Path.GetTempPath(), "setup-program-" + Guid.NewGuid().ToString("N"));
+        protected readonly string media;
         readonly System.Collections.Generic.List<Process> started = new System.Collections.Generic.List<Process>();
 
-        public SetupProgramTests()
+        protected SetupRun()
         {
             media = Path.Combine(dir, "media");
             string build = TestPaths.Bin.Substring(Path.Combine(TestPaths.Root, "tests").Length).Trim('/');
@@ -46,19 +45,20 @@ namespace Tests.SetupProgram
             Directory.Delete(dir, true);
         }
 
-        string Store
+        protected string Store
         {
             get { string s = Path.Combine(dir, "msi-store"); return File.Exists(s) ? File.ReadAllText(s) : ""; }
         }
 
-        Process Setup(string args = "")
+        /// <summary>Starts setup.exe (or, given, the copy at exe).</summary>
+        protected Process Setup(string args = "", string exe = null)
         {
             // Each run's trace log is the only one there while it runs.
             string logs = Path.Combine(media, "ArchestrA\\Install");
             if (Directory.Exists(logs))
                 foreach (string log in Directory.GetFiles(logs, "ILog*.log", SearchOption.AllDirectories))
                     File.Delete(log);
-            var info = new ProcessStartInfo("mono", Path.Combine(media, "setup.exe") + " " + args) { UseShellExecute = false, WorkingDirectory = dir };
+            var info = new ProcessStartInfo("mono", "\"" + (exe ?? Path.Combine(media, "setup.exe")) + "\" " + args) { UseShellExecute = false, WorkingDirectory = dir };
             info.EnvironmentVariables["HOME"] = Path.Combine(dir, "home");
             info.EnvironmentVariables["MSI_STORE"] = Path.Combine(dir, "msi-store");
             info.EnvironmentVariables["ACCOUNT_STORE"] = Path.Combine(dir, "accounts");
@@ -68,14 +68,14 @@ namespace Tests.SetupProgram
             return p;
         }
 
-        static int Exit(Process p)
+        protected static int Exit(Process p)
         {
             Assert.True(p.WaitForExit(60000));
             return p.ExitCode;
         }
 
         /// <summary>The trace log of the run (in the media folder, where the setup runs).</summary>
-        string Log
+        protected string Log
         {
             get
             {
@@ -91,7 +91,7 @@ namespace Tests.SetupProgram
         }
 
         /// <summary>Waits until the page is shown, and gives its window.</summary>
-        string Page(string form)
+        protected string Page(string form)
         {
             for (int i = 0; i < 300 && !Log.Contains("Showing form " + form); i++)
                 Thread.Sleep(100);
@@ -100,7 +100,7 @@ namespace Tests.SetupProgram
             return Xdotool("search --onlyvisible --name \"^Sample Product( Setup)?$\"").Split('\n').Last();
         }
 
-        static string Xdotool(string args)
+        protected static string Xdotool(string args)
         {
             using (Process p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true }))
             {
@@ -110,14 +110,14 @@ namespace Tests.SetupProgram
             }
         }
 
-        static void Click(string window, int x, int y)
+        protected static void Click(string window, int x, int y)
         {
             Xdotool("mousemove --window " + window + " " + x + " " + y + " click 1");
             Thread.Sleep(800);
         }
 
         /// <summary>Clicks the shown button of this text (in a dialog whose place may vary).</summary>
-        static void Button(string text)
+        protected static void Button(string text)
         {
             string id = "";
             for (int i = 0; i < 50 && id == ""; i++, Thread.Sleep(100))
@@ -125,20 +125,25 @@ namespace Tests.SetupProgram
             Click(id, 5, 5);
         }
 
-        static void Type(string window, int x, int y, string text)
+        protected static void Type(string window, int x, int y, string text)
         {
             Xdotool("windowfocus --sync " + window);
             Click(window, x, y);
             Xdotool("type --delay 50 '" + text + "'");
         }
 
-        static void Key(string window, string key)
+        protected static void Key(string window, string key)
         {
             Xdotool("windowfocus --sync " + window + " key " + key);
             Thread.Sleep(1500);
         }
 
-        const int NextX = 368, ButtonY = 355;
+        protected const int NextX = 368, ButtonY = 355;
+    }
+
+    [Collection("Installer store")]
+    public class SetupProgramTests : SetupRun
+    {
 
         [Fact]
         public void FreshInstall_GoesThroughThePagesInOrder()
