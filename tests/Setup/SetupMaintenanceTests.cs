@@ -11,7 +11,7 @@ namespace Tests.SetupProgram
     [Collection("Installer store")]
     public class SetupMaintenanceTests : SetupRun
     {
-        const int ModifyY = 101, RemoveY = 257, CheckX = 40, ToolsY = 122, DocsY = 138;
+        const int ModifyY = 101, RemoveY = 257, CheckX = 40, CoreY = 106, ToolsY = 122, DocsY = 138;
 
         [Fact]
         public void Modify_AddsTheFeaturesCheckedAndRemovesThoseUnchecked_AndNoChangeIsSaid()
@@ -25,14 +25,19 @@ namespace Tests.SetupProgram
             Click(arp, 34, ModifyY);
             Click(arp, NextX, ButtonY);
             string tree = Page("MaintFeatureTreeForm");
-            // Nothing changed: the page says so and stays.
+            // Nothing changed, or nothing left checked: the page says so and stays.
             Click(tree, NextX, ButtonY);
-            Assert.NotEqual("", Xdotool("search --onlyvisible --name \"^Sample Product Installation$\""));
+            Assert.Contains("No features were added or removed", Xdotool("search --onlyvisible --name \"\" getwindowname %@"));
+            Button("OK");
+            Click(tree, CheckX, CoreY);
+            Click(tree, CheckX, DocsY);
+            Click(tree, NextX, ButtonY);
+            Assert.Contains("No feature is selected", Xdotool("search --onlyvisible --name \"\" getwindowname %@"));
             Button("OK");
             Assert.DoesNotContain("Creating PrerequisiteForm", Log);
 
+            Click(tree, CheckX, CoreY);
             Click(tree, CheckX, ToolsY);
-            Click(tree, CheckX, DocsY);
             Click(tree, NextX, ButtonY);
             Click(Page("ProcessCompletedForm"), 450, 356);
             Assert.Equal(0, Exit(setup));
