@@ -3,12 +3,12 @@ using System.Data.SqlTypes;
 using System.Diagnostics;
 using ArchestrA;
 using ArchestrA.Core;
-using ArchestrA.Diagnostics;
+using ElleLix.Diagnostics;
 using ArchestrA.RuntimeServices;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
-using ArchestrA.Database.ConnectionManager;
+using ElleLix.Database.ConnectionManager;
 using System.Data;
 using System.Data.SqlClient;
 using System.Runtime.InteropServices; 
@@ -312,7 +312,7 @@ namespace SQLDataRuntimeServer
       Sql_Variant = -150
     }
 
-    private ArchestrA.Database.ConnectionManager.DCMConnectionMgr dcm = ArchestrA.Database.ConnectionManager.DCMConnectionMgr.Instance();
+    private ElleLix.Database.ConnectionManager.DCMConnectionMgr dcm = ElleLix.Database.ConnectionManager.DCMConnectionMgr.Instance();
     private DCMConnection connection;
     private DCMCommand command;
     private DCMCommand queryCommand;

@@ -167,7 +167,7 @@ namespace ArchestrA.RuntimeServices
 			{
 				// Unsupported types give an empty value and a warning rather than an exception.
 				mxValue.Empty();
-				Diagnostics.Logger.LogWarning(String.Format("MxAttribute does not support the datatype: {0} of the supplied SQL object", o.GetType().FullName));
+				ElleLix.Diagnostics.Logger.LogWarning(String.Format("MxAttribute does not support the datatype: {0} of the supplied SQL object", o.GetType().FullName));
 			}
 
 			return mxValue;
