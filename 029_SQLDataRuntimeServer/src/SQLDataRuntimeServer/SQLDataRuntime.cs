@@ -161,9 +161,16 @@ namespace SQLDataRuntimeServer
       {
         if (col.AccessMode == DcmAccess.AccessMode.ReadWrite)
         {
-          MxAttribute value = values[col.Name];
-          col.DbValue = MxAttribute.ObjectFromMxValueWithSpecifiedType(value.MxValue, MxTypeForSqlType(col.DataType));
-          col.DbQuality = aaQuality.FromShort(value.Quality);
+          MxValue value = values[col.Name].MxValue;
+          // An attribute that holds no value gives no value, not yet known.
+          if (value.GetDataType() == MxDataType.MxNoData)
+          {
+            col.DbValue = null;
+            col.DbQuality = new aaQuality(DataQuality.Initializing);
+            continue;
+          }
+          col.DbValue = MxAttribute.ObjectFromMxValueWithSpecifiedType(value, MxTypeForSqlType(col.DataType));
+          col.DbQuality = aaQuality.FromShort(values[col.Name].Quality);
         }
       }
     }
