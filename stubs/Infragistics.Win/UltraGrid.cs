@@ -519,12 +519,16 @@ namespace Infragistics.Win.UltraWinGrid
 
         private void PaintScrollBar(Graphics g, Rectangle bar, bool vertical, int value, int max, int page)
         {
-            g.FillRectangle(SystemBrushes.ScrollBar, bar);
+            g.FillRectangle(SystemBrushes.ControlLight, bar);
             Rectangle less, more, thumb;
             ScrollBarParts(bar, vertical, value, max, page, out less, out more, out thumb);
             ControlPaint.DrawScrollButton(g, less, vertical ? ScrollButton.Up : ScrollButton.Left, max > 0 ? ButtonState.Normal : ButtonState.Inactive);
             ControlPaint.DrawScrollButton(g, more, vertical ? ScrollButton.Down : ScrollButton.Right, max > 0 ? ButtonState.Normal : ButtonState.Inactive);
-            if (max > 0) ControlPaint.DrawButton(g, thumb, ButtonState.Normal);
+            if (max > 0)
+            {
+                g.FillRectangle(SystemBrushes.ControlDark, thumb);
+                ControlPaint.DrawBorder3D(g, thumb, Border3DStyle.Raised);
+            }
         }
 
         private static void ScrollBarParts(Rectangle bar, bool vertical, int value, int max, int page, out Rectangle less, out Rectangle more, out Rectangle thumb)
