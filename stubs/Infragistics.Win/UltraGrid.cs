@@ -334,9 +334,12 @@ namespace Infragistics.Win.UltraWinGrid
             }
             regionRect = area;
             int header = HeaderHeight, total = TotalColumnWidth(), count = rows.Count;
-            showV = ActiveRowScrollRegion.Scrollbar == Scrollbar.Show;
-            showH = false;
-            for (int pass = 0; pass < 2; pass++)
+            // Both: both scroll bars always show; otherwise each shows when its content does not fit (the row
+            // region's Scrollbar Show keeps the vertical one).
+            bool both = DisplayLayout.Scrollbars == Scrollbars.Both;
+            showV = both || ActiveRowScrollRegion.Scrollbar == Scrollbar.Show;
+            showH = both;
+            for (int pass = 0; pass < 2 && !both; pass++)
             {
                 int width = area.Width - (showV ? BarSize : 0), height = area.Height - header - (showH ? BarSize : 0);
                 showH = total > width;
