@@ -154,6 +154,23 @@ namespace Tests.ConfiguratorPart
             Thread.Sleep(700);
         }
 
+        /// <summary>The text of the message box shown over the window (Mono's message box copies it on Ctrl+C).</summary>
+        static string MessageBoxText(string window)
+        {
+            string box = "";
+            for (int i = 0; i < 100 && box == ""; i++, Thread.Sleep(100))
+                box = Xdotool("search --onlyvisible --name \"^Configurator$\"").Split('\n').FirstOrDefault(w => w != window) ?? "";
+            Assert.NotEqual("", box);
+            Xdotool("windowfocus --sync " + box + " key ctrl+c");
+            Thread.Sleep(500);
+            string text = null;
+            Thread clipboard = new Thread(() => text = System.Windows.Forms.Clipboard.GetText());
+            clipboard.SetApartmentState(ApartmentState.STA);
+            clipboard.Start();
+            clipboard.Join();
+            return text;
+        }
+
         [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
         [DllImport("libX11.so.6")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
         [DllImport("libX11.so.6")] static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, IntPtr[] ev);
@@ -230,7 +247,7 @@ namespace Tests.ConfiguratorPart
                 string window = Window("Configurator");
                 Click(window, 64, 40); // unchecks the server feature
                 Click(window, ConfigureX, ButtonY);
-                Thread.Sleep(1500);
+                Assert.Contains("Sample client needs these features configured first: SampleProduct.Server", MessageBoxText(window));
                 Assert.DoesNotContain("Calling Configure", shown.Output);
                 Assert.False(Directory.Exists(settings));
             }

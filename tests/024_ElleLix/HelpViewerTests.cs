@@ -45,12 +45,12 @@ namespace Tests.HelpViewerPart
         public void ShowHelpDocTakesHostPortAndFolderFromTheProductKey()
         {
             TestPaths.IsolateRegistry();
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(HelpViewerConstants.HVRegistry + "ActiveFactory"))
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(HelpViewerConstants.HVRegistry + "SampleHistorian"))
             {
                 key.SetValue(HelpViewerConstants.subKeyHostName, "helphost");
                 key.SetValue(HelpViewerConstants.subKeyHelpPortNumber, "8080");
             }
-            Assert.Equal("https://helphost:8080/Folder/t2/10/11", OpenedLink("t2 ActiveFactory /Folder/ ignored 1"));
+            Assert.Equal("https://helphost:8080/Folder/t2/10/11", OpenedLink("t2 SampleHistorian /Folder/ ignored 1"));
         }
     }
 }
