@@ -175,11 +175,12 @@ namespace ObjectEditorHost
             Editor.Open(obj, obj.ReadOnly);
         }
 
-        /// <summary>The editor writes its values back, and the host saves the object file.</summary>
+        /// <summary>The editor writes its values back, and the host saves the object file unless it is read-only.</summary>
         public void Apply()
         {
             Editor.Apply();
-            Object.Save();
+            if (!Object.ReadOnly)
+                Object.Save();
         }
 
         [STAThread]

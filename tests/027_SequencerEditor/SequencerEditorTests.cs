@@ -328,6 +328,27 @@ namespace Tests.SequencerEditorPart
                     ObjectEditorHost.ObjectFile.Load(s.FilePath).Value("PrgStepProgram"));
             }
         }
+
+        [Fact]
+        public void AReadOnlyObjectIsNeverWrittenBackOnApply()
+        {
+            using (EditorSession s = new EditorSession("Sequencer1.xml"))
+            {
+                File.WriteAllText(s.FilePath, File.ReadAllText(s.FilePath).Replace("<object ", "<object readonly=\"true\" "));
+                string before = File.ReadAllText(s.FilePath);
+                s.Open();
+                EditorSession.Get<TabControl>(s.Editor, "MainTabControl").SelectedIndex = 2;
+                s.WhenModal(select =>
+                {
+                    s.WhenModal(sure => EditorSession.Press(sure, "Yes"));
+                    EditorSession.Press(select, "OK");
+                });
+                EditorSession.Get<Button>(s.Editor, "SettingbtnClear").PerformClick();
+                Assert.Equal("false", s.Object.Value("PrgHaltOnConditionError"));
+                EditorSession.Press(s.Host, "Apply");
+                Assert.Equal(before, File.ReadAllText(s.FilePath));
+            }
+        }
     
         [Fact]
         public void ATypedTimerPresetOutOfItsTimersRangeIsRefused()
