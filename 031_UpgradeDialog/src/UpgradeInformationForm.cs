@@ -33,13 +33,13 @@ namespace UpgradeDialog
 			// Drops the first and last character of the folder attribute; a value shorter than two
 			// characters makes Substring throw.
 			newFile = newFile.Substring(1, newFile.Length - 2);
-			newFile += "\\Redist\\ArchestrA\\DASEngine.dll";
+			newFile = Path.Combine(newFile, "Redist", "ArchestrA", "DASEngine.dll");
 			newDASEngineVer = Installer.GetFileVersion(newFile);
 			RegistryKey archestraKeyDASEng = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ArchestrA");
 			if (archestraKeyDASEng != null)
 			{
 				oldDASEngineVer = archestraKeyDASEng.GetValue("CommonPath", "").ToString();
-				// CommonPath is joined without a separator, so it must end with a backslash for
+				// CommonPath is joined without a separator, so it must end with one for
 				// the file to be found.
 				oldDASEngineVer += "DASEngine.dll";
 			}
@@ -76,7 +76,7 @@ namespace UpgradeDialog
 			string newDDESLVer = "0";
 			java_newFile = install_property_interface.GetInstallAttribute("Install.CurrentXmlFolder");
 			java_newFile = java_newFile.Substring(1, java_newFile.Length - 2);
-			java_newFile += "\\Redist\\ArchestrA\\PlugInDDESL.dll";
+			java_newFile = Path.Combine(java_newFile, "Redist", "ArchestrA", "PlugInDDESL.dll");
 			newDDESLVer = Installer.GetFileVersion(java_newFile);
 			RegistryKey java_archestraKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\ArchestrA");
 			if (java_archestraKey != null)
@@ -112,7 +112,7 @@ namespace UpgradeDialog
 			string newDASMgrVer = "0";
 			newDASMgrFile = install_property_interface.GetInstallAttribute("Install.CurrentXmlFolder");
 			newDASMgrFile = newDASMgrFile.Substring(1, newDASMgrFile.Length - 2);
-			newDASMgrFile += "\\Redist\\ArchestrA\\DAServerManager.dll";
+			newDASMgrFile = Path.Combine(newDASMgrFile, "Redist", "ArchestrA", "DAServerManager.dll");
 			newDASMgrVer = Installer.GetFileVersion(newDASMgrFile);
 			RegistryKey archestraKeyDASMgr = Registry.LocalMachine.CreateSubKey("SOFTWARE\\ArchestrA");
 			if (archestraKeyDASMgr != null)

@@ -14,7 +14,7 @@ namespace Tests.SetupProgram
     /// keys, each step waiting for the page in the setup's trace log.
     /// </summary>
     [Collection("Installer store")]
-    public class SetupProgramTests : IDisposable
+    public partial class SetupProgramTests : IDisposable
     {
         const string Core = "{5A0C2D31-7E44-4B1A-9C6E-2F3B8D4A1E11}", Docs = "{5A0C2D31-7E44-4B1A-9C6E-2F3B8D4A1E21}";
         readonly string dir = Path.Combine(Path.GetTempPath(), "setup-program-" + Guid.NewGuid().ToString("N"));
