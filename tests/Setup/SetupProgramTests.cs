@@ -142,9 +142,8 @@ namespace Tests.SetupProgram
     }
 
     [Collection("Installer store")]
-    public class SetupProgramTests : SetupRun
+    public partial class SetupProgramTests : SetupRun
     {
-
         [Fact]
         public void FreshInstall_GoesThroughThePagesInOrder()
         {
