@@ -1,6 +1,5 @@
 using System;
 using ArchestrA.AlarmGrid.Common.Util;
-using ArchestrA.AlarmGrid.Common.Enum;
 
 namespace ArchestrA.AlarmGrid.Entity.Alarm
 {

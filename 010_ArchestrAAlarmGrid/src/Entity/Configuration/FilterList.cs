@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.IO;
 using ArchestrA.AlarmGrid.Common.Util;
-using ArchestrA.AlarmGrid.Common.Exceptions;
 
 using ArchestrA.Visualization.GraphicLibraryPublic;
 

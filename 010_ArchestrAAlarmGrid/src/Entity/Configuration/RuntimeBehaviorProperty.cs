@@ -1,9 +1,7 @@
 using System;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 using ArchestrA.AlarmGrid.UI.Grid;
-using ArchestrA.AlarmGrid.UI.Grid.Serialization;
 using ArchestrA.AlarmGrid.UI.Grid.Properties;
-using ArchestrA.AlarmGrid.UI.Util;
 
 namespace ArchestrA.AlarmGrid.Entity.Configuration
 {

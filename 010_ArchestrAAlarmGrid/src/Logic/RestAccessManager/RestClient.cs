@@ -8,7 +8,6 @@ using System.IO.Compression;
 using System.Net;
 using ArchestrA.AlarmGrid.Common;
 using ArchestrA.AlarmGrid.Common.Constants;
-using ArchestrA.AlarmGrid.Common.Constants.History;
 using ArchestrA.AlarmGrid.Common.Log;
 using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.AlarmGrid.Entity.Alarm;
@@ -19,7 +18,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Bson;
 using System.Web.Script.Serialization;
 using ArchestrA.AlarmGrid.Common.Localization;
-using ArchestrA.AlarmGrid.Entity.Plugin.Columns;
 
 namespace ArchestrA.AlarmGrid.Logic.RestAccessManager
 {

@@ -1,7 +1,6 @@
 using System;
 
 using ArchestrA.AlarmGrid.UI.Grid;
-using ArchestrA.AlarmGrid.UI.UIUtil;
 
 namespace ArchestrA.AlarmGrid.UI.Action
 {

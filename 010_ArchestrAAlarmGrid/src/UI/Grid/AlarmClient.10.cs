@@ -1,21 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ArchestrA.AlarmGrid.AlarmControl;
 using ArchestrA.AlarmGrid.UI.Grid;
 using System.Xml.Serialization;
 using System.Data;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 using System.ComponentModel;
-using ArchestrA.Visualization.ExpressionExecution;
 using System.Diagnostics;
 
 using ArchestrA.AlarmGrid.UI.Grid.Properties;
 using ArchestrA.AlarmGrid.UI.Grid.GridManager;
 using ArchestrA.HistClient.Database;
 using ArchestrA.AlarmGrid.Common;
-using ArchestrA.HistClient.DataProvider;
-using ArchestrA.HistClient.DataProvider.Alarm;
 using System.Threading;
 using ArchestrA.AlarmGrid.Entity.Alarm;
 using ArchestrA.AlarmGrid.Common.Constants;

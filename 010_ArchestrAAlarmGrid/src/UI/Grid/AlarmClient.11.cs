@@ -4,7 +4,6 @@ using System.Drawing.Design;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using AlarmMgrDataProviderCOM;
-using ArchestrA.AlarmGrid.UI.Utility;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 
 namespace ArchestrA.AlarmGrid.UI.Grid

@@ -10,22 +10,15 @@ using System.Collections.Concurrent;
 
 using ArchestrA.Visualization.GraphicLibraryPublic;
 using ArchestrA.AlarmGrid.Common.Constants;
-using ArchestrA.AlarmGrid.Common.Entity;
 using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.AlarmGrid.Entity;
 using ArchestrA.AlarmGrid.Entity.Configuration;
-using ArchestrA.AlarmGrid.UI.Grid.Components;
-using ArchestrA.AlarmGrid.UI.Grid.Decorator;
-using ArchestrA.AlarmGrid.UI.Grid.Notification;
 using ArchestrA.AlarmGrid.UI.Grid.Properties;
-using ArchestrA.AlarmGrid.UI.Grid.Properties.Dialog;
 using ArchestrA.HistClient.UI;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
-using ArchestrA.AlarmGrid.UI.Shared.Constants;
 
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win;
-using Infragistics.Shared;
 
 using SortOrder = ArchestrA.AlarmGrid.UI.Grid.Properties.SortOrder;
 

@@ -5,22 +5,15 @@ using System.Net.NetworkInformation;
 using ArchestrA.AlarmGrid.Entity;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 
-using ArchestrA.VisualizationHelpers.SmartCard;
-using ArchestrA.Visualization.GraphicLibrary.SmartSymbols;
-using ArchestrA.VisualizationHelpers.SmartContext;
-using ArchestrA.Scripting;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using ArchestrA.Visualization.GraphicLibrary;
 using System.ComponentModel;
 using System.Drawing;
 using ArchestrA.AlarmGrid.Common.Util;
-using ArchestrA.AlarmGrid.Database;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Entity.Configuration;
-using ArchestrA.Service.aaHistClientTimeRangePicker;
 using System.Xml;
 using ArchestrA.AlarmGrid.Common;
 using Newtonsoft.Json.Linq;

@@ -12,22 +12,12 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using ArchestrA.AlarmGrid.Common;
 using ArchestrA.AlarmGrid.Common.Util;
-using ArchestrA.AlarmGrid.Engine.StartUp;
 using ArchestrA.AlarmGrid.Entity.Configuration;
-using ArchestrA.AlarmGrid.Entity.Data;
 using ArchestrA.AlarmGrid.UI.Grid.GridManager;
 using ArchestrA.AlarmGrid.UI.Grid.Properties;
 using ArchestrA.AlarmGrid.UI.PropertyControl;
-using ArchestrA.AlarmGrid.UI.QueryDialog;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
-using ArchestrA.AlarmGrid.UI.Shared.Wizard;
-using ArchestrA.AlarmGrid.UI.StatusBar;
-using ArchestrA.AlarmGrid.Utilities;
 using ArchestrA.Visualization.GraphicLibraryPublic;
-using ArchestrA.SmartCard;
-using LocIso.RuntimeClient.Controller;
-using LocIso.RuntimeClient.Resources;
-using LocIso.RuntimeClient.Services;
 
 namespace ArchestrA.AlarmGrid.UI.Grid
 {

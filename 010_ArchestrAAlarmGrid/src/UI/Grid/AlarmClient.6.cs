@@ -1,18 +1,13 @@
 namespace ArchestrA.AlarmGrid.UI.Grid
 {
     using ArchestrA;
-    using ArchestrA.AlarmDataProvider;
-    using ArchestrA.AlarmGrid.Adapters;
     using ArchestrA.AlarmGrid.Common.Constants;
     using ArchestrA.AlarmGrid.Common.Log;
     using ArchestrA.AlarmGrid.Common.Util;
     using ArchestrA.AlarmGrid.Entity;
     using ArchestrA.AlarmGrid.Entity.Configuration;
-    using ArchestrA.AlarmGrid.UI.Configuration;
-    using ArchestrA.AlarmGrid.UI.Dialog;
     using ArchestrA.AlarmGrid.UI.PropertyControl;
     using ArchestrA.AlarmGrid.UI.Shared.Util;
-    using ArchestrA.AlarmGrid.UI.Subscription;
     using ArchestrA.AlarmGrid.UI.UnredoEntity;
     using ArchestrA.Visualization.GraphicLibraryPublic;
     using System;

@@ -3,50 +3,27 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
-using ArchestrA.Core.Security;
 
-using ArchestrA.AOFramework.Utils.DateUtil;
 
-using ArchestrA.AlarmGrid.BaseTypes.FENTEVEX;
 using ArchestrA.AlarmGrid.Common;
-using ArchestrA.AlarmGrid.Common.FastScript;
 using ArchestrA.AlarmGrid.Common.Util;
-using ArchestrA.AlarmGrid.Common.Web;
-using ArchestrA.AlarmGrid.Datastore;
 using ArchestrA.AlarmGrid.Entity;
 using ArchestrA.AlarmGrid.Entity.Configuration;
 using ArchestrA.AlarmGrid.Entity.Filter;
-using ArchestrA.AlarmGrid.UI.EntityConvert;
 using ArchestrA.AlarmGrid.UI.Grid.GridManager;
-using ArchestrA.AlarmGrid.UI.Grid.GridManager.ServerFirstConnecting;
-using ArchestrA.AlarmGrid.UI.Grid.GridManager.ServerChanged;
-using ArchestrA.AlarmGrid.UI.Grid.Logtracking;
 using ArchestrA.AlarmGrid.UI.Grid.Properties;
-using ArchestrA.AlarmGrid.UI.Grid.Wizards;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
-using ArchestrA.AlarmGrid.UI.Shared.Web;
-using ArchestrA.BaseTypes.Datastore;
-using ArchestrA.Framework.application.Services;
-using ArchestrA.Framework.Services.Logging.Client;
-using com = ArchestrA.GRAccess;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using Infragistics.Win.UltraWinGrid.ExcelExport;
 
 using ArchestrA.Visualization.GraphicLibraryPublic;
-using ArchestrA.AlarmGrid.UI.Grid.PopupMenu;
 
-using ArchestrA.Visualization.ScriptResolver.BaseTypes;
 using System.Net;
 using System.Diagnostics;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net.Sockets;
-using Alarm.Common;
-using ArchestrA.Common;
-using ArchestrA.AlarmGrid.UI.Grid.GridManager.GridConnectionHealthMonitoring;
-using ArchestrA.Framework.UI.Services.ViewApp;
 
 namespace ArchestrA.AlarmGrid.UI.Grid
 {

@@ -9,35 +9,20 @@ using System.Runtime.Remoting.Messaging;
 using System.Windows.Forms;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 using Infragistics.Win;
-using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
 using Microsoft.Win32;
 using ArchestrA.AlarmGrid.Common;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Log;
-using ArchestrA.AlarmGrid.Common.Security;
 using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.AlarmGrid.Entity.Alarm;
-using ArchestrA.AlarmGrid.Entity.AppState;
 using ArchestrA.AlarmGrid.Entity.Configuration;
-using ArchestrA.AlarmGrid.Entity.Context;
 using ArchestrA.AlarmGrid.Entity.Filter;
-using ArchestrA.AlarmGrid.Logic.Alarm;
-using ArchestrA.AlarmGrid.Logic.AppState;
-using ArchestrA.AlarmGrid.Logic.Config;
-using ArchestrA.AlarmGrid.Logic.Context;
 using ArchestrA.AlarmGrid.Logic.RestAccessManager;
-using ArchestrA.AlarmGrid.UI.Dialog.FilterEditor;
-using ArchestrA.AlarmGrid.UI.Grid.ColumnManagerUI;
 using ArchestrA.AlarmGrid.UI.Grid.GridManager;
-using ArchestrA.AlarmGrid.UI.Grid.SortManagerUI;
-using ArchestrA.AlarmGrid.UI.Grid.TimeFormatManagerUI;
-using ArchestrA.AlarmGrid.UI.Grid.TimeSelectorManagerUI;
-using ArchestrA.AlarmGrid.UI.Shared.Data.DataBinding;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 using ArchestrA.HistClient.Database;
 using ArchestrA.HistClient.UI;
-using ArchestrA.HistClient.UI.AlarmControl;
 
 namespace ArchestrA.AlarmGrid.UI.Grid
 {

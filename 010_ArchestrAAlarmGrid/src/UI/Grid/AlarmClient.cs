@@ -19,7 +19,7 @@ using ArchestrA.AlarmGrid.UI.Grid.Methods;
 using ArchestrA.AlarmGrid.Entity.Alarm;
 using ArchestrA.AlarmGrid.Common.Localization;
 using ArchestrA.HistClient.Database;
-using ArchestrA.HistClient.Util;
+using ElleLix.HistClient.Util;
 using AlarmMgrDataProviderCOM;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 using ArchestrA.AlarmGrid.UI.UnredoEntity;

@@ -13,11 +13,9 @@ namespace ArchestrA.AlarmGrid.UI.Grid
     using ArchestrA.AlarmGrid.Common;
     using ArchestrA.AlarmGrid.Common.Constants;
     using ArchestrA.AlarmGrid.Entity.Alarm;
-    using ArchestrA.AlarmGrid.Entity.Common;
     using ArchestrA.AlarmGrid.Entity.Configuration;
     using ArchestrA.AlarmGrid.Logic.AlarmManager;
     using ArchestrA.AlarmGrid.UI.Shared;
-    using ArchestrA.AlarmGrid.UI.Shared.Dialog;
     using ArchestrA.AlarmGrid.UI.Shared.Util;
     using ArchestrA.Visualization.GraphicLibraryPublic;
 

@@ -1,6 +1,5 @@
 using System;
 using ArchestrA.Visualization.GraphicLibraryPublic;
-using ArchestrA.Visualization.GraphicLibraryPublic.Utilities;
 
 
 namespace ArchestrA.AlarmGrid.UI.Grid

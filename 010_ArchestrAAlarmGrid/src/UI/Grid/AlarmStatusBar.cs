@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Text;
 using System.Windows.Forms;
-using ArchestrA.HistClient.Util;
+using ElleLix.HistClient.Util;
 using ArchestrA.AlarmGrid.Properties;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Util;
@@ -825,7 +825,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         private ToolStripStatusLabel LblDBInfoStatus;
         private ToolStripStatusLabel LblServerStatus;
         private ToolStripStatusLabel lblAlarmMode;
-        private ArchestrA.HistClient.Util.aaTimeZone m_TimeZone;
+        private ElleLix.HistClient.Util.aaTimeZone m_TimeZone;
         private ToolStripStatusLabel LblQueryName;
         private ToolTip toolTip1;
         private StatusStrip statusStrip1;

@@ -10,8 +10,6 @@ using System.Globalization;
 using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 using ArchestrA.AlarmGrid.UI.CommonControl;
-using ArchestrA.AlarmGrid.Logic.AlarmData;
-using ArchestrA.AlarmGrid.DataProvider.ConfigConnection;
 using ArchestrA.Security;
 
 namespace ArchestrA.AlarmGrid.UI.PopupWindow

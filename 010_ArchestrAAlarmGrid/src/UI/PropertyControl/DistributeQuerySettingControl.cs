@@ -7,7 +7,6 @@ using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.AlarmGrid.UI.Shared;
 using ArchestrA.AlarmGrid.UI.UnredoEntity;
 using ArchestrA.AlarmGrid.Common.Exception;
-using ArchestrA.AlarmGrid.UI.QueryDialog.Logic;
 using ArchestrA.AlarmGrid.Entity.Configuration;
 using ArchestrA.AlarmGrid.Common.Constants;
 

@@ -13,7 +13,6 @@ using ArchestrA.AlarmGrid.Common.Exception;
 using Reflection = System.Reflection;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 using ArchestrA.AlarmGrid.Entity.Configuration;
-using ArchestrA.AlarmGrid.Enum;
 using ArchestrA.AlarmGrid.UI.Grid;
 using ArchestrA.AlarmGrid.UI.CommonControl;
 

@@ -3,7 +3,6 @@ using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.AlarmGrid.Entity.Alarm;
 using ArchestrA.AlarmGrid.Entity.Configuration;
 using ArchestrA.AlarmGrid.Logic.AlarmManager;
-using ArchestrA.AlarmGrid.Services.Logging;
 using ArchestrA.AlarmGrid.UI.Grid.GridManager;
 using Infragistics.Win.UltraWinGrid;
 using System;

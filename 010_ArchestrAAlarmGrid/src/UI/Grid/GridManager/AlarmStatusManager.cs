@@ -1,15 +1,11 @@
 using System;
 
 using ArchestrA.HistClient.Database;
-using ArchestrA.AlarmGrid.Engine;
-using ArchestrA.AlarmGrid.LangResource;
 using ArchestrA.AlarmGrid.Common;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.AlarmGrid.Entity;
 using ConfigEntity = ArchestrA.AlarmGrid.Entity.Configuration;
-using ArchestrA.AlarmGrid.Entity.DataResult;
-using ArchestrA.AlarmGrid.Entity.DataContext;
 
 using Infragistics.Win.UltraWinGrid;
 

@@ -11,13 +11,11 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
     using System.Text;
     using Entity.Alarm;
     using Entity.Configuration;
-    using Logic.DataManager;
     using Logic.RuleManager;
     using Common;
     using Common.Constants;
     using Shared.Util;
     using Infragistics.Win.UltraWinGrid;
-    using ArchestrA.AlarmGrid.Logic.ScriptManager;
     using System.Data;
     using System.Net;
 

@@ -6,11 +6,9 @@ using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.AlarmGrid.Entity.Alarm;
 using ArchestrA.AlarmGrid.Entity.Configuration;
-using ArchestrA.AlarmGrid.Logic.DataManager;
 using ArchestrA.AlarmGrid.Logic.RuleManager;
 using ArchestrA.AlarmGrid.UI.Shared;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
-using ArchestrA.AlarmGrid.UI.Grid.AlarmBehavior.Level;
 
 #endregion
 

@@ -3,33 +3,18 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Globalization;
 
-using ArchestrA.HistClient.TimeRangePicker;
 using ArchestrA.HistClient.Database;
 using ArchestrA.HistClient.UI;
-using ArchestrA.AlarmGrid.LangResource;
-using ArchestrA.AlarmGrid.UI.Grid.TimeManager;
-using ArchestrA.AlarmGrid.Engine;
-using ArchestrA.EEEntity;
-using ArchestrA.AlarmGrid.Entity.DataContext;
 using ArchestrA.AlarmGrid.Entity.Alarm;
-using ArchestrA.AlarmGrid.Entity.Common;
-using MsgBox = ArchestrA.AlarmGrid.Entity.MessageBoxDataValue.MessageBoxValue;
 using ArchestrA.AlarmGrid.Common.Util;
 
 using Infragistics.Win.UltraWinGrid;
-using Infragistics.Shared;
-using Infragistics.Win.UltraWinEditors;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 using ArchestrA.AlarmGrid.Entity;
-using ArchestrA.AlarmGrid.Engine.Util;
 using Infragistics.Win;
 using ArchestrA.AlarmGrid.UI.Shared;
-using ArchestrA.AlarmGrid.UI.Grid.QueryManager;
-using ArchestrA.AlarmGrid.Engine.DataAccess.DAO.Common;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common;
-using ArchestrA.AlarmGrid.UI.Grid.CustomizeColumnManager;
-using ArchestrA.AlarmGrid.Entity.DataResult;
 
 namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
 {

@@ -10,12 +10,10 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
 	using ArchestrA.AlarmGrid.Entity.Alarm;
 	using ArchestrA.AlarmGrid.Entity.Configuration;
 	using ArchestrA.AlarmGrid.Logic.AlarmManager;
-	using ArchestrA.Visualization.UILogic.Common;
 	
 
 
 	using Infragistics.Win.UltraWinGrid;
-	using Infragistics.Shared;
 
 	/// <summary>
 	/// Shelves alarms shown in the grid and stamps each one with the comment and the operator

@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.UI.Action;
-using ArchestrA.AlarmGrid.UI.Grid.Editor;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 
 namespace ArchestrA.AlarmGrid.UI.Grid.Properties

@@ -1,7 +1,6 @@
 using ArchestrA.AlarmGrid.Common.Util;
 using System;
 using ArchestrA.AlarmGrid.Common.Constants;
-using ArchestrA.AlarmGrid.Databases.DataManagement;
 
 namespace ArchestrA.AlarmGrid.UI.Grid.Properties
 {

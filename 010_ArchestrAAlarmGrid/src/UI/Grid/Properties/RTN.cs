@@ -2,7 +2,6 @@ using System.Drawing;
 using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.UI.Action;
-using ArchestrA.AlarmGrid.UI.Grid.Editor;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 using System.Xml;
 using System.Xml.Serialization;

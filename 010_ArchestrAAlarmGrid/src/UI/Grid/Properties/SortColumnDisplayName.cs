@@ -2,8 +2,6 @@ using ArchestrA.AlarmGrid.Entity.Configuration;
 using System.ComponentModel;
 using System.Windows.Forms.Design;
 using System.Windows.Forms;
-using ArchestrA.AlarmGrid.GraphicUtil;
-using ToDesign = ArchestrA.AlarmGrid.Common.Constants.TraceMessageSource.UITypeEditors;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Util;
 

@@ -2,14 +2,13 @@ namespace ArchestrA.AlarmGrid.UI.Grid.Properties
 {
     using System;
     using ArchestrA.HistClient.Database;
-    using ArchestrA.HistClient.Util;
+    using ElleLix.HistClient.Util;
     using System.ComponentModel;
     using System.Drawing.Design;
     using System.Linq;
     using ArchestrA.AlarmGrid.UI.Grid;
     using ArchestrA.AlarmGrid.Common.Util;    
     using ArchestrA.AlarmGrid.Common.Constants;
-    using ArchestrA.AlarmGrid.Common.Logger;
 
     /// <summary>
     /// Time zone for historical alarms. The property shows and accepts display names; the setter
