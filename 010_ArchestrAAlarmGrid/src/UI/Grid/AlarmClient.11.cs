@@ -8,7 +8,6 @@ using ArchestrA.Visualization.GraphicLibraryPublic;
 
 namespace ArchestrA.AlarmGrid.UI.Grid
 {
-    [ToolboxItem(typeof(FENTEVEXToolboxItem))]
     public partial class AlarmClient : UserControl, INotifyPropertyChanged, IWellKnownClientControl, IRuntimeEvents, IExpressionDataChangeCallback, IUndoRedo
     {
         /// <summary>

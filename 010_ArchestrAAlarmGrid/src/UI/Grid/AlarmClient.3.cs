@@ -23,7 +23,6 @@ using ArchestrA.Security;
 
 namespace ArchestrA.AlarmGrid.UI.Grid
 {
-    [System.ComponentModel.ToolboxItem(typeof(FENTEVEXToolboxItem))]
     public partial class AlarmClient : System.Windows.Forms.UserControl, System.ComponentModel.INotifyPropertyChanged, IWellKnownClientControl, IRuntimeEvents, IExpressionDataChangeCallback, IUndoRedo
     {
         private void SetSelectState()
@@ -332,11 +331,6 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             this.OnDoubleClick(e);
         }
 
-        class HistoryBlocksDB
-        {
-            public string Error;
-            public string historianPartner;
-        }
         private HistoryBlocksDB CheckHistoryBlocksConnectionAsync(string domain, string server, string dbName, string userName, string password, SQLServerAuthenticationMode authenticationMode)
         {
             lock (lockobj)
@@ -379,13 +373,6 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             }
         }
         
-        class SQLDB
-        {
-            public bool IsCreateViewSuccess;
-            public SQLMode sqlMode;
-            public string historianPartner;
-            public bool IsDbExist;
-        }
         private SQLDB CheckSQLConnectionAndViewAsync(string domain, string server, string dbName, string userName, string password, SQLServerAuthenticationMode authenticationMode)
         {
             lock (lockobj)

@@ -753,11 +753,11 @@ namespace ArchestrA.AlarmGrid.UI.Grid
 
             StopTimer();
 
-            // shutDownEvent is raised only after subscriptions and timers are released, so
+            // ShutDown is raised only after subscriptions and timers are released, so
             // listeners see a control that is already stopped.
-            if (shutDownEvent != null)
+            if (ShutDown != null)
             {
-                shutDownEvent.Invoke();
+                ShutDown.Invoke();
             }
         }
 
@@ -798,7 +798,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         void IRuntimeEvents.OnStartup()
         {
             // System subscriptions, the operator subscription and the column detail control are
-            // created only at run time. In design mode, only readyEvent fires.
+            // created only at run time. In design mode, only Startup fires.
             if (!this.DesignTimeMode)
             {
                 CreateSystemSubscription("Intouch:$Operator");
@@ -813,11 +813,11 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 columnsDetailsControl.GridControl = this;
             }
 
-            // readyEvent is raised after run-time setup, so listeners can use the operator
+            // Startup is raised after run-time setup, so listeners can use the operator
             // subscriptions and the column detail control.
-            if (readyEvent != null)
+            if (Startup != null)
             {
-                readyEvent.Invoke();
+                Startup.Invoke();
             }
         }
         #endregion Implement IRuntimeEvents

@@ -989,7 +989,6 @@ namespace ArchestrA.AlarmGrid.UI.Grid
 		#endregion
         
         #region REST
-        bool bRetrieveUsingREST;
         internal bool RetrieveUsingREST
         {
             get { return bRetrieveUsingREST; }
@@ -1003,7 +1002,6 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 }
             }
         }
-        bool isRESTflagChanged = true;
         internal bool IsRESTflagChanged
         {
             get { return isRESTflagChanged; }

@@ -333,21 +333,21 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         /// </summary>
         private void TriggerNewAlarmEvent()
         {
-            if (r != null)
+            if (NewAlarm != null)
             {
                 // ContinueTiger raises the handler for every batch that adds a passing alarm;
                 // TrigerOnce raises it only until isNewAlarmTriggered is set, and nothing in this
                 // method resets that flag.
                 if (NewAlarmEventMode == Int32.Parse(Common.Constants.NewAlarmEventMode.ContinueTiger.ToString("d")))
                 {
-                    r();
+                    NewAlarm();
                 }
                 else if (NewAlarmEventMode == Int32.Parse(Common.Constants.NewAlarmEventMode.TrigerOnce.ToString("d")))
                 {
                     if (!isNewAlarmTriggered)
                     {
                         isNewAlarmTriggered = true;
-                        r();
+                        NewAlarm();
                     }
                 }
             }

@@ -39,26 +39,6 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         /// <param name="alarmList">The alarm list.</param>
         public delegate void GetAlarmsCompleteDelegate(List<Alarm> alarmList);
 
-        /// <summary>
-        /// Event declares if a new alarm occured that is shown in the
-        /// alarm grid.
-        /// </summary>
-        public delegate void NewAlarmDelegate();
-        
-        /// <summary>
-        /// event is called if new alarms are added to the grid with settings in the Alarm control properties
-        /// </summary>
-        public delegate void OnChangeDelegate();
-
-        /// <summary>
-        /// Event declares if the startup procedure is finished.
-        /// </summary>
-        public delegate void StartUpDelegate();
-
-        /// <summary>
-        /// Event declares if the control is shuting down.
-        /// </summary>
-        public delegate void ShutdownDelegate();
 
         /// <summary>
         /// The delegate to get the current alarms.
