@@ -282,7 +282,7 @@ namespace ArchestrA.AlarmGrid.Entity.Configuration
 
         public object Clone()
         {
-            WTSUtil.WriteLog(ArchestrA.AlarmGrid.Common.Util.DateUtil.GetLocalCurrentTime().ToString() + " before FilterProperty.Clone()");
+            WTSUtil.WriteLog(ElleLix.Common.Util.DateUtil.GetLocalCurrentTime().ToString() + " before FilterProperty.Clone()");
             // The new property starts with its own filters, and each one is then replaced with a
             // copy of this one's filter. A null default would be filled on this object, not on the
             // copy, but the getter never returns null.
@@ -293,7 +293,7 @@ namespace ArchestrA.AlarmGrid.Entity.Configuration
             if (FavoriteFilters == null)
                 fp.FavoriteFilters = new FilterList(m_columns);
             else fp.FavoriteFilters = (FilterList)FavoriteFilters.Clone();
-            WTSUtil.WriteLog(ArchestrA.AlarmGrid.Common.Util.DateUtil.GetLocalCurrentTime().ToString() + " after FilterProperty.Clone()");
+            WTSUtil.WriteLog(ElleLix.Common.Util.DateUtil.GetLocalCurrentTime().ToString() + " after FilterProperty.Clone()");
             return fp;
         }
 

@@ -4,6 +4,7 @@ using AlarmMgrDataProviderCOM;
 using ArchestrA.AlarmGrid.Entity.Alarm;
 using System.Net;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.Common.Exception;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.UI.Shared.Util;

@@ -10,6 +10,7 @@ using ArchestrA.AlarmGrid.Common;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Log;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.Entity.Alarm;
 using ArchestrA.AlarmGrid.Entity.Configuration;
 using ArchestrA.AlarmGrid.UI.Grid.GridManager;

@@ -17,6 +17,7 @@ using ArchestrA.AlarmGrid.Entity.Alarm;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.UI.Shared.Context;
 using ArchestrA.AlarmGrid.UI.Shared;
 

@@ -1,6 +1,7 @@
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Log;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.Entity.Configuration;
 using ArchestrA.AlarmGrid.UI.Grid.Properties;
 using ArchestrA.AlarmGrid.UI.Shared.Util;

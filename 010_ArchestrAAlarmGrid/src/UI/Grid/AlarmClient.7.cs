@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 using ArchestrA.AlarmGrid.Common;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.Entity;
 using ArchestrA.AlarmGrid.Entity.Configuration;
 using ArchestrA.AlarmGrid.Entity.Filter;

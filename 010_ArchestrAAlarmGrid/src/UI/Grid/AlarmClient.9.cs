@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 using ArchestrA.AlarmGrid.UI.Grid.GridManager;
 using ArchestrA.AlarmGrid.Logic.AlarmManager;

@@ -6,6 +6,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.Threading;
 using ArchestrA.AlarmGrid.Common.Constants;
+using ElleLix.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.AlarmGrid.UI.Action;
 using ArchestrA.AlarmGrid.UI.PropertyControl;

@@ -8,6 +8,7 @@ using ElleLix.HistClient.Util;
 using ArchestrA.AlarmGrid.Properties;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 
 
 namespace ArchestrA.AlarmGrid.UI.Grid

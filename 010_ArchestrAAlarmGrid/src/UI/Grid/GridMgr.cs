@@ -7,7 +7,9 @@ using Infragistics.Win.UltraWinGrid;
 
 using ArchestrA.AlarmGrid.Common;
 using ArchestrA.AlarmGrid.Common.Constants;
+using ElleLix.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.Entity.Alarm;
 using ArchestrA.AlarmGrid.Entity.Configuration;
 using ArchestrA.AlarmGrid.Logic.AlarmManager;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ArchestrA.AlarmGrid.Common.Exception;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.UI.Grid;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 using ArchestrA.AlarmGrid.UI.UnredoEntity;

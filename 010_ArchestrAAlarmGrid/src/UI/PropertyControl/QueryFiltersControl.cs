@@ -81,7 +81,7 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
             filterListBindingSource.DataSource = m_Filters;
             dgQueryFilters.Refresh();
             if (m_Filters != null)
-                ArchestrA.AlarmGrid.Common.Util.WTSUtil.WriteLog(ArchestrA.AlarmGrid.Common.Util.DateUtil.GetLocalCurrentTime().ToString() + " Bind Query Filter Count=" + m_Filters.Count.ToString());
+                ArchestrA.AlarmGrid.Common.Util.WTSUtil.WriteLog(ElleLix.Common.Util.DateUtil.GetLocalCurrentTime().ToString() + " Bind Query Filter Count=" + m_Filters.Count.ToString());
             enableDelete();
         }
 

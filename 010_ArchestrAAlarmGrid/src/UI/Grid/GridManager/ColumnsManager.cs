@@ -15,6 +15,7 @@ using ArchestrA.SmartCardAL;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.UI.Shared;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.Common.Exception;
 
 namespace ArchestrA.AlarmGrid.UI.Grid.GridManager

@@ -3,6 +3,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid.Properties
     using System;
     using ArchestrA.AlarmGrid.Common.Constants;
     using ArchestrA.AlarmGrid.Common.Util;
+    using ElleLix.Common.Util;
     using ArchestrA.HistClient.UI;
     using ArchestrA.HistClient.Database;
     using ArchestrA.AlarmGrid.UI.Grid;

@@ -8,6 +8,11 @@ namespace ElleLix.AlarmGrid.Common.Constants
         GalletoFormat, 
         NETFormat,
         Error,
-        Empty
+        Empty,
+        // The names the alarm grid uses: the user-defined format is the %-token format, DotNet2 the .NET one,
+        // CurrentTime the type before either is chosen.
+        UserDefined = GalletoFormat,
+        DotNet2 = NETFormat,
+        CurrentTime = Empty
     }
 }
