@@ -1,0 +1,17 @@
+using System;
+
+namespace ArchestrA.AlarmGrid.Common.Util
+{
+    /// <summary>Conversion of the values of a REST event page (BSON values) to the type a column needs.</summary>
+    public static class EventExtensions
+    {
+        public static T ConvertTo<T>(object value)
+        {
+            if (value is T)
+                return (T)value;
+            if (typeof(T) == typeof(DateTime) && value is string)
+                return (T)(object)DateTime.Parse((string)value, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind);
+            return (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using System.Windows.Forms;
+
+namespace ArchestrA.AlarmGrid.UI.Shared.Util
+{
+    /// <summary>The grid's log entries (through the suite's log) and its message boxes.</summary>
+    public static class MessageUtil
+    {
+        private const string Caption = "Alarm Client";
+
+        public static void LogTraceMessage(string message)
+        {
+            ElleLix.Diagnostics.Logger.LogTrace(message);
+        }
+
+        public static void LogInfoMessage(string message)
+        {
+            ElleLix.Diagnostics.Logger.LogInfo(message);
+        }
+
+        public static void LogWarningMessage(string message)
+        {
+            ElleLix.Diagnostics.Logger.LogWarning(message);
+        }
+
+        public static void LogErrorMessage(string message)
+        {
+            ElleLix.Diagnostics.Logger.LogError(message);
+        }
+
+        public static void LogCustom(int flag, string message)
+        {
+            ElleLix.Diagnostics.Logger.LogCustom(flag, message);
+        }
+
+        public static void DisplayErrorMessage(string message)
+        {
+            LogErrorMessage(message);
+            MessageBox.Show(message, Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        public static void DisplayErrorDialog(string message)
+        {
+            DisplayErrorMessage(message);
+        }
+
+        public static void ShowErrorMessage(string message)
+        {
+            DisplayErrorMessage(message);
+        }
+
+        public static void DisplayInfoMessage(string message)
+        {
+            MessageBox.Show(message, Caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        public static DialogResult DisplayYesNoMessage(string message, string caption)
+        {
+            return MessageBox.Show(message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+        }
+
+        public static DialogResult DisplayYesNoCancelMessage(IWin32Window owner, string message, string caption)
+        {
+            return MessageBox.Show(owner, message, caption, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+        }
+    }
+}
