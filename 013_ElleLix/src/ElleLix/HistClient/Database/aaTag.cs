@@ -762,6 +762,13 @@ namespace ElleLix.HistClient.Database
 
     }
 
+    // Tag list rows name the interpolation column: InterpolationType (HTTP server) or AnalogInterpolationType.
+    internal void AdditionalReadFields(DataRowView row, Version9AdditionalFields fields)
+    {
+      DataColumnCollection columns = row.DataView.Table.Columns;
+      AdditionalReadFields(row, columns.IndexOf(columns.Contains("InterpolationType") ? "InterpolationType" : "AnalogInterpolationType"));
+    }
+
     public Collection<ReplicationTags> ReplicationTagsList
     {
       get

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 using System.Data;
+using ElleLix.HistClient.Database;
 
 namespace ArchestrA.HistClient.Database
 {
@@ -159,7 +160,7 @@ namespace ArchestrA.HistClient.Database
          // creation, so a later change to ServerName does not reach an existing instance.
          if (m_svrDCM == null) {
             System.Reflection.AssemblyName aName = new System.Reflection.AssemblyName("quaviTroDataAccess, Version=5.0.0.0, Culture=neutral, PublicKeyToken=7ebd82b507d9e10c");
-            m_svrDCM = aaServerFactory.Create(aName, "ArchestrA.HistClient.Database.quaviTroDataAccess", serverName) as IServerDCM2;
+            m_svrDCM = aaServerFactory.Create(aName, "ElleLix.HistClient.Database.quaviTroDataAccess", serverName) as IServerDCM2;
             if (m_svrDCM != null)
             {
                // Completion handlers are attached only when the object is first created, so each
