@@ -7,10 +7,15 @@
  * comes from the terminal, the cursor position is asked of it (ESC[6n), and writing moves the cursor with
  * ESC[row;colH. A descriptor that is no terminal (output sent to a file or a pipe) is no console, and the
  * calls fail as they do on Windows for a redirected handle.
+ *
+ * GetProfileString reads the user's profile (Windows' win.ini): a plain file of "[section]" lines and
+ * "key=value" lines, named by the environment variable WIN_INI, else $HOME/.win.ini.
  */
 #include <stdint.h>
 #include <stdio.h>
+#include <stdlib.h>
 #include <string.h>
+#include <strings.h>
 #include <sys/ioctl.h>
 #include <sys/select.h>
 #include <termios.h>
@@ -128,4 +133,49 @@ intptr_t SetConsoleCursorPosition(void *hConsoleOutput, COORD dwCursorPosition)
 {
     int fd = console_fd(hConsoleOutput);
     return fd >= 0 && move_cursor(fd, dwCursorPosition);
+}
+
+/* Copies the value of key in section (names in any case) of the profile file, else the default; returns
+   the characters copied, the value cut to fit size - 1. */
+unsigned int GetProfileString(const char *lpAppName, const char *lpKeyName, const char *lpDefault,
+                              char *lpReturnedString, unsigned int nSize)
+{
+    char path[4096], line[1024], *value = NULL;
+    const char *env = getenv("WIN_INI");
+    int in_section = 0;
+    FILE *file;
+    size_t len;
+
+    if (env && *env)
+        snprintf(path, sizeof path, "%s", env);
+    else
+        snprintf(path, sizeof path, "%s/.win.ini", getenv("HOME") ? getenv("HOME") : ".");
+    file = fopen(path, "r");
+    while (file && !value && fgets(line, sizeof line, file)) {
+        char *end = line + strcspn(line, "\r\n"), *eq;
+        *end = 0;
+        if (line[0] == '[') {
+            char *close = strchr(line, ']');
+            in_section = close && (size_t)(close - line - 1) == strlen(lpAppName)
+                         && strncasecmp(line + 1, lpAppName, strlen(lpAppName)) == 0;
+        } else if (in_section && (eq = strchr(line, '=')) != NULL) {
+            *eq = 0;
+            if (strcasecmp(line, lpKeyName) == 0)
+                value = eq + 1;
+        }
+    }
+    if (!value)
+        value = (char *)(lpDefault ? lpDefault : "");
+    if (nSize == 0)
+        len = 0;
+    else {
+        len = strlen(value);
+        if (len > nSize - 1)
+            len = nSize - 1;
+        memmove(lpReturnedString, value, len);
+        lpReturnedString[len] = 0;
+    }
+    if (file)
+        fclose(file);
+    return (unsigned int)len;
 }

@@ -16,7 +16,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
 
-using ElleLix.HistClient.Database.Server;
 using ElleLix.HistClient.Util;
 using ElleLix.Diagnostics;
 using System.Runtime.InteropServices;

@@ -70,7 +70,7 @@ namespace ElleLix.HistClient.Database
    public interface IServersInterface
    {
       void ReportServerStateChange(IServerInterface server, aaServerState state, DateTime when, string message);
-      int NotifyUser(IServerInterface server, aaUserNotification notification, string message, ref object data);
+      bool NotifyUser(IServerInterface server, aaUserNotification notification, string message, ref object data);
    }
 
    /// <summary>Marks a tag object.</summary>

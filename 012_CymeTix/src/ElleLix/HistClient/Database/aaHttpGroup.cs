@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+
+namespace ElleLix.HistClient.Database
+{
+   /// <summary>A tag group of an HTTP server, known by its group id; its sub-groups come from the server.</summary>
+   public class aaHttpGroup : aaGroup
+   {
+      private readonly aaHttpServer m_httpServer;
+      private readonly string m_parentId;
+
+      public aaHttpGroup(aaHttpServer server, string name, string id, string parentId)
+         : base(server, name)
+      {
+         m_httpServer = server;
+         Key = id;
+         m_parentId = parentId;
+      }
+
+      /// <summary>The group id the server knows the group by.</summary>
+      public string Key { get; private set; }
+
+      public string ParentKey
+      {
+         get { return m_parentId; }
+      }
+
+      public override IGroup[] GetGroups()
+      {
+         List<IGroup> groups = new List<IGroup>();
+         m_httpServer.AppendGroups(groups, Key);
+         return groups.ToArray();
+      }
+   }
+}
