@@ -11,6 +11,7 @@ using System.Diagnostics;
 using ArchestrA.AlarmGrid.UI.Grid.Properties;
 using ArchestrA.AlarmGrid.UI.Grid.GridManager;
 using ArchestrA.HistClient.Database;
+using ElleLix.HistClient.Database;
 using ArchestrA.AlarmGrid.Common;
 using System.Threading;
 using ArchestrA.AlarmGrid.Entity.Alarm;

@@ -47,20 +47,20 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 if (dataParameters.Length >= 2)
                 {
                     refTemp = dataParameters[1].ToLower();
-                    if (GridManager.ReferenceManager.IsStringContainRef(refTemp))
+                    if (Grid.GridManager.ReferenceManager.IsStringContainRef(refTemp))
                     {
                         // The same reference can be added more than once; CreateRefExpression
                         // skips duplicates.
-                        refString.Add(GridManager.ReferenceManager.GetRefString(refTemp));
+                        refString.Add(Grid.GridManager.ReferenceManager.GetRefString(refTemp));
                     }
                 }
 
                 if (dataParameters.Length >= 3)
                 {
                     refTemp = dataParameters[2].ToLower();
-                    if (GridManager.ReferenceManager.IsStringContainRef(refTemp))
+                    if (Grid.GridManager.ReferenceManager.IsStringContainRef(refTemp))
                     {
-                        refString.Add(GridManager.ReferenceManager.GetRefString(refTemp));
+                        refString.Add(Grid.GridManager.ReferenceManager.GetRefString(refTemp));
                     }
                 }
             }
@@ -147,7 +147,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 m_SubscribeAlarmQuery = GetQuery();
 
                 bool bHasRef = false;
-                if ( GridManager.ReferenceManager.IsStringContainRef(m_SubscribeAlarmQuery) )
+                if ( Grid.GridManager.ReferenceManager.IsStringContainRef(m_SubscribeAlarmQuery) )
                 {
                     List<string> refList = GetAllRefString( m_SubscribeAlarmQuery );
                     int iRefLst = refList.Count;

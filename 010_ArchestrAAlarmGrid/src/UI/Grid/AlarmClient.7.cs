@@ -392,7 +392,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                             // In dynamic mode a change is only acted on when the current query
                             // still contains a reference; otherwise the reference value has no
                             // effect on what is retrieved.
-                            if (GridManager.ReferenceManager.IsStringContainRef(GetQuery()))
+                            if (Grid.GridManager.ReferenceManager.IsStringContainRef(GetQuery()))
                             {
                                 isRefreshedByReference = true; //it must be retrieve to keep in dynamic mode.
                             }
@@ -430,7 +430,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                             // The converted query is applied only once no reference remains
                             // unresolved, so a partly substituted query is never sent; the next
                             // reference callback retries.
-                            if (!GridManager.ReferenceManager.IsStringContainRef(convertQueryStr))
+                            if (!Grid.GridManager.ReferenceManager.IsStringContainRef(convertQueryStr))
                             {
                                 AlarmQuery_Internal = convertQueryStr;
                             }

@@ -479,7 +479,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         /// <summary>Replaces the references of the query (&lt;tag&gt;) that have no value yet with "nodata".</summary>
         internal string ReplaceReferenceQuery(string query)
         {
-            return GridManager.ReferenceManager.ReplaceRefString(query, m_ExpressionDataList);
+            return ReferenceManager.ReplaceRefString(query, m_ExpressionDataList);
         }
 
         internal void UnSelectAll()

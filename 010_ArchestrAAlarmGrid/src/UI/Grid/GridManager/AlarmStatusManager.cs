@@ -1,6 +1,7 @@
 using System;
 
 using ArchestrA.HistClient.Database;
+using ElleLix.HistClient.Database;
 using ArchestrA.AlarmGrid.Common;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Util;

@@ -2,6 +2,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid.Properties
 {
     using System;
     using ArchestrA.HistClient.Database;
+    using ElleLix.HistClient.Database;
     using ElleLix.HistClient.Util;
     using System.ComponentModel;
     using System.Drawing.Design;

@@ -21,6 +21,16 @@ namespace ElleLix.HistClient.Util
          get { return m_zone.Id; }
       }
 
+      public string DisplayName
+      {
+         get { return m_zone.DisplayName; }
+      }
+
+      public string StandardName
+      {
+         get { return m_zone.StandardName; }
+      }
+
       public DateTime FromUtc(DateTime utc)
       {
          return TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(utc, DateTimeKind.Unspecified), m_zone);
