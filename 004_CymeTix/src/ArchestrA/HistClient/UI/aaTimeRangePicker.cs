@@ -8,11 +8,11 @@ namespace ArchestrA.HistClient.UI
     {
         CustomTimeRange = 0,
         aaTimeRangeLast5Minutes,
-        aaTimeRangeLast1Hour,
         e_Last_08_Hours,
         e_Last_12_Hours,
         e_Today,
         e_This_Weeke,
+        aaTimeRangeLast1Hour,
         e_This_Month,
         TimeRange_Last_Hour_Sliding,
         TimeRange_Last_24_Hrs_Sliding,
