@@ -16,6 +16,10 @@ namespace AlarmMgrDataProviderCOM
         /// </summary>
         bool SubscribeAlarm(int hWnd_handle, string ApplicationName, string query, short fromPriority, short toPriority, eQueryType queryType, eSortFlags sortFlags, eAlarmFilterState alarmState, bool retainHiddenAlarms);
         bool UnSubscribeAlarm();
+        /// <summary>
+        /// True when the last subscription failed because the alarm list could not be locked.
+        /// </summary>
+        bool IsSubscriptionFailedDueToFailureToLockAlarmList();
         bool IsRegistered();
         /// <summary>
         /// percQuery is the percentage of the query finished, so a result below 100 may be partial.
@@ -304,6 +308,9 @@ namespace AlarmMgrDataProviderCOM
         asAlarmActiveNow = 0x1,
         asAlarmAcked = 0x2,
         asShelved = 0x3,
+        // The names the alarm grid uses.
+        eFilterDisplayEverything = asNone,
+        eFilterShowShelvedAlarms = asShelved
     }
     /// <summary>
     /// Same numbers as the first four AlmSTATE values, so a cast between them keeps the meaning for
@@ -334,7 +341,10 @@ namespace AlarmMgrDataProviderCOM
     public enum eQueryType
     {
         qtSummary = 0x1,
-        qtHistory = 0x2
+        qtHistory = 0x2,
+        // The names the alarm grid uses: current alarms (summary), or the event history.
+        eQueryActiveAndHistory = qtSummary,
+        eQueryEventHistory = qtHistory
     }
 
     /// <summary>
@@ -343,7 +353,9 @@ namespace AlarmMgrDataProviderCOM
     public enum eSortFlags
     {
         sfReturnNewestFirst = 0x1,
-        sfUseOriginatedTime = 0X2
+        sfUseOriginatedTime = 0X2,
+        // No flag set: the provider's own order, by priority.
+        eSortPriority = 0x0
     }
     /// <summary>
     /// Sequential layout keeps fields in declaration order when marshaled.
@@ -417,6 +429,15 @@ namespace AlarmMgrDataProviderCOM
         UnshelveActionPriority = (509),
         UnshelveActionSeverity = (510),
 
+    }
+
+    /// <summary>
+    /// Acknowledge transitions of alarms and of events, as record transitions.
+    /// </summary>
+    public enum CfgAlarmTransitions
+    {
+        CFG_TRN_ALARMACKED = AlmTRANSITION.ACK,
+        CFG_TRN_EVENTACKED = AlmTRANSITION.ACK
     }
 
     public delegate void GetActiveAlarmsCompletedEventHandler(object sender, GetAlarmsCompletedEventArgs e);

@@ -950,7 +950,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                         
             // Subscribe alarms
             // Note the AlarmDataProvider has a fix to deal fromPriority >= 0 || <= 999
-            bool bReturn = alarmProvider.SubscribeAlarm(0, "FENTEVEX", alarmQuery, (short)fromPriority, (short)toPriority, eAlarmQueryType, lSortType, alarmFilterState);
+            bool bReturn = alarmProvider.SubscribeAlarm(0, "FENTEVEX", alarmQuery, (short)fromPriority, (short)toPriority, eAlarmQueryType, lSortType, alarmFilterState, RetainHidden);
 
             // Need to consider qcase where there is a shelved alarm query and then multiple configuration changes on it.
             this.isAlarmProviderSubscribedForShelvedAlarms = bReturn && (alarmFilterState == AlarmMgrDataProviderCOM.eAlarmFilterState.eFilterShowShelvedAlarms);

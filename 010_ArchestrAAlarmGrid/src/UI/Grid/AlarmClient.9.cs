@@ -173,8 +173,8 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                             matchedAlarm = GetAlarmFromList(visibleAlarm, incomingAlarmRecord, alarmmode);
                             // An acknowledge transition removes the alarm from the list instead of
                             // updating it; a record with no matching alarm is ignored.
-                            if (incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_EVENTACKED
-                                || incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_ALARMACKED)
+                            if ((uint)incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_EVENTACKED
+                                || (uint)incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_ALARMACKED)
                             {
                                 if (matchedAlarm != null)
                                 {
@@ -217,8 +217,8 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                             // alarms and events it matches on that alarm's ID, state and type
                             // rather than on the incoming record.
                             matchedRow = matchedAlarm != null ? GetAlarmRow(m_runtimetable, matchedAlarm, alarmmode) : null;
-                            if (incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_EVENTACKED
-                                || incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_ALARMACKED)
+                            if ((uint)incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_EVENTACKED
+                                || (uint)incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_ALARMACKED)
                             {
                                 if (matchedAlarm != null)
                                 {

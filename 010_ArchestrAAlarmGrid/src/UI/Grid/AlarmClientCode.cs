@@ -591,7 +591,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                         newAlarm = GetAlarmFromList(tempAlarmList, alarmrec, controlClientMode);
                         #region Check If ONSCAN Event
                         //ONSCAN means remove the old alarm, as it will be added as the new alarm later
-                        if (alarmrec.ar_Transition == 128 || alarmrec.ar_Transition == 256)
+                        if ((int)alarmrec.ar_Transition == 128 || (int)alarmrec.ar_Transition == 256)
                         {
                             if (newAlarm != null)
                             {
@@ -633,7 +633,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                         newAlarm = GetAlarmFromList(tempAlarmList, alarmrec, controlClientMode);
                         #region Check If ONSCAN Event
                         //ONSCAN means remove the old alarm, as it will be added as the new alarm later                        
-                        if (alarmrec.ar_Transition == 128 || alarmrec.ar_Transition == 256)
+                        if ((int)alarmrec.ar_Transition == 128 || (int)alarmrec.ar_Transition == 256)
                         {
                             if (newAlarm != null)
                             {

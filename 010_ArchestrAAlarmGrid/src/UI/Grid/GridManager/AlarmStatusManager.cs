@@ -9,6 +9,7 @@ using ArchestrA.AlarmGrid.Entity;
 using ConfigEntity = ArchestrA.AlarmGrid.Entity.Configuration;
 
 using Infragistics.Win.UltraWinGrid;
+using Constants = ArchestrA.AlarmGrid.Common.Constants;
 
 namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
 {

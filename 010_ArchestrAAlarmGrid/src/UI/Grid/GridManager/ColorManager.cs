@@ -5,6 +5,7 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
+using Constants = ArchestrA.AlarmGrid.Common.Constants;
 
 namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
 {

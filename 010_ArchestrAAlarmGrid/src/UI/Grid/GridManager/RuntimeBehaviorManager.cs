@@ -15,6 +15,7 @@ using Infragistics.Win;
 using ArchestrA.AlarmGrid.UI.Shared;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common;
+using Constants = ArchestrA.AlarmGrid.Common.Constants;
 
 namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
 {
