@@ -38,6 +38,12 @@ namespace ArchestrA.Security
             mode = EAUTHMODE.NONE;
         }
 
+        /// <summary>Whether security is enabled for the galaxy: not here.</summary>
+        public void IsSecurityEnabled(string galaxyName, out bool enabled)
+        {
+            enabled = false;
+        }
+
         public ISecurityToken ChangeLogin(string galaxyName, string nodeName, string userName, string password, object reserved1, object reserved2, out ELOGIN result, out string errorMessage)
         {
             result = ELOGIN.LOGIN_ERROR_LIMIT;

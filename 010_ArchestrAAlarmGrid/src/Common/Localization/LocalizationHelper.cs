@@ -36,9 +36,9 @@ namespace ArchestrA.AlarmGrid.Common.Localization
         }
 
         /// <summary>The language the texts are shown in.</summary>
-        public int GetCurrentLanguageID()
+        public uint GetCurrentLanguageID()
         {
-            return CultureInfo.CurrentUICulture.LCID;
+            return (uint)CultureInfo.CurrentUICulture.LCID;
         }
 
         /// <summary>True when the host application's folder is there to be watched for a change of language.</summary>

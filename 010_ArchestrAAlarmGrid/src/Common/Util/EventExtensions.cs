@@ -1,10 +1,18 @@
 using System;
+using System.Collections.Generic;
 
 namespace ArchestrA.AlarmGrid.Common.Util
 {
     /// <summary>Conversion of the values of a REST event page (BSON values) to the type a column needs.</summary>
     public static class EventExtensions
     {
+        /// <summary>The named value of a JSON object as T; default(T) when the object has no such value.</summary>
+        public static T GetPropertyValue<T>(this Dictionary<string, object> values, string name)
+        {
+            object value;
+            return values.TryGetValue(name, out value) && value != null ? ConvertTo<T>(value) : default(T);
+        }
+
         public static T ConvertTo<T>(object value)
         {
             if (value is T)

@@ -71,7 +71,7 @@ namespace ArchestrA.AlarmGrid.Common.Util
                 }
                 return true;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 MessageUtil.LogWarningMessage("CheckSQLConnection: " + ex.Message);
                 return false;
@@ -113,7 +113,7 @@ namespace ArchestrA.AlarmGrid.Common.Util
                     servers.Add(string.IsNullOrEmpty(instance) ? name : name + "\\" + instance);
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 MessageUtil.LogWarningMessage("GetSQLServerList: " + ex.Message);
             }
@@ -134,7 +134,7 @@ namespace ArchestrA.AlarmGrid.Common.Util
                             names.Add(reader.GetString(0));
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 MessageUtil.LogWarningMessage("GetDBNameList: " + ex.Message);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Exception;
+using ArchestrA.AlarmGrid.Common.Log;
 using ArchestrA.AlarmGrid.Entity.Configuration;
 
 namespace ArchestrA.AlarmGrid.Entity.Filter
@@ -41,9 +42,9 @@ namespace ArchestrA.AlarmGrid.Entity.Filter
         public abstract string GetScriptForFilter();
 
         /// <summary>Number of levels from this node down to its deepest comparison.</summary>
-        public virtual int Depth
+        public virtual int Depth()
         {
-            get { return 1; }
+            return 1;
         }
 
         public virtual void RemoveChild(FilterNode node)
@@ -105,9 +106,9 @@ namespace ArchestrA.AlarmGrid.Entity.Filter
                 ChildNode = newNode;
         }
 
-        public override int Depth
+        public override int Depth()
         {
-            get { return m_ChildNode == null ? 0 : m_ChildNode.Depth; }
+            return m_ChildNode == null ? 0 : m_ChildNode.Depth();
         }
 
         public override string GetSQLScript()
@@ -139,10 +140,19 @@ namespace ArchestrA.AlarmGrid.Entity.Filter
             return script.StartsWith("(") ? script : "(" + script + ")";
         }
 
-        /// <summary>Validates every comparison of the tree; throws for the first that fails.</summary>
-        public void Validate()
+        /// <summary>True when every comparison of the tree has a column, an operator and a value its column accepts.</summary>
+        public bool Validate()
         {
-            Validate(m_ChildNode);
+            try
+            {
+                Validate(m_ChildNode);
+                return true;
+            }
+            catch (UserException ex)
+            {
+                Logger.GetLog().Error(ex.Message);
+                return false;
+            }
         }
 
         private static void Validate(FilterNode node)
@@ -232,15 +242,12 @@ namespace ArchestrA.AlarmGrid.Entity.Filter
             }
         }
 
-        public override int Depth
+        public override int Depth()
         {
-            get
-            {
-                int depth = 0;
-                foreach (FilterNode child in m_ChildNodes)
-                    depth = Math.Max(depth, child.Depth);
-                return depth + 1;
-            }
+            int depth = 0;
+            foreach (FilterNode child in m_ChildNodes)
+                depth = Math.Max(depth, child.Depth());
+            return depth + 1;
         }
 
         public override string GetSQLScript()

@@ -311,7 +311,7 @@ namespace ArchestrA.AlarmGrid.UI.Action
         {
             // Modes up to Connect already have a connection and only requery; higher modes connect
             // first. This relies on the enum order of AlarmClientMode.
-            if (GridControl.ClientMode <= AlarmClientMode.Connect )
+            if (GridControl.ClientMode <= (int)AlarmClientMode.Connect )
                 gridMgr.Requery( );
             else
                 gridMgr.Connect();

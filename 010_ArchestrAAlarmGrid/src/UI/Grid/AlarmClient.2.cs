@@ -21,6 +21,7 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win;
 
 using SortOrder = ArchestrA.AlarmGrid.UI.Grid.Properties.SortOrder;
+using SortColumn = ArchestrA.AlarmGrid.UI.Grid.Properties.SortColumn;
 
 namespace ArchestrA.AlarmGrid.UI.Grid
 {

@@ -132,7 +132,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
 
             if (this.InvokeRequired)
             {
-                Action showConnectAction = () =>
+                System.Action showConnectAction = () =>
                 {
                     staAlarmStatusBar.BtnRequery.Enabled = false;
                 };
@@ -343,7 +343,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
 
                 if (this.InvokeRequired)
                 {
-                    Action showConnectAction = () =>
+                    System.Action showConnectAction = () =>
                     {
                         staAlarmStatusBar.BtnRequery.Enabled = false;
                     };
@@ -384,7 +384,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
 
                 if (this.InvokeRequired)
                 {
-                    Action showConnectAction = () =>
+                    System.Action showConnectAction = () =>
                     {
                         staAlarmStatusBar.BtnRequery.Enabled = false;
                     };

@@ -159,7 +159,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 // Modes below Query go through the AlarmQuery property, and only when the value
                 // differs, so an unchanged query does not cause a re-run; Query mode and above
                 // store the field directly without those side effects.
-                if (ClientMode < ArchestrA.AlarmGrid.Common.Constants.ClientMode.Query)
+                if (ClientMode < (int)ArchestrA.AlarmGrid.Common.Constants.ClientMode.Query)
                 {
                     if (AlarmQuery != value.AlarmQuery)
                         AlarmQuery = value.AlarmQuery;

@@ -193,10 +193,10 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         {
             this.staAlarmStatusBar.BtnRequery.Enabled = false;
 
-            this.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), ConnectStatus.InProgress.ToString());
+            this.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), Common.Constants.ConnectStatus.InProgress.ToString());
             this.m_AlarmStatusManager.SetInprogressInfo();
 
-            ConnectStatus statusCode = ConnectStatus.InProgress;
+            ConnectStatus statusCode = Common.Constants.ConnectStatus.InProgress;
 
             AsyncCallback callBack = new AsyncCallback(this.CallBackGetAlarmsEvents);
             RetrieveAlarmEventsUsingRESTDelegate alarmDelegate = new RetrieveAlarmEventsUsingRESTDelegate(
@@ -240,7 +240,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         private void CallBackGetAlarmsEvents(IAsyncResult alarms)
         {
             // Since the async methods will have returned immediately, we need a manner to delegate actions to the UI thread.
-            ConnectStatus statusCode = ConnectStatus.InProgress;
+            ConnectStatus statusCode = Common.Constants.ConnectStatus.InProgress;
 
             // Casting to AsyncResult allows us to use the .AsyncDeletegate
             AsyncResult asyncResult = (AsyncResult)alarms;
@@ -373,7 +373,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 this.ClientMode);
 
             // Set the server the query is connected to
-            if (statusCode == ConnectStatus.Normal && HistorianServerNode == FENTEVEXConfiguration.HistorianNode.Primary)
+            if (statusCode == Common.Constants.ConnectStatus.Normal && HistorianServerNode == FENTEVEXConfiguration.HistorianNode.Primary)
                 ConnectedServer = Database.ServerName;
             
             return slimEvents;
@@ -501,7 +501,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         /// </summary>
         private void InitAsyncCall()
         {
-            this.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), ConnectStatus.InProgress.ToString());
+            this.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), Common.Constants.ConnectStatus.InProgress.ToString());
             this.m_AlarmStatusManager.SetInprogressInfo();
 
             if (false == isRetrieve)

@@ -183,7 +183,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 {
                     // No partner information is stored, so switching to a partner is not possible.
                     bConnect = false;
-                    m_AlarmControlGrid.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), ConnectStatus.NotConnected.ToString());
+                    m_AlarmControlGrid.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), Common.Constants.ConnectStatus.NotConnected.ToString());
                     MessageUtil.LogWarningMessage(StringUtil.GetErrorMessage("Error_ServerUnreachable"));
                     m_AlarmControlGrid.AlarmStatusManager.SetDisconnectInfo();
                     m_ColumnsManager.BindColumns();
@@ -207,7 +207,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                                                     out sqlMode, out isDbExistCurrentIteration, out isViewCompletedCurrentIteration, out partnerCurrentStatus))
                 {
                     bConnect = false;
-                    m_AlarmControlGrid.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), ConnectStatus.NotConnected.ToString());
+                    m_AlarmControlGrid.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), Common.Constants.ConnectStatus.NotConnected.ToString());
                     MessageUtil.LogWarningMessage(StringUtil.GetErrorMessage("Error_ServerUnreachable"));
                     m_AlarmControlGrid.AlarmStatusManager.SetDisconnectInfo();
                     m_ColumnsManager.BindColumns();
@@ -324,7 +324,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             else
             {
                 bConnect = false;
-                m_AlarmControlGrid.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), ConnectStatus.NotConnected.ToString());
+                m_AlarmControlGrid.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), Common.Constants.ConnectStatus.NotConnected.ToString());
                 m_AlarmControlGrid.AlarmStatusManager.SetDisconnectInfo();
                 m_ColumnsManager.BindColumns();
                 staAlarmStatusBar.BtnRequery.Enabled = true;

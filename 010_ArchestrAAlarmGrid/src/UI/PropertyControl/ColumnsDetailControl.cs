@@ -14,6 +14,7 @@ using ArchestrA.AlarmGrid.Common.Exception;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Log;
 using ArchestrA.AlarmGrid.UI.CommonControl;
+using SortColumn = ArchestrA.AlarmGrid.UI.Grid.Properties.SortColumn;
 
 namespace ArchestrA.AlarmGrid.UI.PropertyControl
 {

@@ -384,7 +384,7 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
             this.cmbTableName.Text = control.Database.Name;
 
             if (this.cmbTableName.Text.Equals("History Blocks", StringComparison.CurrentCultureIgnoreCase) && 
-                control.ClientMode >= Constants.ClientMode.DeprecatedHistoricalREST )
+                control.ClientMode >= (int)Constants.ClientMode.DeprecatedHistoricalREST )
             {
                 control.RetrieveUsingREST = true;
             }

@@ -12,6 +12,7 @@ using ArchestrA.AlarmGrid.UI.Grid;
 using ArchestrA.AlarmGrid.Entity.Filter;
 using ArchestrA.AlarmGrid.UI.CommonControl;
 using ArchestrA.AlarmGrid.UI.PopupWindow;
+using ElleLix.Common.Util;
 
 namespace ArchestrA.AlarmGrid.UI.PropertyControl
 {

@@ -16,6 +16,7 @@ using ArchestrA.AlarmGrid.UI.Shared;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common;
 using Constants = ArchestrA.AlarmGrid.Common.Constants;
+using Appearance = Infragistics.Win.Appearance;
 
 namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
 {

@@ -7,5 +7,6 @@ namespace ArchestrA.AlarmGrid.UI.Shared.Context
         object GetParameter(string contextKey);
         void DeleteParameter(string contextKey);
         string GetLastError();
+        void SetLastError(string errorMsg);
     }
 }
