@@ -139,7 +139,7 @@ namespace ArchestrA.Visualization.GraphicLibraryPublic
         bool HasErrors { get; }
         void Initialize(ICustomConfigurationSite site);
         void UpdateThemeColors();
-        bool Validate();
+        void Validate();
     }
 
     public interface ICustomConfigurationData
