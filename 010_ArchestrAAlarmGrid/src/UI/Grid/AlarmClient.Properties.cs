@@ -51,12 +51,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         [Browsable(false)]
         public ArchestrA.AlarmGrid.UI.Grid.Properties.Database Database
         {
-            get
-            {
-                if (m_Database == null)
-                    m_Database = new ArchestrA.AlarmGrid.UI.Grid.Properties.Database(this);
-                return m_Database;
-            }
+            get { return m_Database; }
             set { m_Database = value; }
         }
 
@@ -138,12 +133,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         [Browsable(false)]
         public AckSignature AckSignature
         {
-            get
-            {
-                if (m_AckSignature == null)
-                    m_AckSignature = new AckSignature();
-                return m_AckSignature;
-            }
+            get { return m_AckSignature; }
             set { m_AckSignature = value; }
         }
 
@@ -196,12 +186,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         [Browsable(false)]
         public ArchestrA.AlarmGrid.UI.Grid.Methods.TimeFormat Time
         {
-            get
-            {
-                if (m_TimeFormat == null)
-                    m_TimeFormat = new ArchestrA.AlarmGrid.UI.Grid.Methods.TimeFormat(gridMgr);
-                return m_TimeFormat;
-            }
+            get { return m_TimeFormat; }
         }
 
         [Browsable(false)]
@@ -214,12 +199,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         [Browsable(false)]
         public ArchestrA.AlarmGrid.UI.Grid.Properties.TimeRangePicker TimeSelector
         {
-            get
-            {
-                if (m_TimeRangePicker == null)
-                    m_TimeRangePicker = new ArchestrA.AlarmGrid.UI.Grid.Properties.TimeRangePicker(gridMgr, this);
-                return m_TimeRangePicker;
-            }
+            get { return m_TimeRangePicker; }
             set { m_TimeRangePicker = value; }
         }
 

@@ -207,6 +207,12 @@ namespace ArchestrA.AlarmGrid.UI.Grid
 
             ((UltraGridBase)grdFENTEVEX).DisplayLayout.Override.CellClickAction = CellClickAction.RowSelect;
             gridMgr = new GridMgr(this);
+            // The settings objects that the load, save and query routines use directly.
+            m_TimeFormat = new ArchestrA.AlarmGrid.UI.Grid.Methods.TimeFormat(gridMgr);
+            m_TimeRangePicker = new ArchestrA.AlarmGrid.UI.Grid.Properties.TimeRangePicker(gridMgr, this);
+            m_Database = new ArchestrA.AlarmGrid.UI.Grid.Properties.Database(this);
+            m_AckSignature = new AckSignature();
+            InitQueryFilter();
             contextMenu = new FENTEVEXContextMenu(this);
 
             // Default columns are only bound in design mode; at runtime the column list is
