@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ArchestrA.AlarmGrid.Common.Constants;
-using ArchestrA.AlarmGrid.Common.Exception;
-using ArchestrA.AlarmGrid.Common.Log;
 using ArchestrA.AlarmGrid.Entity.Configuration;
 
 namespace ArchestrA.AlarmGrid.Entity.Filter
@@ -143,25 +141,18 @@ namespace ArchestrA.AlarmGrid.Entity.Filter
         /// <summary>True when every comparison of the tree has a column, an operator and a value its column accepts.</summary>
         public bool Validate()
         {
-            try
-            {
-                Validate(m_ChildNode);
-                return true;
-            }
-            catch (UserException ex)
-            {
-                Logger.GetLog().Error(ex.Message);
-                return false;
-            }
+            return Validate(m_ChildNode);
         }
 
-        private static void Validate(FilterNode node)
+        private static bool Validate(FilterNode node)
         {
             if (node is FilterCompareNode)
-                ((FilterCompareNode)node).Validate();
-            else if (node is FilterAndOrNode)
+                return ((FilterCompareNode)node).Validate();
+            if (node is FilterAndOrNode)
                 foreach (FilterNode child in ((FilterAndOrNode)node).ChildNodes)
-                    Validate(child);
+                    if (!Validate(child))
+                        return false;
+            return true;
         }
 
         public override object Clone()
@@ -322,13 +313,10 @@ namespace ArchestrA.AlarmGrid.Entity.Filter
             set { base.NodeName = value; }
         }
 
-        /// <summary>Checks column, operator and value with the validation of the column's type; throws when they do not fit.</summary>
-        public void Validate()
+        /// <summary>Checks column, operator and value with the validation of the column's type.</summary>
+        public bool Validate()
         {
-            if (m_NodeColumn == null)
-                throw new InvalidColumnException(base.NodeName);
-            if (!GetValidation(m_NodeColumn.Type).Validate(this))
-                throw new InvalidFilterNodeValueException(m_NodeValue);
+            return GetValidation(m_NodeColumn == null ? ColumnType.String : m_NodeColumn.Type).Validate(this);
         }
 
         private static FilterNodeValidation GetValidation(ColumnType type)
