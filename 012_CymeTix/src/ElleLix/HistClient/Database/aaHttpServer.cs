@@ -2596,10 +2596,9 @@ namespace ElleLix.HistClient.Database
             aaNCHRestClient.v2.Container proxy = new Container(new Uri(this.RestProxyURL));
             if (this.isOnPrem)
             {
-                var credentialCache = new CredentialCache();
-                System.Net.NetworkCredential credentials = (NetworkCredential)CredentialCache.DefaultCredentials;
-                credentialCache.Add(new Uri(this.RestProxyURL), "Negotiate", credentials);
-                proxy.Credentials = credentialCache;
+                // The user's own logon for the server's integrated (Negotiate) sign-in; Mono refuses
+                // default credentials in a CredentialCache entry, so they are handed on as they are.
+                proxy.Credentials = CredentialCache.DefaultCredentials;
             }
             else
             {
