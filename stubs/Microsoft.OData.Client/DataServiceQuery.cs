@@ -1,6 +1,7 @@
 // Stands in for the OData v4 client's DataServiceQuery<T>: a query on a resource path with its query
 // options, whose LINQ provider turns Where, OrderBy, OrderByDescending, Skip and Take into $filter,
-// $orderby, $skip and $top (a Select is applied to the entities that come back).
+// $orderby, $skip and $top (a Select is applied to the entities that come back). Execute() gives the
+// first page of the answer (GetContinuation() leads to the next); enumerating the query gives every page.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,9 +42,12 @@ namespace Microsoft.OData.Client
             return context.Execute<T>(RequestUri);
         }
 
+        // Enumerating the query reads every page the server gives.
         public IEnumerator<T> GetEnumerator()
         {
-            return Execute().GetEnumerator();
+            for (var page = context.Execute<T>(RequestUri); page != null; page = page.GetContinuation() == null ? null : context.Execute(page.GetContinuation()))
+                foreach (var item in page)
+                    yield return item;
         }
 
         IEnumerator IEnumerable.GetEnumerator()
@@ -87,7 +91,7 @@ namespace Microsoft.OData.Client
         IQueryable<TElement> IQueryProvider.CreateQuery<TElement>(Expression expression)
         {
             var call = (MethodCallExpression)expression;
-            var lambda = call.Arguments.Count > 1 ? (LambdaExpression)StripQuotes(call.Arguments[1]) : null;
+            var lambda = call.Arguments.Count > 1 ? StripQuotes(call.Arguments[1]) as LambdaExpression : null;
             switch (call.Method.Name)
             {
                 case "Where":
