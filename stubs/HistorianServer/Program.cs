@@ -53,10 +53,10 @@ namespace HistorianServer
                     status = ex.Status;
                     answer = new JObject { ["error"] = new JObject { ["code"] = status.ToString(CultureInfo.InvariantCulture), ["message"] = ex.Message } };
                 }
-                catch (FormatException ex)
+                catch (Exception ex)
                 {
-                    status = 400;
-                    answer = new JObject { ["error"] = new JObject { ["code"] = "400", ["message"] = ex.Message } };
+                    status = ex is FormatException ? 400 : 500;
+                    answer = new JObject { ["error"] = new JObject { ["code"] = status.ToString(CultureInfo.InvariantCulture), ["message"] = ex.Message } };
                 }
                 Console.WriteLine(status + " " + context.Request.RawUrl);
                 var bytes = Encoding.UTF8.GetBytes(answer.ToString(Formatting.None));
