@@ -17,7 +17,8 @@ namespace HistClient
     /// [find=text | exact=name], tag name, data tag[,tag] start end, sql-test database [user password],
     /// sql-query "sql" [async]. Tag list options: name=, description=, type=, exact=true, sort=asc|desc,
     /// top=, skip=, group=. Data options: mode=, cycles=, resolution=, timedeadband=, valuedeadband=,
-    /// rowlimit=, version=, movingaverage=.
+    /// rowlimit=, version=, movingaverage=. saved=true logs on with the server
+    /// read back from the saved server list (save, load).
     /// </summary>
     static class Program
     {
@@ -48,8 +49,14 @@ namespace HistClient
             }
             catch (Exception e)
             {
-                Console.WriteLine("Error: " + e);
+                Console.WriteLine("Error: " + e.Message);
                 return 1;
+            }
+            finally
+            {
+                // Objects finalized at exit (the connection manager's connections) log no more once
+                // standard error is closed.
+                System.Diagnostics.Trace.Listeners.Clear();
             }
         }
 
@@ -63,7 +70,9 @@ namespace HistClient
                 case "sql-query": return SqlQuery(address, rest);
             }
 
-            aaHttpServer server = Create(address);
+            // saved=true: the server object read back from the saved server list, else a new one by name.
+            aaHttpServer server = options.ContainsKey("saved")
+                ? (aaHttpServer)new aaServers(true, false).GetServer(new Uri(address).Host) : Create(address);
             string message;
             if (command == "test")
             {

@@ -894,10 +894,10 @@ namespace ElleLix.HistClient.Database
 			bool exactMatch)
 		{
 			bool found = false; 
-			// Without a server cursor and without http, this path compares names one by one,
-			// loading each tag through GetTag, so it is meant for small result sets at or below
-			// Prefetch.
-			if (CursorName == null && !m_server.UseHttp)
+			// Without a server cursor (an http server has none, and runs no SQL), this path compares
+			// names one by one, loading each tag through GetTag, so it is meant for small result sets
+			// at or below Prefetch.
+			if (CursorName == null)
 			{
 				// Do linear (OLAP) search
 				startsWith = startsWith.ToUpper(System.Globalization.CultureInfo.InvariantCulture);
