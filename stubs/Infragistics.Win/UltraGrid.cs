@@ -334,9 +334,12 @@ namespace Infragistics.Win.UltraWinGrid
             }
             regionRect = area;
             int header = HeaderHeight, total = TotalColumnWidth(), count = rows.Count;
-            showV = ActiveRowScrollRegion.Scrollbar == Scrollbar.Show;
-            showH = false;
-            for (int pass = 0; pass < 2; pass++)
+            // Both: both scroll bars always show; otherwise each shows when its content does not fit (the row
+            // region's Scrollbar Show keeps the vertical one).
+            bool both = DisplayLayout.Scrollbars == Scrollbars.Both;
+            showV = both || ActiveRowScrollRegion.Scrollbar == Scrollbar.Show;
+            showH = both;
+            for (int pass = 0; pass < 2 && !both; pass++)
             {
                 int width = area.Width - (showV ? BarSize : 0), height = area.Height - header - (showH ? BarSize : 0);
                 showH = total > width;
@@ -519,12 +522,16 @@ namespace Infragistics.Win.UltraWinGrid
 
         private void PaintScrollBar(Graphics g, Rectangle bar, bool vertical, int value, int max, int page)
         {
-            g.FillRectangle(SystemBrushes.ScrollBar, bar);
+            g.FillRectangle(SystemBrushes.ControlLight, bar);
             Rectangle less, more, thumb;
             ScrollBarParts(bar, vertical, value, max, page, out less, out more, out thumb);
             ControlPaint.DrawScrollButton(g, less, vertical ? ScrollButton.Up : ScrollButton.Left, max > 0 ? ButtonState.Normal : ButtonState.Inactive);
             ControlPaint.DrawScrollButton(g, more, vertical ? ScrollButton.Down : ScrollButton.Right, max > 0 ? ButtonState.Normal : ButtonState.Inactive);
-            if (max > 0) ControlPaint.DrawButton(g, thumb, ButtonState.Normal);
+            if (max > 0)
+            {
+                g.FillRectangle(SystemBrushes.ControlDark, thumb);
+                ControlPaint.DrawBorder3D(g, thumb, Border3DStyle.Raised);
+            }
         }
 
         private static void ScrollBarParts(Rectangle bar, bool vertical, int value, int max, int page, out Rectangle less, out Rectangle more, out Rectangle thumb)
