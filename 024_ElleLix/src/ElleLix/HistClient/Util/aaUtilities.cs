@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace ElleLix.HistClient.Util
 {
    /// <summary>Helpers the client's windows share.</summary>
-   public static class aaUtilities
+   public static partial class aaUtilities
    {
       /// <summary>The product's name, as message box captions show it.</summary>
       public static string GetNewProductName()
