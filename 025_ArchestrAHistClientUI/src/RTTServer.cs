@@ -7,6 +7,7 @@ using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 
 using ArchestrA.HistClient.Database;
+using ElleLix.HistClient.Database;
 
 namespace ArchestrA.HistClient.UI
 {

@@ -1,4 +1,4 @@
-using ArchestrA.HistClient.Database;
+using ElleLix.HistClient.Database;
 
 namespace ArchestrA.HistClient.UI
 {

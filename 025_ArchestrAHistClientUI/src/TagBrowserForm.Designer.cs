@@ -1,3 +1,5 @@
+using ElleLix.HistClient.UI;
+
 namespace ArchestrA.HistClient.UI
 {
     internal partial class TagBrowserForm

@@ -1,7 +1,8 @@
 using System;
 using System.Windows.Forms;
-using ArchestrA.HistClient.Util;
-using ArchestrA.HistClient.Database;
+using ElleLix.HistClient.Util;
+using ElleLix.HistClient.Database;
+using ElleLix.HistClient.UI;
 
 namespace ArchestrA.HistClient.UI
 {

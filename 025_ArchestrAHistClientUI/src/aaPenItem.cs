@@ -5,10 +5,10 @@ using System.Xml.XPath;
 using System.Xml;
 using System.Drawing;
 using ArchestrA.Visualization.GraphicLibraryPublic;
-using ArchestrA.HistClient.Util;
+using ElleLix.HistClient.Util;
 using System.Globalization;
-using ArchestrA.HistClient.Database;
-using ArchestrA.Diagnostics;
+using ElleLix.HistClient.Database;
+using ElleLix.Diagnostics;
 
 namespace ArchestrA.HistClient.UI
 {
@@ -625,7 +625,7 @@ namespace ArchestrA.HistClient.UI
 
                  // Example: colour name "ff1a2b3c", millisecond 457 and counter 12 give
                  // "ff1a2b3c45712".
-                 m_penID = PenColor.Name + ArchestrA.Common.Util.DateUtil.GetLocalCurrentTime().Millisecond.ToString() + TrendClient.ID.ToString();
+                 m_penID = PenColor.Name + ElleLix.Common.Util.DateUtil.GetLocalCurrentTime().Millisecond.ToString() + TrendClient.ID.ToString();
                 
                 HistTagStr = string.Empty;
                 TagUnitsStr = string.Empty;

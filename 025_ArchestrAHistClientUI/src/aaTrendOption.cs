@@ -3,9 +3,9 @@ using System.Xml.XPath;
 using System.Xml;
 using System.Drawing;
 using System.Globalization;
-using ArchestrA.HistClient.Database;
+using ElleLix.HistClient.Database;
 using ArchestrA.Visualization.GraphicLibraryPublic;
-using ArchestrA.HistClient.Util;
+using ElleLix.HistClient.Util;
 
 namespace ArchestrA.HistClient.UI
 {

@@ -73,7 +73,7 @@ namespace ArchestrA.Visualization.GraphicLibraryPublic
         void Unsubscribe(int handle);
     }
 
-    public interface IExpression : IDisposable
+    public partial interface IExpression : IDisposable
     {
         string ExpressionString { get; set; }
         bool HasError { get; }
@@ -98,7 +98,7 @@ namespace ArchestrA.Visualization.GraphicLibraryPublic
         string String { get; }
     }
 
-    public interface IBinaryReader
+    public partial interface IBinaryReader
     {
         bool ReadBoolean();
         byte[] ReadBytes(int count);
@@ -113,7 +113,7 @@ namespace ArchestrA.Visualization.GraphicLibraryPublic
         void SeekStream(long position);
     }
 
-    public interface IBinaryWriter
+    public partial interface IBinaryWriter
     {
         void Write(bool value);
         void Write(byte[] value);
@@ -129,7 +129,7 @@ namespace ArchestrA.Visualization.GraphicLibraryPublic
         Image DisabledImage { get; }
     }
 
-    public interface ICustomConfigurationSite { }
+    public partial interface ICustomConfigurationSite { }
 
     public interface ICustomConfigurationControl
     {

@@ -3,7 +3,8 @@ using System.Windows.Forms;
 
 namespace ArchestrA.HistClient.UI
 {
-    /// <summary>Time ranges the picker offers: a custom range, fixed lengths before the end time, and calendar ranges.</summary>
+    /// <summary>Time ranges the picker offers: a custom range, fixed lengths before the end time, and calendar ranges;
+    /// the trend's options (025) also keep a history or replay range.</summary>
     public enum aaTimeRangeEnumeration
     {
         CustomTimeRange = 0,
@@ -18,7 +19,10 @@ namespace ArchestrA.HistClient.UI
         TimeRange_Last_24_Hrs_Sliding,
         TimeRange_Yesterday_Sliding,
         TimeRange_MinutesSinceMidnight_Sliding,
-        TimeRange_Last_7_Days_Sliding
+        TimeRange_Last_7_Days_Sliding,
+        History,
+        Replay,
+        Last5Min = aaTimeRangeLast5Minutes
     }
 
     public enum aaTrendMode

@@ -71,18 +71,38 @@ namespace ElleLix.HistClient.Database
          return server;
       }
 
-      public void AddServer(IServerInterface server)
+      /// <summary>False, and nothing added, when a server of that name is listed already.</summary>
+      public bool AddServer(IServerInterface server)
       {
+         if (GetServer(server.Name) != null)
+            return false;
          server.SetServerList(this);
          m_servers.Add(server);
          Update(server);
+         return true;
       }
 
-      /// <summary>A server's settings changed: the list is saved again.</summary>
-      public void Update(IServerInterface server)
+      /// <summary>A server's settings changed: the list is saved again. False when the server is not listed.</summary>
+      public bool Update(IServerInterface server)
       {
          if (m_persist)
             Save();
+         return m_servers.Contains(server);
+      }
+
+      /// <summary>
+      /// The tag of that name on the listed server, its details read from the server (logged on first, obeying
+      /// the server's auto-connect setting or not); null when the server is not listed, not reached or has no
+      /// such tag.
+      /// </summary>
+      public aaTag CreateTag(string serverName, string tagName, bool bObeyAutoConnect)
+      {
+         IServerInterface server = GetServer(serverName);
+         if (server == null || !(bObeyAutoConnect ? server.LogonObeyingAutoConnect() : server.QuickLogon()))
+            return null;
+         aaTag tag = new aaTag(tagName, server);
+         tag.FillIn();
+         return tag.TypeAsTagType == aaTagType.UnknownTag ? null : tag;
       }
 
       public void UpdateTagList(IServerInterface server, string connectedServer)

@@ -1,0 +1,19 @@
+using System.Runtime.InteropServices;
+
+namespace ElleLix.HistClient.Database
+{
+   /// <summary>
+   /// The server object that aaServerFactory makes for a server not marked HTTP, and the base of the trend's
+   /// server (025 RTTServer). Its direct SQL Server access is not in this source; aaHttpServer is the part of it
+   /// that is (it keeps the SQL members and reaches the historian over its REST service): this object does the
+   /// same.
+   /// </summary>
+   [ComVisible(false)]
+   public class aaServer : aaHttpServer
+   {
+      public aaServer(string name)
+         : base(name)
+      {
+      }
+   }
+}
