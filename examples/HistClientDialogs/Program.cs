@@ -141,6 +141,7 @@ namespace HistClientDialogs
             {
                 Text = "Historian Client Dialogs";
                 ClientSize = new Size(420, 200);
+                StartPosition = FormStartPosition.CenterScreen;
                 m_servers.SetBounds(8, 8, 200, 184);
                 foreach (IServerInterface server in s_trend.Servers.Items)
                     m_servers.Items.Add(server.Name);

@@ -651,8 +651,7 @@ namespace ElleLix.HistClient.UI
 
         private void lvTags_MouseUp(object sender, MouseEventArgs e)
         {
-            if (e.Button == MouseButtons.Right)
-                GetCommonContextMenu().Show(lvTags, new Point(e.X, e.Y));
+            m_dragging = false;
         }
 
         private void lvTags_KeyUp(object sender, KeyEventArgs e)
@@ -1219,6 +1218,7 @@ namespace ElleLix.HistClient.UI
             this.lvTagsColumnSourceTag,
             this.lvTagsColumnSourceServer});
             resources.ApplyResources(this.lvTags, "lvTags");
+            this.lvTags.ContextMenu = this.commonContextMenu;
             this.lvTags.Name = "lvTags";
             resources.ApplyResources(this.lvTagsColumnName, "lvTagsColumnName");
             resources.ApplyResources(this.lvTagsColumnDescription, "lvTagsColumnDescription");
