@@ -47,7 +47,9 @@ namespace ElleLix.HistClient.UI
             set
             {
                 m_servers = value;
-                FillServers();
+                // On Dispose the tree is gone before the list is dropped.
+                if (tvServers != null)
+                    FillServers();
             }
         }
 

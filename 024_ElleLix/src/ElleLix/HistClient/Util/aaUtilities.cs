@@ -23,10 +23,25 @@ namespace ElleLix.HistClient.Util
          {
             NumericUpDown numeric = control as NumericUpDown;
             if (numeric != null)
+            {
                numeric.TextChanged += Numeric_TextChanged;
+               numeric.Leave += Numeric_Leave;
+            }
             else
                HookNumericUpDown(control);
          }
+      }
+
+      /// <summary>
+      /// Leaving the box, a typed number out of range counts as the nearest limit: the box's own check, which
+      /// Mono's NumericUpDown does not make.
+      /// </summary>
+      private static void Numeric_Leave(object sender, EventArgs e)
+      {
+         NumericUpDown numeric = (NumericUpDown)sender;
+         decimal value;
+         if (decimal.TryParse(numeric.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out value))
+            numeric.Value = Math.Max(numeric.Minimum, Math.Min(numeric.Maximum, value));
       }
 
       private static void Numeric_TextChanged(object sender, EventArgs e)
