@@ -36,7 +36,7 @@ namespace Tests.ServerConnectionPart
                 DialogsSession.Click(dialog, OkX, ButtonsY);
                 // Filled from the server: connection timeout 10, password kept, not remembered; the on-premise web
                 // address made the login Windows integrated.
-                Assert.Equal("Connection OK: HIST2: type=aaSQLServer trusted=True login=N/A password=secret remember=False timeout=10 query=30 domain= http=True url=" + Url(s), s.Line("Connection"));
+                Assert.Equal("Connection OK: HIST2: type=aaSQLServer trusted=True login=N/A password=secret remember=False timeout=10 query=30 domain= http=True url=" + Url(s) + " unc=", s.Line("Connection"));
             }
         }
 
@@ -49,7 +49,7 @@ namespace Tests.ServerConnectionPart
                 DialogsSession.Click(dialog, 26, DirectAccess);
                 Timeout(dialog, 290, "30");
                 DialogsSession.Click(dialog, CancelX, ButtonsY);
-                Assert.Equal("Connection Cancel: HIST2: type=aaSQLServer trusted=False login=N/A password=secret remember=False timeout=10 query=60 domain= http=True url=" + Url(s), s.Line("Connection"));
+                Assert.Equal("Connection Cancel: HIST2: type=aaSQLServer trusted=False login=N/A password=secret remember=False timeout=10 query=60 domain= http=True url=" + Url(s) + " unc=", s.Line("Connection"));
             }
         }
 
@@ -89,7 +89,7 @@ namespace Tests.ServerConnectionPart
                 DialogsSession.Click(dialog, 26, DirectAccess);
                 Timeout(dialog, 290, "45");
                 DialogsSession.Click(dialog, OkX, ButtonsY);
-                Assert.Equal("Notify connection down: True new server HIST2: type=Historian trusted=True login=N/A password=secret remember=False timeout=10 query=45 domain= http=True url=" + Url(s), s.Line("Notify"));
+                Assert.Equal("Notify connection down: True new server HIST2: type=Historian trusted=True login=N/A password=secret remember=False timeout=10 query=45 domain= http=True url=" + Url(s) + " unc=", s.Line("Notify"));
             }
         }
 
