@@ -156,5 +156,17 @@ namespace Tests.HistClientPart
                 Assert.Equal("4", delta.Value("Rows"));
             }
         }
+
+        [Fact]
+        public void MovingAveragesTakeTheValuesBeforeTheStart()
+        {
+            using (var run = new HistClientRun())
+            {
+                run.StartServer(HistClientRun.Plant);
+                var averaged = run.Run(run.Address, "data", "Boiler.Temp", "2026-03-01T08:30:00Z", "2026-03-01T09:00:00Z", "mode=Cyclic", "cycles=4", "movingaverage=2");
+                Assert.Equal(new[] { "2026-03-01T08:30:00|60", "2026-03-01T08:40:00|75", "2026-03-01T08:50:00|90", "2026-03-01T09:00:00|92.5" },
+                    averaged.Rows.Select(r => r.Split('|')[0] + "|" + r.Split('|')[2]));
+            }
+        }
     }
 }

@@ -41,7 +41,8 @@ namespace ElleLix.HistClient.Database
 
       /// <summary>
       /// The history query for the tags and time range; movingAvgTags receives the names of the tags
-      /// whose values are averaged afterwards (analog tags, when moving averages are asked for).
+      /// whose values are averaged afterwards (all, when moving averages are asked for; rows with no
+      /// number are left as they are).
       /// </summary>
       public string GetProcessDataQueryString(IServerBase server, ArrayList tags, DateTime startTime, DateTime endTime, out ArrayList movingAvgTags)
       {
@@ -55,8 +56,7 @@ namespace ElleLix.HistClient.Database
          {
             m_movingAvgStartTime = startTime.AddMilliseconds(-resolution * MovingAverageValues);
             foreach (aaTag tag in tags)
-               if (tag.TypeAsTagType == aaTagType.Analog)
-                  movingAvgTags.Add(tag.Name);
+               movingAvgTags.Add(tag.Name);
          }
 
          StringBuilder sql = new StringBuilder("SELECT aaT=DateTime, aaN=TagName, aaDV=Value, aaSV=vValue, aaQ=OPCQuality, aaQD=QualityDetail, aaIQ=Quality, aaS=0 FROM History WHERE TagName IN (");
