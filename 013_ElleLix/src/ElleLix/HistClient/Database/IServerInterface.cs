@@ -17,43 +17,21 @@ namespace ElleLix.HistClient.Database
       string UNCPath { get; set; }
       bool AutoConnect { get; set; }
       aaTimeZone TimeZone { get; }
-      string TimeZoneRegistryName { get; }
-      int UTCOffset { get; }
       object ConnectionLock { get; }
-      ArrayList Databases { get; }
-      bool IsDualModeEnabled { get; }
-      string ConnectedServer { get; }
-      string RestrictedPath { get; set; }
-      bool RestrictedMode { get; set; }
-      bool RestrGroupFound { get; set; }
 
-      bool Test(out string statusMessage);
       bool LogOn(out string statusMessage);
       bool LogOnNoDBCheck(out string statusMessage);
-      bool QuickLogon();
       bool LogonObeyingAutoConnect();
       void LogOff();
       void Update();
-      string TestDatabase();
       DataView CreateDataView(string commandText);
       DataView CreateDataViewNoLock(string commandText);
-      DataView CreateDataViewForWorker(string commandText);
-      DataView CreateDataViewForWorkerOnConnection2(string commandText);
       int ExecuteSingleIntValueCommandNoLock(string commandText);
       string CreateCursorNoLock(string sqlQuery);
       void OpenCursorNoLock(string cursorName);
       void CloseCursor(string cursorName);
       void DeallocateCursor(string cursorName);
       DataView GetProcessData(ArrayList tags, aaRetrievalOptions options, DateTime startTime, DateTime endTime);
-      DataView GetAlarmsData(ArrayList tags, DateTime startTime, DateTime endTime);
-      DataView GetAnnotations(IEnumerable tags, IEnumerable ignoredTags, DateTime startTime, DateTime endTime, bool publicUser, bool allUsers);
-      DataView GetAlarmLimitContexts();
-      DataView GetAlarmLimits(ICollection tags, int contextKey);
-      DataView GetSnapshotTags(aaTag eventTag, int tagType);
-      DataView GetIOServerComputers();
-      DataView GetStorageNodeComputers();
-      int[] CountTags(ICollection tags);
-      void TriggerStateNotification();
       void SetServerList(IServersInterface serverList);
       void CreateXml(XmlDocument doc, XmlElement element);
    }
