@@ -98,7 +98,8 @@ namespace ElleLix.HistClient.Database
       public aaTag CreateTag(string serverName, string tagName, bool bObeyAutoConnect)
       {
          IServerInterface server = GetServer(serverName);
-         if (server == null || !(bObeyAutoConnect ? server.LogonObeyingAutoConnect() : server.QuickLogon()))
+         string message;
+         if (server == null || !(bObeyAutoConnect ? server.LogonObeyingAutoConnect() : server.LoggedOn || server.LogOn(out message)))
             return null;
          aaTag tag = new aaTag(tagName, server);
          tag.FillIn();
