@@ -8,9 +8,9 @@ using System.IO.Compression;
 using System.Net;
 using ArchestrA.AlarmGrid.Common;
 using ArchestrA.AlarmGrid.Common.Constants;
-using ArchestrA.AlarmGrid.Common.Constants.History;
 using ArchestrA.AlarmGrid.Common.Log;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.Entity.Alarm;
 using ArchestrA.AlarmGrid.Entity.Configuration;
 using ArchestrA.AlarmGrid.UI.Grid.GridManager;
@@ -19,7 +19,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Bson;
 using System.Web.Script.Serialization;
 using ArchestrA.AlarmGrid.Common.Localization;
-using ArchestrA.AlarmGrid.Entity.Plugin.Columns;
 
 namespace ArchestrA.AlarmGrid.Logic.RestAccessManager
 {

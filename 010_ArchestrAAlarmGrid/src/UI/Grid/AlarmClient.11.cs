@@ -4,12 +4,10 @@ using System.Drawing.Design;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using AlarmMgrDataProviderCOM;
-using ArchestrA.AlarmGrid.UI.Utility;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 
 namespace ArchestrA.AlarmGrid.UI.Grid
 {
-    [ToolboxItem(typeof(FENTEVEXToolboxItem))]
     public partial class AlarmClient : UserControl, INotifyPropertyChanged, IWellKnownClientControl, IRuntimeEvents, IExpressionDataChangeCallback, IUndoRedo
     {
         /// <summary>

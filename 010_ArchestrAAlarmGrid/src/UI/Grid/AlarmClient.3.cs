@@ -5,22 +5,15 @@ using System.Net.NetworkInformation;
 using ArchestrA.AlarmGrid.Entity;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 
-using ArchestrA.VisualizationHelpers.SmartCard;
-using ArchestrA.Visualization.GraphicLibrary.SmartSymbols;
-using ArchestrA.VisualizationHelpers.SmartContext;
-using ArchestrA.Scripting;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using ArchestrA.Visualization.GraphicLibrary;
 using System.ComponentModel;
 using System.Drawing;
 using ArchestrA.AlarmGrid.Common.Util;
-using ArchestrA.AlarmGrid.Database;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Entity.Configuration;
-using ArchestrA.Service.aaHistClientTimeRangePicker;
 using System.Xml;
 using ArchestrA.AlarmGrid.Common;
 using Newtonsoft.Json.Linq;
@@ -30,7 +23,6 @@ using ArchestrA.Security;
 
 namespace ArchestrA.AlarmGrid.UI.Grid
 {
-    [System.ComponentModel.ToolboxItem(typeof(FENTEVEXToolboxItem))]
     public partial class AlarmClient : System.Windows.Forms.UserControl, System.ComponentModel.INotifyPropertyChanged, IWellKnownClientControl, IRuntimeEvents, IExpressionDataChangeCallback, IUndoRedo
     {
         private void SetSelectState()
@@ -140,7 +132,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
 
             if (this.InvokeRequired)
             {
-                Action showConnectAction = () =>
+                System.Action showConnectAction = () =>
                 {
                     staAlarmStatusBar.BtnRequery.Enabled = false;
                 };
@@ -339,11 +331,6 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             this.OnDoubleClick(e);
         }
 
-        class HistoryBlocksDB
-        {
-            public string Error;
-            public string historianPartner;
-        }
         private HistoryBlocksDB CheckHistoryBlocksConnectionAsync(string domain, string server, string dbName, string userName, string password, SQLServerAuthenticationMode authenticationMode)
         {
             lock (lockobj)
@@ -356,7 +343,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
 
                 if (this.InvokeRequired)
                 {
-                    Action showConnectAction = () =>
+                    System.Action showConnectAction = () =>
                     {
                         staAlarmStatusBar.BtnRequery.Enabled = false;
                     };
@@ -386,13 +373,6 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             }
         }
         
-        class SQLDB
-        {
-            public bool IsCreateViewSuccess;
-            public SQLMode sqlMode;
-            public string historianPartner;
-            public bool IsDbExist;
-        }
         private SQLDB CheckSQLConnectionAndViewAsync(string domain, string server, string dbName, string userName, string password, SQLServerAuthenticationMode authenticationMode)
         {
             lock (lockobj)
@@ -404,7 +384,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
 
                 if (this.InvokeRequired)
                 {
-                    Action showConnectAction = () =>
+                    System.Action showConnectAction = () =>
                     {
                         staAlarmStatusBar.BtnRequery.Enabled = false;
                     };

@@ -1,18 +1,13 @@
 namespace ArchestrA.AlarmGrid.UI.Grid
 {
     using ArchestrA;
-    using ArchestrA.AlarmDataProvider;
-    using ArchestrA.AlarmGrid.Adapters;
     using ArchestrA.AlarmGrid.Common.Constants;
     using ArchestrA.AlarmGrid.Common.Log;
     using ArchestrA.AlarmGrid.Common.Util;
     using ArchestrA.AlarmGrid.Entity;
     using ArchestrA.AlarmGrid.Entity.Configuration;
-    using ArchestrA.AlarmGrid.UI.Configuration;
-    using ArchestrA.AlarmGrid.UI.Dialog;
     using ArchestrA.AlarmGrid.UI.PropertyControl;
     using ArchestrA.AlarmGrid.UI.Shared.Util;
-    using ArchestrA.AlarmGrid.UI.Subscription;
     using ArchestrA.AlarmGrid.UI.UnredoEntity;
     using ArchestrA.Visualization.GraphicLibraryPublic;
     using System;
@@ -758,11 +753,11 @@ namespace ArchestrA.AlarmGrid.UI.Grid
 
             StopTimer();
 
-            // shutDownEvent is raised only after subscriptions and timers are released, so
+            // ShutDown is raised only after subscriptions and timers are released, so
             // listeners see a control that is already stopped.
-            if (shutDownEvent != null)
+            if (ShutDown != null)
             {
-                shutDownEvent.Invoke();
+                ShutDown.Invoke();
             }
         }
 
@@ -803,7 +798,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         void IRuntimeEvents.OnStartup()
         {
             // System subscriptions, the operator subscription and the column detail control are
-            // created only at run time. In design mode, only readyEvent fires.
+            // created only at run time. In design mode, only Startup fires.
             if (!this.DesignTimeMode)
             {
                 CreateSystemSubscription("Intouch:$Operator");
@@ -818,11 +813,11 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 columnsDetailsControl.GridControl = this;
             }
 
-            // readyEvent is raised after run-time setup, so listeners can use the operator
+            // Startup is raised after run-time setup, so listeners can use the operator
             // subscriptions and the column detail control.
-            if (readyEvent != null)
+            if (Startup != null)
             {
-                readyEvent.Invoke();
+                Startup.Invoke();
             }
         }
         #endregion Implement IRuntimeEvents

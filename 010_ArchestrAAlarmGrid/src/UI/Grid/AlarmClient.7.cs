@@ -3,50 +3,28 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
-using ArchestrA.Core.Security;
 
-using ArchestrA.AOFramework.Utils.DateUtil;
 
-using ArchestrA.AlarmGrid.BaseTypes.FENTEVEX;
 using ArchestrA.AlarmGrid.Common;
-using ArchestrA.AlarmGrid.Common.FastScript;
 using ArchestrA.AlarmGrid.Common.Util;
-using ArchestrA.AlarmGrid.Common.Web;
-using ArchestrA.AlarmGrid.Datastore;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.Entity;
 using ArchestrA.AlarmGrid.Entity.Configuration;
 using ArchestrA.AlarmGrid.Entity.Filter;
-using ArchestrA.AlarmGrid.UI.EntityConvert;
 using ArchestrA.AlarmGrid.UI.Grid.GridManager;
-using ArchestrA.AlarmGrid.UI.Grid.GridManager.ServerFirstConnecting;
-using ArchestrA.AlarmGrid.UI.Grid.GridManager.ServerChanged;
-using ArchestrA.AlarmGrid.UI.Grid.Logtracking;
 using ArchestrA.AlarmGrid.UI.Grid.Properties;
-using ArchestrA.AlarmGrid.UI.Grid.Wizards;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
-using ArchestrA.AlarmGrid.UI.Shared.Web;
-using ArchestrA.BaseTypes.Datastore;
-using ArchestrA.Framework.application.Services;
-using ArchestrA.Framework.Services.Logging.Client;
-using com = ArchestrA.GRAccess;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using Infragistics.Win.UltraWinGrid.ExcelExport;
 
 using ArchestrA.Visualization.GraphicLibraryPublic;
-using ArchestrA.AlarmGrid.UI.Grid.PopupMenu;
 
-using ArchestrA.Visualization.ScriptResolver.BaseTypes;
 using System.Net;
 using System.Diagnostics;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net.Sockets;
-using Alarm.Common;
-using ArchestrA.Common;
-using ArchestrA.AlarmGrid.UI.Grid.GridManager.GridConnectionHealthMonitoring;
-using ArchestrA.Framework.UI.Services.ViewApp;
 
 namespace ArchestrA.AlarmGrid.UI.Grid
 {
@@ -181,7 +159,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 // Modes below Query go through the AlarmQuery property, and only when the value
                 // differs, so an unchanged query does not cause a re-run; Query mode and above
                 // store the field directly without those side effects.
-                if (ClientMode < ArchestrA.AlarmGrid.Common.Constants.ClientMode.Query)
+                if (ClientMode < (int)ArchestrA.AlarmGrid.Common.Constants.ClientMode.Query)
                 {
                     if (AlarmQuery != value.AlarmQuery)
                         AlarmQuery = value.AlarmQuery;
@@ -414,7 +392,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                             // In dynamic mode a change is only acted on when the current query
                             // still contains a reference; otherwise the reference value has no
                             // effect on what is retrieved.
-                            if (GridManager.ReferenceManager.IsStringContainRef(GetQuery()))
+                            if (Grid.GridManager.ReferenceManager.IsStringContainRef(GetQuery()))
                             {
                                 isRefreshedByReference = true; //it must be retrieve to keep in dynamic mode.
                             }
@@ -452,7 +430,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                             // The converted query is applied only once no reference remains
                             // unresolved, so a partly substituted query is never sent; the next
                             // reference callback retries.
-                            if (!GridManager.ReferenceManager.IsStringContainRef(convertQueryStr))
+                            if (!Grid.GridManager.ReferenceManager.IsStringContainRef(convertQueryStr))
                             {
                                 AlarmQuery_Internal = convertQueryStr;
                             }
@@ -1012,7 +990,6 @@ namespace ArchestrA.AlarmGrid.UI.Grid
 		#endregion
         
         #region REST
-        bool bRetrieveUsingREST;
         internal bool RetrieveUsingREST
         {
             get { return bRetrieveUsingREST; }
@@ -1026,7 +1003,6 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 }
             }
         }
-        bool isRESTflagChanged = true;
         internal bool IsRESTflagChanged
         {
             get { return isRESTflagChanged; }

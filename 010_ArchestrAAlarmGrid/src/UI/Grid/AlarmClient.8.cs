@@ -9,35 +9,21 @@ using System.Runtime.Remoting.Messaging;
 using System.Windows.Forms;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 using Infragistics.Win;
-using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
 using Microsoft.Win32;
 using ArchestrA.AlarmGrid.Common;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Log;
-using ArchestrA.AlarmGrid.Common.Security;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.Entity.Alarm;
-using ArchestrA.AlarmGrid.Entity.AppState;
 using ArchestrA.AlarmGrid.Entity.Configuration;
-using ArchestrA.AlarmGrid.Entity.Context;
 using ArchestrA.AlarmGrid.Entity.Filter;
-using ArchestrA.AlarmGrid.Logic.Alarm;
-using ArchestrA.AlarmGrid.Logic.AppState;
-using ArchestrA.AlarmGrid.Logic.Config;
-using ArchestrA.AlarmGrid.Logic.Context;
 using ArchestrA.AlarmGrid.Logic.RestAccessManager;
-using ArchestrA.AlarmGrid.UI.Dialog.FilterEditor;
-using ArchestrA.AlarmGrid.UI.Grid.ColumnManagerUI;
 using ArchestrA.AlarmGrid.UI.Grid.GridManager;
-using ArchestrA.AlarmGrid.UI.Grid.SortManagerUI;
-using ArchestrA.AlarmGrid.UI.Grid.TimeFormatManagerUI;
-using ArchestrA.AlarmGrid.UI.Grid.TimeSelectorManagerUI;
-using ArchestrA.AlarmGrid.UI.Shared.Data.DataBinding;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 using ArchestrA.HistClient.Database;
 using ArchestrA.HistClient.UI;
-using ArchestrA.HistClient.UI.AlarmControl;
 
 namespace ArchestrA.AlarmGrid.UI.Grid
 {
@@ -207,10 +193,10 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         {
             this.staAlarmStatusBar.BtnRequery.Enabled = false;
 
-            this.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), ConnectStatus.InProgress.ToString());
+            this.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), Common.Constants.ConnectStatus.InProgress.ToString());
             this.m_AlarmStatusManager.SetInprogressInfo();
 
-            ConnectStatus statusCode = ConnectStatus.InProgress;
+            ConnectStatus statusCode = Common.Constants.ConnectStatus.InProgress;
 
             AsyncCallback callBack = new AsyncCallback(this.CallBackGetAlarmsEvents);
             RetrieveAlarmEventsUsingRESTDelegate alarmDelegate = new RetrieveAlarmEventsUsingRESTDelegate(
@@ -254,7 +240,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         private void CallBackGetAlarmsEvents(IAsyncResult alarms)
         {
             // Since the async methods will have returned immediately, we need a manner to delegate actions to the UI thread.
-            ConnectStatus statusCode = ConnectStatus.InProgress;
+            ConnectStatus statusCode = Common.Constants.ConnectStatus.InProgress;
 
             // Casting to AsyncResult allows us to use the .AsyncDeletegate
             AsyncResult asyncResult = (AsyncResult)alarms;
@@ -387,7 +373,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 this.ClientMode);
 
             // Set the server the query is connected to
-            if (statusCode == ConnectStatus.Normal && HistorianServerNode == FENTEVEXConfiguration.HistorianNode.Primary)
+            if (statusCode == Common.Constants.ConnectStatus.Normal && HistorianServerNode == FENTEVEXConfiguration.HistorianNode.Primary)
                 ConnectedServer = Database.ServerName;
             
             return slimEvents;
@@ -515,7 +501,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         /// </summary>
         private void InitAsyncCall()
         {
-            this.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), ConnectStatus.InProgress.ToString());
+            this.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), Common.Constants.ConnectStatus.InProgress.ToString());
             this.m_AlarmStatusManager.SetInprogressInfo();
 
             if (false == isRetrieve)
@@ -964,7 +950,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                         
             // Subscribe alarms
             // Note the AlarmDataProvider has a fix to deal fromPriority >= 0 || <= 999
-            bool bReturn = alarmProvider.SubscribeAlarm(0, "FENTEVEX", alarmQuery, (short)fromPriority, (short)toPriority, eAlarmQueryType, lSortType, alarmFilterState);
+            bool bReturn = alarmProvider.SubscribeAlarm(0, "FENTEVEX", alarmQuery, (short)fromPriority, (short)toPriority, eAlarmQueryType, lSortType, alarmFilterState, RetainHidden);
 
             // Need to consider qcase where there is a shelved alarm query and then multiple configuration changes on it.
             this.isAlarmProviderSubscribedForShelvedAlarms = bReturn && (alarmFilterState == AlarmMgrDataProviderCOM.eAlarmFilterState.eFilterShowShelvedAlarms);

@@ -3,19 +3,15 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 using ArchestrA.AlarmGrid.Common.Util;
-using ArchestrA.AlarmGrid.Common.Security;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 using ArchestrA.AlarmGrid.UI.Grid.GridManager;
-using ArchestrA.AlarmGrid.Logic.PropertyManager;
 using ArchestrA.AlarmGrid.Logic.AlarmManager;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.UI.Grid.Properties;
-using ArchestrA.AlarmGrid.Common.CommLog;
 using ArchestrA.AlarmGrid.Common.Localization;
 using System.Collections;
-using ArchestrA.AlarmGrid.History;
 using ArchestrA.AlarmGrid.UI.Shared.Context;
-using ArchestrA.AlarmGrid.DataProvider.Common.AlarmManager;
 using Infragistics.Win.UltraWinGrid;
 using ArchestrA.AlarmGrid.Common;
 using ArchestrA.Security;
@@ -177,8 +173,8 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                             matchedAlarm = GetAlarmFromList(visibleAlarm, incomingAlarmRecord, alarmmode);
                             // An acknowledge transition removes the alarm from the list instead of
                             // updating it; a record with no matching alarm is ignored.
-                            if (incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_EVENTACKED
-                                || incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_ALARMACKED)
+                            if ((uint)incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_EVENTACKED
+                                || (uint)incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_ALARMACKED)
                             {
                                 if (matchedAlarm != null)
                                 {
@@ -221,8 +217,8 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                             // alarms and events it matches on that alarm's ID, state and type
                             // rather than on the incoming record.
                             matchedRow = matchedAlarm != null ? GetAlarmRow(m_runtimetable, matchedAlarm, alarmmode) : null;
-                            if (incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_EVENTACKED
-                                || incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_ALARMACKED)
+                            if ((uint)incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_EVENTACKED
+                                || (uint)incomingAlarmRecord.ar_Transition == (uint)AlarmMgrDataProviderCOM.CfgAlarmTransitions.CFG_TRN_ALARMACKED)
                             {
                                 if (matchedAlarm != null)
                                 {
@@ -338,21 +334,21 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         /// </summary>
         private void TriggerNewAlarmEvent()
         {
-            if (r != null)
+            if (NewAlarm != null)
             {
                 // ContinueTiger raises the handler for every batch that adds a passing alarm;
                 // TrigerOnce raises it only until isNewAlarmTriggered is set, and nothing in this
                 // method resets that flag.
                 if (NewAlarmEventMode == Int32.Parse(Common.Constants.NewAlarmEventMode.ContinueTiger.ToString("d")))
                 {
-                    r();
+                    NewAlarm();
                 }
                 else if (NewAlarmEventMode == Int32.Parse(Common.Constants.NewAlarmEventMode.TrigerOnce.ToString("d")))
                 {
                     if (!isNewAlarmTriggered)
                     {
                         isNewAlarmTriggered = true;
-                        r();
+                        NewAlarm();
                     }
                 }
             }

@@ -6,6 +6,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.Threading;
 using ArchestrA.AlarmGrid.Common.Constants;
+using ElleLix.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.AlarmGrid.UI.Action;
 using ArchestrA.AlarmGrid.UI.PropertyControl;
@@ -19,7 +20,7 @@ using ArchestrA.AlarmGrid.UI.Grid.Methods;
 using ArchestrA.AlarmGrid.Entity.Alarm;
 using ArchestrA.AlarmGrid.Common.Localization;
 using ArchestrA.HistClient.Database;
-using ArchestrA.HistClient.Util;
+using ElleLix.HistClient.Util;
 using AlarmMgrDataProviderCOM;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 using ArchestrA.AlarmGrid.UI.UnredoEntity;
@@ -206,6 +207,12 @@ namespace ArchestrA.AlarmGrid.UI.Grid
 
             ((UltraGridBase)grdFENTEVEX).DisplayLayout.Override.CellClickAction = CellClickAction.RowSelect;
             gridMgr = new GridMgr(this);
+            // The settings objects that the load, save and query routines use directly.
+            m_TimeFormat = new ArchestrA.AlarmGrid.UI.Grid.Methods.TimeFormat(gridMgr);
+            m_TimeRangePicker = new ArchestrA.AlarmGrid.UI.Grid.Properties.TimeRangePicker(gridMgr, this);
+            m_Database = new ArchestrA.AlarmGrid.UI.Grid.Properties.Database(this);
+            m_AckSignature = new AckSignature();
+            InitQueryFilter();
             contextMenu = new FENTEVEXContextMenu(this);
 
             // Default columns are only bound in design mode; at runtime the column list is

@@ -13,11 +13,9 @@ namespace ArchestrA.AlarmGrid.UI.Grid
     using ArchestrA.AlarmGrid.Common;
     using ArchestrA.AlarmGrid.Common.Constants;
     using ArchestrA.AlarmGrid.Entity.Alarm;
-    using ArchestrA.AlarmGrid.Entity.Common;
     using ArchestrA.AlarmGrid.Entity.Configuration;
     using ArchestrA.AlarmGrid.Logic.AlarmManager;
     using ArchestrA.AlarmGrid.UI.Shared;
-    using ArchestrA.AlarmGrid.UI.Shared.Dialog;
     using ArchestrA.AlarmGrid.UI.Shared.Util;
     using ArchestrA.Visualization.GraphicLibraryPublic;
 
@@ -41,26 +39,6 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         /// <param name="alarmList">The alarm list.</param>
         public delegate void GetAlarmsCompleteDelegate(List<Alarm> alarmList);
 
-        /// <summary>
-        /// Event declares if a new alarm occured that is shown in the
-        /// alarm grid.
-        /// </summary>
-        public delegate void NewAlarmDelegate();
-        
-        /// <summary>
-        /// event is called if new alarms are added to the grid with settings in the Alarm control properties
-        /// </summary>
-        public delegate void OnChangeDelegate();
-
-        /// <summary>
-        /// Event declares if the startup procedure is finished.
-        /// </summary>
-        public delegate void StartUpDelegate();
-
-        /// <summary>
-        /// Event declares if the control is shuting down.
-        /// </summary>
-        public delegate void ShutdownDelegate();
 
         /// <summary>
         /// The delegate to get the current alarms.
@@ -205,7 +183,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 {
                     // No partner information is stored, so switching to a partner is not possible.
                     bConnect = false;
-                    m_AlarmControlGrid.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), ConnectStatus.NotConnected.ToString());
+                    m_AlarmControlGrid.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), Common.Constants.ConnectStatus.NotConnected.ToString());
                     MessageUtil.LogWarningMessage(StringUtil.GetErrorMessage("Error_ServerUnreachable"));
                     m_AlarmControlGrid.AlarmStatusManager.SetDisconnectInfo();
                     m_ColumnsManager.BindColumns();
@@ -229,7 +207,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                                                     out sqlMode, out isDbExistCurrentIteration, out isViewCompletedCurrentIteration, out partnerCurrentStatus))
                 {
                     bConnect = false;
-                    m_AlarmControlGrid.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), ConnectStatus.NotConnected.ToString());
+                    m_AlarmControlGrid.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), Common.Constants.ConnectStatus.NotConnected.ToString());
                     MessageUtil.LogWarningMessage(StringUtil.GetErrorMessage("Error_ServerUnreachable"));
                     m_AlarmControlGrid.AlarmStatusManager.SetDisconnectInfo();
                     m_ColumnsManager.BindColumns();
@@ -346,7 +324,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             else
             {
                 bConnect = false;
-                m_AlarmControlGrid.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), ConnectStatus.NotConnected.ToString());
+                m_AlarmControlGrid.UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), Common.Constants.ConnectStatus.NotConnected.ToString());
                 m_AlarmControlGrid.AlarmStatusManager.SetDisconnectInfo();
                 m_ColumnsManager.BindColumns();
                 staAlarmStatusBar.BtnRequery.Enabled = true;
@@ -613,7 +591,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                         newAlarm = GetAlarmFromList(tempAlarmList, alarmrec, controlClientMode);
                         #region Check If ONSCAN Event
                         //ONSCAN means remove the old alarm, as it will be added as the new alarm later
-                        if (alarmrec.ar_Transition == 128 || alarmrec.ar_Transition == 256)
+                        if ((int)alarmrec.ar_Transition == 128 || (int)alarmrec.ar_Transition == 256)
                         {
                             if (newAlarm != null)
                             {
@@ -655,7 +633,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                         newAlarm = GetAlarmFromList(tempAlarmList, alarmrec, controlClientMode);
                         #region Check If ONSCAN Event
                         //ONSCAN means remove the old alarm, as it will be added as the new alarm later                        
-                        if (alarmrec.ar_Transition == 128 || alarmrec.ar_Transition == 256)
+                        if ((int)alarmrec.ar_Transition == 128 || (int)alarmrec.ar_Transition == 256)
                         {
                             if (newAlarm != null)
                             {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ArchestrA.AlarmGrid.Common.Exception;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.UI.Grid;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 using ArchestrA.AlarmGrid.UI.UnredoEntity;
@@ -383,7 +384,7 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
             this.cmbTableName.Text = control.Database.Name;
 
             if (this.cmbTableName.Text.Equals("History Blocks", StringComparison.CurrentCultureIgnoreCase) && 
-                control.ClientMode >= Constants.ClientMode.DeprecatedHistoricalREST )
+                control.ClientMode >= (int)Constants.ClientMode.DeprecatedHistoricalREST )
             {
                 control.RetrieveUsingREST = true;
             }

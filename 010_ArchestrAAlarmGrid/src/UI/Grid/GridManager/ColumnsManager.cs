@@ -8,7 +8,6 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 using ArchestrA.AlarmGrid.UI.Shared.Context;
-using com.ArchestrA.IAlarmMgr;
 using ArchestrA.AlarmGrid.Entity.Configuration;
 using ArchestrA.AlarmGrid.Entity.Alarm;
 
@@ -16,6 +15,7 @@ using ArchestrA.SmartCardAL;
 using ArchestrA.AlarmGrid.Common.Constants;
 using ArchestrA.AlarmGrid.UI.Shared;
 using ArchestrA.AlarmGrid.Common.Util;
+using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.Common.Exception;
 
 namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
