@@ -83,7 +83,7 @@ namespace ArchestrA.AlarmGrid.Common.HotBackUp
             {
                 // The path is built from the application path plus a fixed file name. For example,
                 // "C:\App" becomes "C:\App\Provacc.ini".
-                return AlmCmtLocalization.InTouchAppPath + "\\Provacc.ini";
+                return Path.Combine(AlmCmtLocalization.InTouchAppPath, "Provacc.ini");
             }
         }
         private bool CheckSectionExist(string[] sections, string sectionname)

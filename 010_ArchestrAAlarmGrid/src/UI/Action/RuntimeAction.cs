@@ -525,7 +525,7 @@ namespace ArchestrA.AlarmGrid.UI.Action
             try
             {
                 string inTouchAppPath = AlmCmtLocalization.InTouchAppPath;
-                string securityConfigFile = inTouchAppPath + @"\" + "menu.bin";
+                string securityConfigFile = Path.Combine(inTouchAppPath, "menu.bin");
                 // The whole file is read into memory and scanned byte by byte; the scan stops at
                 // the first match.
                 using (BinaryReader binReader = new BinaryReader(File.OpenRead(securityConfigFile)))
@@ -557,7 +557,7 @@ namespace ArchestrA.AlarmGrid.UI.Action
                     //if no security has been configured, the SecConfig.xml does not exist.Hence to be doubly 
                     //sure that SmartCard authentication is configured we need to read inforamtion about
                     //asfefile from SecConfig.xml file
-                    string securityConfigXML = inTouchAppPath + @"\" + "SecConfig.xml";
+                    string securityConfigXML = Path.Combine(inTouchAppPath, "SecConfig.xml");
                     string sAuthenticationType = string.Empty;
                     if (File.Exists(securityConfigXML))
                     {
