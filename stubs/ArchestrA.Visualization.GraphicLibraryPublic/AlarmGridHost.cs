@@ -84,8 +84,11 @@ namespace ArchestrA.Visualization.GraphicLibraryPublic
 
     public interface IQuality
     {
-        short GraphicLibraryQuality { get; }
+        GraphicLibraryQuality GraphicLibraryQuality { get; }
     }
+
+    /// <summary>The quality of an expression's value; its name is what the control shows.</summary>
+    public enum GraphicLibraryQuality { Bad, Good, Initializing, Uncertain, Unknown }
 
     public enum aaDataType { aaNone, aaBoolean, aaInteger, aaFloat, aaDouble, aaString, aaDateTime, aaElapsedTime }
 
