@@ -252,6 +252,7 @@ namespace GraphicsHost
                     e = e.InnerException;
                 Errors++;
                 Print("error: " + e.GetType().Name + ": " + e.Message);
+                Console.Error.WriteLine(e);
             }
         }
 
@@ -600,7 +601,7 @@ namespace GraphicsHost
                 case "status":
                     foreach (StatusStrip strip in All(control).OfType<StatusStrip>())
                         Print("status: " + string.Join(" | ", strip.Items.Cast<ToolStripItem>()
-                            .Where(i => i.Available && !(i is ToolStripSeparator) && i.Text.Length > 0).Select(i => i.Text).ToArray()));
+                            .Select(i => i.Text.Length > 0 ? i.Text : i.ToolTipText).Where(t => !string.IsNullOrEmpty(t)).ToArray()));
                     return;
                 case "window":
                     PrintWindow(TopWindow());

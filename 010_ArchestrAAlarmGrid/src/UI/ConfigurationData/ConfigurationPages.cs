@@ -106,7 +106,7 @@ namespace ArchestrA.AlarmGrid.UI.ConfigurationData
 
         public override string Description
         {
-            get { return StringUtil.GetDescription("ColumnsDetailControl_Description"); }
+            get { return FENTEVEX_Description.ColumnsDetailControl_DescriptioColumnsDetailControl_Description; }
         }
 
         public override string DisplayName

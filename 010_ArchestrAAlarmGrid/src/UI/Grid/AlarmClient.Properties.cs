@@ -346,9 +346,25 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             get { return grdFENTEVEX.Rows.Count; }
         }
 
+        /// <summary>Current alarms: the rows the binding source passes; a database query: every record fetched (shown a page at a time).</summary>
         internal int TotalRowCount
         {
-            get { return m_bindedtable == null ? 0 : m_bindedtable.Rows.Count; }
+            get { return CountedRows().Count; }
+        }
+
+        private List<DataRow> CountedRows()
+        {
+            List<DataRow> rows = new List<DataRow>();
+            if (IsDistributeAlarm())
+            {
+                foreach (object item in bindingSource1)
+                    if (item is DataRowView)
+                        rows.Add(((DataRowView)item).Row);
+            }
+            else if (m_runtimetable != null)
+                foreach (DataRow row in m_runtimetable.Rows)
+                    rows.Add(row);
+            return rows;
         }
 
         internal int SelectedCount
@@ -371,10 +387,9 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             get
             {
                 int count = 0;
-                if (m_bindedtable != null && m_bindedtable.Columns.Contains("State"))
-                    foreach (DataRow row in m_bindedtable.Rows)
-                        if (row["State"].ToString().StartsWith("UNACK", StringComparison.OrdinalIgnoreCase))
-                            count++;
+                foreach (DataRow row in CountedRows())
+                    if (row.Table.Columns.Contains("State") && row["State"].ToString().StartsWith("UNACK", StringComparison.OrdinalIgnoreCase))
+                        count++;
                 return count;
             }
         }
