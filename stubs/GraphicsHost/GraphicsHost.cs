@@ -24,7 +24,7 @@ namespace GraphicsHost
     public class HostForm : Form
     {
         private const string Help =
-            "toolbox | config | page NAME | field NAME VALUE | click NAME | rightclick [ROW] | menu ITEM | undo | redo\n" +
+            "toolbox | config | page NAME | field NAME|LABEL|#N VALUE | click NAME | rightclick [ROW] | menu ITEM | undo | redo\n" +
             "save FILE | load FILE (.xml: XML form, else binary) | runtime | design | hide | show | shutdown\n" +
             "owner NAME | set REFERENCE VALUE | wait MS | print rows|status|window|menu|xml|expressions|pages | quit\n" +
             "Object.Method ARGS (GridMgr, Ack, Shelve, Unshelve, Hide, Select, Toggle, Show, Favorite, TimeFormat)";
@@ -464,6 +464,13 @@ namespace GraphicsHost
         private static Control FindControl(Control window, string name)
         {
             List<Control> shown = All(window).Where(c => c.Visible && c.Parent.Visible).ToList();
+            if (name.StartsWith("#"))
+            {
+                // The n-th field of the window, from the top left.
+                List<Control> fields = shown.Where(c => c is TextBoxBase || c is ComboBox || c is NumericUpDown)
+                    .OrderBy(c => c.PointToScreen(Point.Empty).Y).ThenBy(c => c.PointToScreen(Point.Empty).X).ToList();
+                return fields[int.Parse(name.Substring(1)) - 1];
+            }
             Control found = shown.FirstOrDefault(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase))
                 ?? shown.FirstOrDefault(c => !(c is Label) && !(c is TextBoxBase) && string.Equals(c.Text.Replace("&", ""), name, StringComparison.OrdinalIgnoreCase));
             if (found != null)

@@ -9,9 +9,18 @@ namespace ArchestrA.AlarmGrid.UI.UnredoEntity
     {
         private readonly AlarmClient m_GridControl;
 
+        /// <summary>A new entity starts from copies of the grid's settings, which the Alarm Mode page then changes.</summary>
         public AlarmModeEntity(AlarmClient gridControl)
         {
             m_GridControl = gridControl;
+            ClientMode = gridControl.ClientMode;
+            AckComment = gridControl.AckComment == null ? null : (AckComment)gridControl.AckComment.Clone();
+            AlarmQuery = gridControl.AlarmQuery_Internal;
+            Database = gridControl.Database == null ? null : (ArchestrA.AlarmGrid.UI.Grid.Properties.Database)gridControl.Database.MemberwiseCopy();
+            Domain = gridControl.Domain;
+            MaxDatabaseRecords = gridControl.MaxDatabaseRecords;
+            TimeRangePicker = gridControl.TimeSelector == null ? null : (ArchestrA.AlarmGrid.UI.Grid.Properties.TimeRangePicker)gridControl.TimeSelector.Clone();
+            UpdateToCurrentTime = gridControl.UpdateToCurrentTime;
         }
 
         public int ClientMode { get; set; }
