@@ -26,7 +26,7 @@ namespace GraphicsHost
         private const string Help =
             "toolbox | config | page NAME | field NAME|LABEL|#N VALUE | click NAME | rightclick [ROW] | menu ITEM | undo | redo\n" +
             "save FILE | load FILE (.xml: XML form, else binary) | runtime | design | hide | show | shutdown\n" +
-            "owner NAME | set REFERENCE VALUE | wait MS | print rows|status|window|menu|xml|expressions|pages | quit\n" +
+            "owner NAME | set REFERENCE VALUE | wait MS | pause (script: until a line on standard input) | print rows|status|window|menu|xml|expressions|pages | quit\n" +
             "Object.Method ARGS (GridMgr, Ack, Shelve, Unshelve, Hide, Select, Toggle, Show, Favorite, TimeFormat)";
 
         private readonly Type controlType;
@@ -234,6 +234,15 @@ namespace GraphicsHost
             base.OnFormClosing(e);
         }
 
+        /// <summary>Closes the open dialogs, then the window (after the dialogs' loops have ended).</summary>
+        public void Quit()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                if (f != this && f.Modal)
+                    f.Close();
+            BeginInvoke((MethodInvoker)Close);
+        }
+
         #region Commands
 
         /// <summary>Runs one command line; an error is printed, not thrown.</summary>
@@ -333,7 +342,7 @@ namespace GraphicsHost
                     PrintState(args[0].ToLowerInvariant());
                     return;
                 case "quit":
-                    Close();
+                    Quit();
                     return;
             }
             int dot = command.IndexOf('.');
@@ -436,15 +445,6 @@ namespace GraphicsHost
                 if (f != this && f.Visible && f.Modal)
                     top = f;
             return top;
-        }
-
-        public static int ModalCount()
-        {
-            int n = 0;
-            foreach (Form f in Application.OpenForms)
-                if (f.Visible && f.Modal)
-                    n++;
-            return n;
         }
 
         private static IEnumerable<Control> All(Control parent)
@@ -669,6 +669,10 @@ namespace GraphicsHost
         private void PrintWindow(Form window)
         {
             Print("window: " + window.Text);
+            // Mono's message box draws its text itself.
+            FieldInfo message = window.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+            if (message != null)
+                Print("text: " + message.GetValue(window));
             foreach (Control c in All(window))
             {
                 if (!c.Visible || (c.Parent != null && !c.Parent.Visible))
@@ -718,18 +722,28 @@ namespace GraphicsHost
                         Thread.Sleep(int.Parse(line.Substring(5).Trim()));
                         continue;
                     }
-                    int before = (int)Invoke((Func<int>)ModalCount);
+                    if (line.Equals("pause", StringComparison.OrdinalIgnoreCase))
+                    {
+                        // Goes on when a line comes on standard input (the user, or a program that changed something meanwhile).
+                        Console.In.ReadLine();
+                        continue;
+                    }
                     IAsyncResult done = BeginInvoke((Action<string>)Execute, line);
                     while (!done.IsCompleted)
                     {
-                        Thread.Sleep(50);
-                        if (!done.IsCompleted && (int)Invoke((Func<int>)ModalCount) > before)
+                        // The window's thread takes other work while the command has not ended: the command waits
+                        // in a window's loop (a dialog or message box the user answers).
+                        Thread.Sleep(100);
+                        IAsyncResult probe = BeginInvoke((MethodInvoker)delegate { });
+                        while (!probe.IsCompleted && !done.IsCompleted)
+                            Thread.Sleep(20);
+                        if (!done.IsCompleted)
                             break;
                     }
                     if (IsDisposed)
                         return;
                 }
-                BeginInvoke((MethodInvoker)Close);
+                BeginInvoke((MethodInvoker)Quit);
             });
             runner.IsBackground = true;
             Shown += delegate { runner.Start(); };

@@ -706,9 +706,8 @@ namespace ArchestrA.AlarmGrid.UI.PopupWindow
 
         private void AckSignedCommentForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // The OK button carries DialogResult.OK, so a click on it closes the form by default.
-            // btnOK_Click sets m_bDialogOpen after a failed validation or login to cancel that
-            // close, and it is cleared here so the next close request, such as Cancel or a later
+            // btnOK_Click sets m_bDialogOpen after a failed validation or login to cancel a close
+            // meanwhile, and it is cleared here so the next close request, such as Cancel or a later
             // successful OK, goes through.
             e.Cancel = m_bDialogOpen;
             m_bDialogOpen = false;
@@ -1000,7 +999,9 @@ namespace ArchestrA.AlarmGrid.UI.PopupWindow
             // 
             // btnOK
             // 
-            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+            // OK closes the form through btnOK_Click alone (DialogResult.OK after a good sign-in): a button's own
+            // DialogResult closes the form under Mono before its Click handler has checked the sign-in.
+            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.None;
             resources.ApplyResources(this.btnOK, "btnOK");
             this.btnOK.Name = "btnOK";
             this.btnOK.UseVisualStyleBackColor = true;

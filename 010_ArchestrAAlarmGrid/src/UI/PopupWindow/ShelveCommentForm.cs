@@ -497,8 +497,7 @@ namespace ArchestrA.AlarmGrid.UI.PopupWindow
           MessageUtil.DisplayErrorDialog(StringUtil.GetErrorMessage("SHELVE_REASON_EMPTY"));
           MessageUtil.LogWarningMessage(StringUtil.GetErrorMessage("SHELVE_REASON_EMPTY"));
           txtReason.Focus();
-          // OK carries DialogResult.OK, so clicking it would close the form; this flag makes
-          // FormClosing cancel that close.
+          // This flag makes FormClosing cancel a close meanwhile.
           m_bDialogOpen = true;
           return;
         }
@@ -1113,7 +1112,9 @@ namespace ArchestrA.AlarmGrid.UI.PopupWindow
       // 
       // btnOK
       // 
-      this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+      // OK closes the form through btnOK_Click alone (DialogResult.OK once the entries are good): a button's own
+      // DialogResult closes the form under Mono before its Click handler has checked them.
+      this.btnOK.DialogResult = System.Windows.Forms.DialogResult.None;
       resources.ApplyResources(this.btnOK, "btnOK");
       this.btnOK.Name = "btnOK";
       this.btnOK.UseVisualStyleBackColor = true;
