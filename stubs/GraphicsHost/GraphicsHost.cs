@@ -24,7 +24,7 @@ namespace GraphicsHost
     public class HostForm : Form
     {
         private const string Help =
-            "toolbox | config | page NAME | field NAME|LABEL|#N VALUE | click NAME | rightclick [ROW] | menu ITEM | undo | redo\n" +
+            "toolbox | config | page NAME | field NAME|LABEL|#N VALUE | click NAME [ROW COLUMN] | rightclick [ROW] | menu ITEM | undo | redo\n" +
             "save FILE | load FILE (.xml: XML form, else binary) | runtime | design | hide | show | shutdown\n" +
             "owner NAME | set REFERENCE VALUE | wait MS | pause (script: until a line on standard input) | print rows|status|window|menu|xml|expressions|pages | quit\n" +
             "Object.Method ARGS (GridMgr, Ack, Shelve, Unshelve, Hide, Select, Toggle, Show, Favorite, TimeFormat)";
@@ -291,7 +291,10 @@ namespace GraphicsHost
                     SetField(FindControl(TopWindow(), args[0]), args[1]);
                     return;
                 case "click":
-                    Click(args[0]);
+                    if (args.Count == 3)
+                        ClickCell((DataGridView)FindControl(TopWindow(), args[0]), int.Parse(args[1]), int.Parse(args[2]));
+                    else
+                        Click(args[0]);
                     return;
                 case "rightclick":
                     RightClick(args.Count > 0 ? int.Parse(args[0]) : 0);
@@ -509,6 +512,24 @@ namespace GraphicsHost
                 ListBox box = (ListBox)c;
                 box.SelectedIndex = box.FindStringExact(value);
             }
+            else if (c is DataGridView)
+            {
+                // The row whose first column reads the value.
+                DataGridView grid = (DataGridView)c;
+                foreach (DataGridViewRow row in grid.Rows)
+                    if (Convert.ToString(row.Cells[0].FormattedValue) == value)
+                    {
+                        grid.CurrentCell = row.Cells[0];
+                        row.Selected = true;
+                    }
+            }
+            else if (c is ListView)
+            {
+                // The item whose first column reads the value.
+                ListView list = (ListView)c;
+                foreach (ListViewItem item in list.Items)
+                    item.Selected = item.Text == value;
+            }
             else if (c is NumericUpDown)
                 ((NumericUpDown)c).Value = decimal.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
             else if (c is ButtonBase)
@@ -546,6 +567,14 @@ namespace GraphicsHost
                 ((Button)target).PerformClick();
             else
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>A click on a cell of a table (a button cell runs its action).</summary>
+        private static void ClickCell(DataGridView grid, int row, int column)
+        {
+            grid.CurrentCell = grid.Rows[row].Cells[column];
+            typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(column, row) });
         }
 
         private UltraGridBase Grid(Control parent)
@@ -675,7 +704,7 @@ namespace GraphicsHost
                 Print("text: " + message.GetValue(window));
             foreach (Control c in All(window))
             {
-                if (!c.Visible || (c.Parent != null && !c.Parent.Visible))
+                if (!c.Visible || (c.Parent != null && !c.Parent.Visible) || c == output || c == commandLine)
                     continue;
                 if (c is Label && c.Text.Length > 0)
                     Print("text: " + c.Text);
@@ -688,7 +717,7 @@ namespace GraphicsHost
                         Print("item: " + ((ListBox)c).GetItemText(item));
                 else if (c is ListView)
                     foreach (ListViewItem item in ((ListView)c).Items)
-                        Print("item: " + string.Join(" | ", item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray()));
+                        Print("item: " + c.Name + ": " + string.Join(" | ", item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray()));
                 else if (c is DataGridView)
                     foreach (DataGridViewRow row in ((DataGridView)c).Rows)
                         Print("item: " + string.Join(" | ", row.Cells.Cast<DataGridViewCell>().Select(s => Convert.ToString(s.FormattedValue)).ToArray()));

@@ -90,10 +90,15 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             set { m_UpdateToCurrentTime = value; }
         }
 
+        /// <summary>The alarm manager query; a new query is run at once when the control runs (its callers assign it only when it changes).</summary>
         internal string AlarmQuery_Internal
         {
             get { return m_AlarmQuery; }
-            set { m_AlarmQuery = value; }
+            set
+            {
+                m_AlarmQuery = value;
+                RunNewQuery();
+            }
         }
 
         /// <summary>The alarm manager query; a new query is run at once when the control runs.</summary>
@@ -104,16 +109,32 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             set
             {
                 m_AlarmQuery = value;
-                if (!DesignTimeMode && !isLoading && gridMgr != null)
-                    gridMgr.Requery();
+                RunNewQuery();
             }
         }
 
+        /// <summary>At run time current alarms are subscribed again for the new query, then queried.</summary>
+        private void RunNewQuery()
+        {
+            if (DesignTimeMode || isLoading || gridMgr == null)
+                return;
+            if (IsDistributeAlarm() && alarmProvider != null)
+                CreateDataProvider();
+            gridMgr.Requery();
+        }
+
+        /// <summary>The query filter in use; a new one is applied at once when the control runs (as Reset applies the default).</summary>
         [Browsable(false)]
         public string FavoritesName
         {
             get { return m_FavoritesName; }
-            set { m_FavoritesName = value; }
+            set
+            {
+                bool changed = m_FavoritesName != value;
+                m_FavoritesName = value;
+                if (changed && !DesignTimeMode && !isLoading && gridMgr != null)
+                    StartRequery();
+            }
         }
 
         /// <summary>The name of the query filter in use.</summary>

@@ -1191,22 +1191,24 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             }
         }
 
+        private static readonly string Separator = System.IO.Path.DirectorySeparatorChar.ToString();
+
         /// <summary>
-        /// Joins path and file name with exactly one backslash. For example, "C:\f" with "\a.xml"
-        /// gives "C:\f\a.xml". When the file name starts with a backslash, every backslash in it is
-        /// removed, so "\s\a.xml" becomes "sa.xml".
+        /// Joins path and file name with exactly one directory separator (a backslash on Windows). For example,
+        /// "C:\f" with "\a.xml" gives "C:\f\a.xml". When the file name starts with the separator, every separator
+        /// in it is removed, so "\s\a.xml" becomes "sa.xml".
         /// </summary>
         public void ImportFavorites(string FilePath, string FileName, string ImportType)
         {
             // combine filepath and filename to be used to import the file
             string FilePathName;
-            if (!FilePath.EndsWith("\\"))
-                FilePathName = FilePath + "\\";
+            if (!FilePath.EndsWith(Separator))
+                FilePathName = FilePath + Separator;
             else
                 FilePathName = FilePath;
 
-            if (FileName.StartsWith("\\"))
-                FilePathName += FileName.Replace("\\", "");
+            if (FileName.StartsWith(Separator))
+                FilePathName += FileName.Replace(Separator, "");
             else
                 FilePathName += FileName;
 
@@ -1242,13 +1244,13 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         public void ExportFavorites(string FilePath, string FileName)
         {
             string FilePathName;
-            if (!FilePath.EndsWith("\\"))
-                FilePathName = FilePath + "\\";
+            if (!FilePath.EndsWith(Separator))
+                FilePathName = FilePath + Separator;
             else
                 FilePathName = FilePath;
 
-            if (FileName.StartsWith("\\"))
-                FilePathName += FileName.Replace("\\", "");
+            if (FileName.StartsWith(Separator))
+                FilePathName += FileName.Replace(Separator, "");
             else
                 FilePathName += FileName;
 
