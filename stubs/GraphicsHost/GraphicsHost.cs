@@ -24,7 +24,7 @@ namespace GraphicsHost
     public class HostForm : Form
     {
         private const string Help =
-            "toolbox | config | page NAME | field NAME|LABEL|#N VALUE | click NAME [ROW COLUMN] | rightclick [ROW] | menu ITEM | undo | redo\n" +
+            "toolbox | config | page NAME | field NAME|LABEL|[NAME]#N VALUE | click NAME [ROW COLUMN] | rightclick [ROW] | menu ITEM | undo | redo\n" +
             "save FILE | load FILE (.xml: XML form, else binary) | runtime | design | hide | show | shutdown\n" +
             "owner NAME | set REFERENCE VALUE | wait MS | pause (script: until a line on standard input) | print rows|status|window|menu|xml|expressions|pages | quit\n" +
             "Object.Method ARGS (GridMgr, Ack, Shelve, Unshelve, Hide, Select, Toggle, Show, Favorite, TimeFormat)";
@@ -462,31 +462,40 @@ namespace GraphicsHost
 
         /// <summary>
         /// A visible field of the window by its name, its text (buttons, check boxes), or the text of the label
-        /// before it on the same line.
+        /// before it on the same line; "#n" is the n-th text or list field of the window, and "NAME#n" the n-th
+        /// field of that name (from the top left).
         /// </summary>
         private static Control FindControl(Control window, string name)
         {
-            List<Control> shown = All(window).Where(c => c.Visible && c.Parent.Visible).ToList();
-            if (name.StartsWith("#"))
+            int n = 1;
+            int hash = name.LastIndexOf('#');
+            if (hash >= 0 && hash < name.Length - 1 && name.Substring(hash + 1).All(char.IsDigit))
             {
-                // The n-th field of the window, from the top left.
-                List<Control> fields = shown.Where(c => c is TextBoxBase || c is ComboBox || c is NumericUpDown)
-                    .OrderBy(c => c.PointToScreen(Point.Empty).Y).ThenBy(c => c.PointToScreen(Point.Empty).X).ToList();
-                return fields[int.Parse(name.Substring(1)) - 1];
+                n = int.Parse(name.Substring(hash + 1));
+                name = name.Substring(0, hash);
             }
-            Control found = shown.FirstOrDefault(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase))
-                ?? shown.FirstOrDefault(c => !(c is Label) && !(c is TextBoxBase) && string.Equals(c.Text.Replace("&", ""), name, StringComparison.OrdinalIgnoreCase));
-            if (found != null)
-                return found;
-            Label label = (Label)shown.FirstOrDefault(c => c is Label && string.Equals(c.Text.Replace("&", "").TrimEnd(':', ' '), name, StringComparison.OrdinalIgnoreCase));
-            if (label != null)
+            List<Control> shown = All(window).Where(c => c.Visible && c.Parent.Visible)
+                .OrderBy(c => c.PointToScreen(Point.Empty).Y).ThenBy(c => c.PointToScreen(Point.Empty).X).ToList();
+            List<Control> found;
+            if (name.Length == 0)
+                found = shown.Where(c => c is TextBoxBase || c is ComboBox || c is NumericUpDown).ToList();
+            else
             {
-                found = shown.Where(c => !(c is Label) && c.Parent == label.Parent && c.Left > label.Left && Math.Abs(c.Top - label.Top) < 8)
-                    .OrderBy(c => c.Left).FirstOrDefault();
-                if (found != null)
-                    return found;
+                found = shown.Where(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
+                if (found.Count == 0)
+                    found = shown.Where(c => !(c is Label) && !(c is TextBoxBase) && string.Equals(c.Text.Replace("&", ""), name, StringComparison.OrdinalIgnoreCase)).ToList();
+                if (found.Count == 0)
+                    foreach (Control label in shown.Where(c => c is Label && string.Equals(c.Text.Replace("&", "").TrimEnd(':', ' '), name, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        Control field = shown.Where(c => !(c is Label) && c.Parent == label.Parent && c.Left > label.Left && Math.Abs(c.Top - label.Top) < 8)
+                            .OrderBy(c => c.Left).FirstOrDefault();
+                        if (field != null)
+                            found.Add(field);
+                    }
             }
-            throw new ArgumentException("no field '" + name + "' on " + window.Text);
+            if (found.Count < n)
+                throw new ArgumentException("no field '" + name + (n > 1 ? "#" + n : "") + "' on " + window.Text);
+            return found[n - 1];
         }
 
         /// <summary>Types or picks a value: text, check, list item (by text or number), number, or a colour box's colour.</summary>

@@ -299,11 +299,11 @@ namespace Infragistics.Win.UltraWinGrid
         public int Count { get { return list.Count; } }
         public UltraGridColumn this[int index] { get { return list[index]; } }
 
-        /// <summary>Sorts by the column with the key as the next sort key, ascending or not; an unknown key throws.</summary>
-        public UltraGridColumn Add(string key, bool ascending)
+        /// <summary>Sorts by the column with the key as the next sort key, descending or not; an unknown key throws.</summary>
+        public UltraGridColumn Add(string key, bool descending)
         {
             UltraGridColumn column = band.Columns[key];
-            SetKey(column, ascending ? SortIndicator.Ascending : SortIndicator.Descending, false);
+            SetKey(column, descending ? SortIndicator.Descending : SortIndicator.Ascending, false);
             band.Grid.OnSortChanged(band);
             return column;
         }
