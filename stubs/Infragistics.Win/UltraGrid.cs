@@ -89,7 +89,7 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
-        /// <summary>Reads the data source again: columns by key (new fields added, gone ones removed) and every row.</summary>
+        /// <summary>Reads the data source again: columns by key (new fields added, gone ones removed) and every row (the row of an item still there keeps its colours and selection).</summary>
         public void DataBind()
         {
             if (bindingList != null) bindingList.ListChanged -= ListChanged;
@@ -97,7 +97,7 @@ namespace Infragistics.Win.UltraWinGrid
             bindingList = list as IBindingList;
             if (bindingList != null) bindingList.ListChanged += ListChanged;
             SyncColumns();
-            BuildRows(false);
+            BuildRows(true);
             Changed();
         }
 

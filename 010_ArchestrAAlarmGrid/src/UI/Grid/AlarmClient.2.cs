@@ -657,17 +657,17 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                         case 0:
                             tempSortColumn.First = column.Key;
                             tempSortOrder.First = (
-                                SortIndicator.Ascending == column.SortIndicator);
+                                SortIndicator.Descending == column.SortIndicator);
                             break;
                         case 1:
                             tempSortColumn.Second = column.Key;
                             tempSortOrder.Second = (
-                                SortIndicator.Ascending == column.SortIndicator);
+                                SortIndicator.Descending == column.SortIndicator);
                             break;
                         case 2:
                             tempSortColumn.Third = column.Key;
                             tempSortOrder.Third = (
-                                SortIndicator.Ascending == column.SortIndicator);
+                                SortIndicator.Descending == column.SortIndicator);
                             break;
                     }
                 }
