@@ -24,7 +24,7 @@ namespace GraphicsHost
     public class HostForm : Form
     {
         private const string Help =
-            "toolbox | config | page NAME | field NAME|LABEL|[NAME]#N VALUE | click NAME [ROW COLUMN] | rightclick [ROW] | menu ITEM | undo | redo\n" +
+            "toolbox | config | page NAME | field NAME|LABEL|[NAME]#N VALUE | click NAME [ROW COLUMN] | cell NAME ROW COLUMN VALUE | rightclick [ROW] | menu ITEM | undo | redo\n" +
             "save FILE | load FILE (.xml: XML form, else binary) | runtime | design | hide | show | shutdown\n" +
             "owner NAME | set REFERENCE VALUE | wait MS | pause (script: until a line on standard input) | print rows|status|window|menu|xml|expressions|pages | quit\n" +
             "Object.Method ARGS (GridMgr, Ack, Shelve, Unshelve, Hide, Select, Toggle, Show, Favorite, TimeFormat)";
@@ -295,6 +295,9 @@ namespace GraphicsHost
                         ClickCell((DataGridView)FindControl(TopWindow(), args[0]), int.Parse(args[1]), int.Parse(args[2]));
                     else
                         Click(args[0]);
+                    return;
+                case "cell":
+                    SetCell((DataGridView)FindControl(TopWindow(), args[0]), args[1], int.Parse(args[2]), args[3]);
                     return;
                 case "rightclick":
                     RightClick(args.Count > 0 ? int.Parse(args[0]) : 0);
@@ -576,6 +579,19 @@ namespace GraphicsHost
                 ((Button)target).PerformClick();
             else
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>Types or ticks a value in a cell of a table; the row by its number or by a text one of its cells shows.</summary>
+        private static void SetCell(DataGridView grid, string row, int column, string value)
+        {
+            int index;
+            DataGridViewRow target = int.TryParse(row, out index) ? grid.Rows[index]
+                : grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells.Cast<DataGridViewCell>().Any(c => Convert.ToString(c.FormattedValue) == row));
+            DataGridViewCell cell = target.Cells[column];
+            grid.CurrentCell = cell;
+            cell.Value = cell.Value is string || cell.ValueType == null || cell.ValueType == typeof(object) ? value
+                : Convert.ChangeType(value, cell.ValueType, System.Globalization.CultureInfo.InvariantCulture);
+            grid.EndEdit();
         }
 
         /// <summary>A click on a cell of a table (a button cell runs its action).</summary>

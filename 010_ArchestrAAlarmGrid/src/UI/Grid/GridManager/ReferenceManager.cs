@@ -35,7 +35,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
             string value = ValueOf(expressData);
             if (value == null)
                 return text;
-            return text.Replace(ConstValues.REF_PRE + expressData.ExpressionName + ConstValues.REF_POST, value);
+            return text.Replace(ConstValues.REF_PRE + NameOf(expressData) + ConstValues.REF_POST, value);
         }
 
         /// <summary>Writes every reference's value in its place; a reference without a value becomes "nodata".</summary>
@@ -47,13 +47,19 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
                 string value = null;
                 if (expressDataList != null)
                     foreach (ExpressionData data in expressDataList)
-                        if (string.Compare(data.ExpressionName, reference, true) == 0 && (value = ValueOf(data)) != null)
+                        if (string.Compare(NameOf(data), reference, true) == 0 && (value = ValueOf(data)) != null)
                             break;
                 int start = text.IndexOf(ConstValues.REF_PRE);
                 int end = text.IndexOf(ConstValues.REF_POST, start + 1);
                 text = text.Substring(0, start) + (value ?? NoData) + text.Substring(end + ConstValues.REF_POST.Length);
             }
             return text;
+        }
+
+        /// <summary>The reference an expression stands for: its expression text (as the control creates reference expressions).</summary>
+        private static string NameOf(ExpressionData data)
+        {
+            return data == null || data.Expression == null ? null : data.Expression.ExpressionString;
         }
 
         private static string ValueOf(ExpressionData data)
