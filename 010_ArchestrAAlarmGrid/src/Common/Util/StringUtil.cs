@@ -113,15 +113,15 @@ namespace ArchestrA.AlarmGrid.Common.Util
             return value;
         }
 
-        /// <summary>Colour as the host's COLORREF (0x00BBGGRR).</summary>
+        /// <summary>Colour as its ARGB number (the saved return-to-normal colours are read back through ConvertIntegerToColor).</summary>
         public static int ConvertColorToInteger(Color color)
         {
-            return ColorTranslator.ToWin32(color);
+            return color.ToArgb();
         }
 
         public static Color ConvertIntegerToColor(int value)
         {
-            return ColorTranslator.FromWin32(value);
+            return Color.FromArgb(value);
         }
 
         /// <summary>Colour as "R,G,B" text.</summary>

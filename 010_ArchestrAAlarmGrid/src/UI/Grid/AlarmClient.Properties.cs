@@ -123,7 +123,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             gridMgr.Requery();
         }
 
-        /// <summary>The query filter in use; a new one is applied at once when the control runs (as Reset applies the default).</summary>
+        /// <summary>The query filter in use; the query of a new one is run at once when the control runs.</summary>
         [Browsable(false)]
         public string FavoritesName
         {
@@ -132,8 +132,8 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             {
                 bool changed = m_FavoritesName != value;
                 m_FavoritesName = value;
-                if (changed && !DesignTimeMode && !isLoading && gridMgr != null)
-                    StartRequery();
+                if (changed)
+                    RunNewQuery();
             }
         }
 
