@@ -694,7 +694,7 @@ namespace GraphicsHost
 
         private static string ColorName(Color c)
         {
-            return c.IsEmpty ? "default" : ColorTranslator.ToHtml(c);
+            return c.IsEmpty ? "default" : "#" + c.R.ToString("X2") + c.G.ToString("X2") + c.B.ToString("X2");
         }
 
         /// <summary>The grid's columns in the order shown (with the sort), then each row with its colours and cells.</summary>

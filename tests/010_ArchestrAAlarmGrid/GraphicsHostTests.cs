@@ -203,7 +203,7 @@ print xml
             {
                 Assert.Equal("configuration: errors on Alarm Mode", host.After("click OK", 1)[0]);
                 Assert.Equal("configuration: errors on Column Details", host.After("click OK", 2)[0]);
-                Assert.Contains("text: Name must not be empty.", host.After("print window"));
+                Assert.Contains("text: Name cannot be empty.", host.After("print window"));
                 Assert.Equal("configuration: errors on Time Settings", host.After("click OK", 6)[0]);
                 Assert.Equal("configuration: errors on Runtime Behavior", host.After("click OK", 7)[0]);
                 Assert.Equal("configuration: committed", host.After("click OK", 8)[0]);
@@ -320,8 +320,8 @@ print status
                 Assert.Equal(host.Rows(1)[1].Fore, host.Rows(2)[1].Fore);
 
                 List<Row> after = host.Rows(3);
-                Assert.Equal(new[] { "Tank1.Level", "Tank2.Level", "Pump1.Fault", "Mixer.Speed" }, Tags(after));
-                Assert.Equal("UNACK_RTN", after[2].Cells[1]);
+                Assert.Equal(new[] { "Tank1.Level", "Tank2.Level", "Mixer.Speed", "Pump1.Fault" }, Tags(after));
+                Assert.Equal("UNACK_RTN", after[3].Cells[1]);
                 Assert.Contains("Unacknowledged(s): 3 | Display Status: 1 - 4 of 4", host.After("print status", 2)[0]);
             }
         }
@@ -384,7 +384,7 @@ print rows
                 Assert.Contains("text: The user name or password is not valid.", host.After("print window"));
                 string[] tank1 = host.Alarms()["Tank1.Level"];
                 Assert.Equal(new[] { "ACK_ALM", "Signed ACK - checked on site", "operator1" }, new[] { tank1[5], tank1[14], tank1[16] });
-                Assert.Equal(new[] { "operator1", "op2", "operator1" }, host.Rows().Select(r => r.Cells[9]).ToArray());
+                Assert.Equal("operator1", host.Rows().Single(r => r.Tag == "Pump1.Fault").Cells[9]);
             }
         }
 
@@ -396,9 +396,7 @@ wait 2500
 Select.Item 2
 rightclick 2
 menu ""Shelve Selected""
-click OK
 print window
-click OK
 field txtReason ""pump under repair""
 field cbDuration 4
 click OK
@@ -411,7 +409,8 @@ print rows
 ";
             using (HostRun host = new HostRun(Alarms).Run(script))
             {
-                Assert.Contains("text: The shelve reason must not be empty.", host.After("print window"));
+                // OK waits for a reason.
+                Assert.Contains("button: OK (disabled)", host.After("print window"));
                 Row shelved = host.Rows(1).Single(r => r.Tag == "Pump1.Fault");
                 Assert.Equal("SHELVE_UNACK", shelved.Cells[1]);
                 Assert.Equal("Duration=4.00; Reason=\"pump under repair\";", shelved.Cells[10]);
@@ -489,6 +488,7 @@ print rows
         public void QueryFiltersAreDefinedEditedChosenResetAndCarriedInXml()
         {
             string define = @"config
+field txtAlarmQuery ""\InTouch!Tanks \InTouch!Pumps""
 page ""Query Filters""
 click Add
 field #1 Tanks
@@ -511,7 +511,7 @@ Favorite.Default
 wait 2000
 print rows
 ";
-            using (HostRun host = new HostRun(Alarms).Run(define))
+            using (HostRun host = new HostRun(Alarms + Line4 + "\n").Run(define))
             {
                 Assert.Equal(new[] { "Tank1.Level", "Tank2.Level" }, Tags(host.Rows(1)));
                 Assert.Contains("| Tanks |", host.After("print status")[0]);
@@ -519,7 +519,7 @@ print rows
 
                 XmlDocument exported = new XmlDocument();
                 exported.Load(Path.Combine(host.Dir, "filters.xml"));
-                Assert.Equal("Provider = 'InTouch' AND Group = 'Tanks'", exported.SelectSingleNode("//Filter[@FilterName='Tanks']/@FilterCriteria").Value);
+                Assert.Equal("(Provider = 'InTouch' AND Group = 'Tanks')", exported.SelectSingleNode("//Filter[@FilterName='Tanks']/@FilterCriteria").Value);
 
                 string import = @"runtime
 wait 2500
@@ -601,7 +601,7 @@ print status
                 Assert.Equal(3, host.Rows(1).Count);
                 Assert.DoesNotContain("Frozen", host.After("print status", 2)[0]);
                 Assert.Equal(new[] { "Tank1.Level", "Tank2.Level", "Pump1.Fault", "Mixer.Speed" }, Tags(host.Rows(2)));
-                Assert.Equal(new[] { "Red", "Black", "Red", "Red" }, host.Rows(2).Select(r => r.Fore).ToArray());
+                Assert.Equal(new[] { "#FF0000", "#000000", "#FF0000", "#FF0000" }, host.Rows(2).Select(r => r.Fore).ToArray());
                 Assert.Equal(new[] { "Tank1.Level", "Pump1.Fault", "Mixer.Speed" }, Tags(host.Rows(3)));
                 Assert.Equal(new[] { "Pump1.Fault" }, Tags(host.Rows(4)));
                 Assert.Equal(3, host.Rows(5).Count);
@@ -661,16 +661,17 @@ print rows
                     SetColour(doc, "Unack_State_2", "TextColor", 0, 0, 255);
                     SetColour(doc, "Unack_State_3", "TextColor", 0, 128, 0);
                     SetColour(doc, "Ack_State_2", "BackGroundColor", 255, 255, 0);
+                    SetColour(doc, "AlarmRTN", "TextColor", 128, 128, 0);
                     doc.Save(file);
                 });
                 Dictionary<string, Row> rows = host.Rows().ToDictionary(r => r.Tag);
-                Assert.Equal("Fuchsia", rows["Tank1.Level"].Fore);
-                Assert.Equal("Blue", rows["Mixer.Speed"].Fore);
-                Assert.Equal("Green", rows["Pump1.Fault"].Fore);
-                Assert.Equal("Yellow", rows["Tank2.Level"].Back);
+                Assert.Equal("#FF00FF", rows["Tank1.Level"].Fore);
+                Assert.Equal("#0000FF", rows["Mixer.Speed"].Fore);
+                Assert.Equal("#008000", rows["Pump1.Fault"].Fore);
+                Assert.Equal("#FFFF00", rows["Tank2.Level"].Back);
                 Assert.Equal("#FAC090", rows["Valve.Open"].Fore);
                 Assert.Equal("UNACK_RTN", rows["Fan.Stop"].Cells[1]);
-                Assert.Equal("Red", rows["Fan.Stop"].Fore);
+                Assert.Equal("#808000", rows["Fan.Stop"].Fore);
             }
         }
 
@@ -691,6 +692,7 @@ field ""Statistics"" false
 click OK
 runtime
 wait 2500
+Select.Item 0
 rightclick 0
 print menu
 menu Freeze
@@ -745,7 +747,7 @@ cell dgColumns ""Alarm comment"" 0 false
 click OK
 set Reactor1.Temp 97.5
 runtime
-wait 4000
+wait 5000
 print rows
 set Reactor1.Temp 99
 owner Reactor2

@@ -1135,8 +1135,8 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             // grid. If "Default" is already active, the grid is rebound in place instead.
             if (string.Compare(m_AlarmControlGrid.FavoritesName, "Default", true) != 0)
             {
-                m_AlarmControlGrid.m_FavoritesName = "Default";
-                m_AlarmControlGrid.StartRequery();     
+                // The property runs the default filter's query (subscribed again) and requeries.
+                m_AlarmControlGrid.FavoritesName = "Default";
             }
             else
             {
