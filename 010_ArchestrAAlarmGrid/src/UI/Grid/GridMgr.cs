@@ -1230,8 +1230,8 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             // together with the chosen mode.
             newFilterList = newFilterList.Import(FilePathName);
             
-            // remove default
-            foreach (Filter filter in newFilterList)
+            // remove default (over a copy of the list, which the loop changes)
+            foreach (Filter filter in newFilterList.ToArray())
             {
                 // Imported filters named "Default", in any case, are left out of the saved list.
                 if (string.Compare(filter.FilterName, "Default", true) == 0)
