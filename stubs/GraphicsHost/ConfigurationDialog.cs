@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 
@@ -13,6 +14,7 @@ namespace GraphicsHost
     {
         private readonly ICustomConfigurationData[] pages;
         private readonly ICustomConfigurationControl[] controls;
+        private readonly Image[] icons, errorIcons;
         private readonly ListBox list = new ListBox();
         private readonly Panel panel = new Panel();
         private readonly Label description = new Label();
@@ -26,6 +28,8 @@ namespace GraphicsHost
             this.print = print;
             pages = control.CustomConfigurations;
             controls = new ICustomConfigurationControl[pages.Length];
+            icons = pages.Select(p => p.SmallIcon).ToArray();
+            errorIcons = pages.Select(p => p.SmallIcon_Error).ToArray();
             Text = "Configuration";
             ClientSize = new Size(760, 560);
             StartPosition = FormStartPosition.CenterParent;
@@ -72,7 +76,7 @@ namespace GraphicsHost
                 return;
             e.DrawBackground();
             ICustomConfigurationControl c = controls[e.Index];
-            Image icon = c != null && c.HasErrors ? pages[e.Index].SmallIcon_Error : pages[e.Index].SmallIcon;
+            Image icon = c != null && c.HasErrors ? errorIcons[e.Index] : icons[e.Index];
             if (icon != null)
                 e.Graphics.DrawImage(icon, e.Bounds.X + 2, e.Bounds.Y + 2, 16, 16);
             TextRenderer.DrawText(e.Graphics, pages[e.Index].DisplayName, e.Font, new Point(e.Bounds.X + 22, e.Bounds.Y + 3), e.ForeColor);

@@ -57,7 +57,8 @@ namespace Tests.AlarmGridPart
                 info.EnvironmentVariables[e.Key] = e.Value;
             using (Process p = Process.Start(info))
             {
-                p.ErrorDataReceived += (s, e) => { };
+                List<string> errors = new List<string>();
+                p.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (errors) errors.Add(e.Data); };
                 p.BeginErrorReadLine();
                 System.Threading.Timer watchdog = new System.Threading.Timer(delegate { try { p.Kill(); } catch (Exception) { } }, null, 120000, -1);
                 int pauses = 0;
@@ -74,7 +75,7 @@ namespace Tests.AlarmGridPart
                 }
                 p.WaitForExit();
                 watchdog.Dispose();
-                Assert.True(p.ExitCode == 0, "host ended with " + p.ExitCode + ":\n" + string.Join("\n", Output));
+                Assert.True(p.ExitCode == 0, "host ended with " + p.ExitCode + ":\n" + string.Join("\n", Output) + "\n" + string.Join("\n", errors));
             }
             return this;
         }
