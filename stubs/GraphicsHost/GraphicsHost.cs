@@ -5,7 +5,6 @@
 // and calls the control's script methods, from a command line in its window or from a script file given at start
 // (one command a line; "help" lists them).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -67,7 +66,7 @@ namespace GraphicsHost
             ToolStrip toolbox = new ToolStrip();
             ToolStripButton entryButton = new ToolStripButton(toolboxItem.DisplayName, toolboxItem.EnabledImage);
             entryButton.ImageScaling = ToolStripItemImageScaling.None;
-            entryButton.Click += delegate { Place(); };
+            entryButton.Click += delegate { Execute("toolbox"); };
             toolbox.Items.Add(entryButton);
             toolbox.Items.Add(new ToolStripSeparator());
             foreach (string command in new[] { "config", "undo", "redo", "runtime", "design" })
@@ -109,8 +108,15 @@ namespace GraphicsHost
                 Console.Out.WriteLine(text);
                 Console.Out.Flush();
             }
-            if (IsHandleCreated && !IsDisposed)
-                BeginInvoke((MethodInvoker)delegate { output.AppendText(text.Replace("\n", Environment.NewLine) + Environment.NewLine); });
+            try
+            {
+                if (IsHandleCreated && !IsDisposed)
+                    BeginInvoke((MethodInvoker)delegate { output.AppendText(text.Replace("\n", Environment.NewLine) + Environment.NewLine); });
+            }
+            catch (InvalidOperationException)
+            {
+                // The window has just closed.
+            }
         }
 
         private IWellKnownClientControl Client { get { return (IWellKnownClientControl)control; } }
