@@ -486,7 +486,7 @@ print rows
         }
 
         [Fact]
-        public void QueryFiltersAreDefinedEditedChosenResetAndCarriedInXml()
+        public void QueryFiltersAreDefinedEditedChosenSetBackToDefaultExportedAndImported()
         {
             string define = @"config
 field txtAlarmQuery ""\InTouch!Tanks \InTouch!Pumps""
