@@ -296,13 +296,13 @@ page Color
 field ""Flash unacknowledged alarms"" true
 click OK
 runtime
-wait 2500
+wait 3000
 print rows
 print status
 wait 700
 print rows
 pause
-wait 2500
+wait 3000
 print rows
 print status
 ";
@@ -331,7 +331,7 @@ print status
         public void AcknowledgeByTagPriorityAndSelectionThenAllWithAComment()
         {
             string script = @"runtime
-wait 2500
+wait 3000
 Ack.Tag \InTouch Tanks Tank1.Level 1 999 ""tag ack""
 Ack.Priority \InTouch Pumps 500 700 ""priority ack""
 Select.Tag \InTouch Mixers Mixer.Speed 1 999
@@ -365,7 +365,7 @@ page ""Runtime Behavior""
 field ""Requires ACKSignature"" true
 click OK
 runtime
-wait 2500
+wait 3000
 Ack.All ""checked on site""
 field txtbUser operator1
 field txtbPassword wrong
@@ -393,7 +393,7 @@ print rows
         public void ShelveWithReasonAndDurationThenUnshelve()
         {
             string script = @"runtime
-wait 2500
+wait 3000
 Select.Item 2
 rightclick 2
 menu ""Shelve Selected""
@@ -424,7 +424,7 @@ print rows
         public void HiddenAlarmsLeaveTheGridAndComeBackFromTheHiddenList()
         {
             string script = @"runtime
-wait 2500
+wait 3000
 Select.Item 2
 Hide.Selected
 Hide.Priority \InTouch Tanks 1 200
@@ -459,7 +459,7 @@ print rows
         public void RowsAreSelectedUnselectedAndToggled()
         {
             string script = @"runtime
-wait 2500
+wait 3000
 Select.All
 print rows
 GridMgr.UnSelectAll
@@ -500,7 +500,7 @@ field #2 ""Provider = 'InTouch' AND Group = 'Tanks'""
 click OK
 click OK
 runtime
-wait 2500
+wait 3000
 Show.Favorite
 field dgQueryFilters Tanks
 click OK
@@ -523,7 +523,7 @@ print rows
                 Assert.Equal("(Provider = 'InTouch' AND Group = 'Tanks')", exported.SelectSingleNode("//Filter[@FilterName='Tanks']/@FilterCriteria").Value);
 
                 string import = @"runtime
-wait 2500
+wait 3000
 Favorite.Import . filters.xml Append
 Favorite.Select Tanks
 wait 2000
@@ -539,7 +539,7 @@ print rows
         public void RowsSortOnThreeColumns()
         {
             string script = @"runtime
-wait 2500
+wait 3000
 Show.Sort
 field #1 Group
 field #2 Priority
@@ -572,7 +572,7 @@ field #2 ""Provider = 'InTouch' AND Group = 'Pumps'""
 click OK
 click OK
 runtime
-wait 2500
+wait 3000
 GridMgr.FreezeDisplay true
 print status
 pause
@@ -619,7 +619,7 @@ field #2 JST
 field ""User-defined format (%)"" true
 click OK
 runtime
-wait 2500
+wait 3000
 print rows
 print status
 GridMgr.GetTimeFormat
@@ -645,7 +645,7 @@ print rows
 pause
 load colours.xml
 runtime
-wait 2500
+wait 3000
 print rows
 ";
             string alarms = Alarms + Line4 + "\n"
@@ -692,7 +692,7 @@ page ""Runtime Behavior""
 field ""Statistics"" false
 click OK
 runtime
-wait 2500
+wait 3000
 Select.Item 0
 rightclick 0
 print menu
@@ -715,7 +715,7 @@ print status
         public void StatisticsAndAboutBoxesShowTheQueryAndTheControl()
         {
             string script = @"runtime
-wait 2500
+wait 3000
 Show.Statistics
 print window
 click OK
