@@ -90,10 +90,15 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             set { m_UpdateToCurrentTime = value; }
         }
 
+        /// <summary>The alarm manager query; a new query is run at once when the control runs (its callers assign it only when it changes).</summary>
         internal string AlarmQuery_Internal
         {
             get { return m_AlarmQuery; }
-            set { m_AlarmQuery = value; }
+            set
+            {
+                m_AlarmQuery = value;
+                RunNewQuery();
+            }
         }
 
         /// <summary>The alarm manager query; a new query is run at once when the control runs.</summary>
@@ -104,16 +109,32 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             set
             {
                 m_AlarmQuery = value;
-                if (!DesignTimeMode && !isLoading && gridMgr != null)
-                    gridMgr.Requery();
+                RunNewQuery();
             }
         }
 
+        /// <summary>At run time current alarms are subscribed again for the new query, then queried.</summary>
+        private void RunNewQuery()
+        {
+            if (DesignTimeMode || isLoading || gridMgr == null)
+                return;
+            if (IsDistributeAlarm() && alarmProvider != null)
+                CreateDataProvider();
+            gridMgr.Requery();
+        }
+
+        /// <summary>The query filter in use; the query of a new one is run at once when the control runs.</summary>
         [Browsable(false)]
         public string FavoritesName
         {
             get { return m_FavoritesName; }
-            set { m_FavoritesName = value; }
+            set
+            {
+                bool changed = m_FavoritesName != value;
+                m_FavoritesName = value;
+                if (changed)
+                    RunNewQuery();
+            }
         }
 
         /// <summary>The name of the query filter in use.</summary>
@@ -346,9 +367,25 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             get { return grdFENTEVEX.Rows.Count; }
         }
 
+        /// <summary>Current alarms: the rows the binding source passes; a database query: every record fetched (shown a page at a time).</summary>
         internal int TotalRowCount
         {
-            get { return m_bindedtable == null ? 0 : m_bindedtable.Rows.Count; }
+            get { return CountedRows().Count; }
+        }
+
+        private List<DataRow> CountedRows()
+        {
+            List<DataRow> rows = new List<DataRow>();
+            if (IsDistributeAlarm())
+            {
+                foreach (object item in bindingSource1)
+                    if (item is DataRowView)
+                        rows.Add(((DataRowView)item).Row);
+            }
+            else if (m_runtimetable != null)
+                foreach (DataRow row in m_runtimetable.Rows)
+                    rows.Add(row);
+            return rows;
         }
 
         internal int SelectedCount
@@ -371,10 +408,9 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             get
             {
                 int count = 0;
-                if (m_bindedtable != null && m_bindedtable.Columns.Contains("State"))
-                    foreach (DataRow row in m_bindedtable.Rows)
-                        if (row["State"].ToString().StartsWith("UNACK", StringComparison.OrdinalIgnoreCase))
-                            count++;
+                foreach (DataRow row in CountedRows())
+                    if (row.Table.Columns.Contains("State") && row["State"].ToString().StartsWith("UNACK", StringComparison.OrdinalIgnoreCase))
+                        count++;
                 return count;
             }
         }
