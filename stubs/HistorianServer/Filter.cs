@@ -1,10 +1,13 @@
 // Stands in for the historian REST service's query options: parses an OData v4 $filter (eq, ne, gt,
 // ge, lt, le, and, or, not, parentheses, toupper, tolower, contains, startswith, endswith, substringof;
-// string, number, true/false/null and date-time literals) and $orderby, and applies them to entities.
+// string, number, true/false/null, date-time and typed (datetimeoffset'…', guid'…') literals) and $orderby,
+// and applies them to entities. The v1 event filter of the alarm grid also names string properties in
+// quotes ('Provider_System' eq 'P1') and matches with LIKE and NOT LIKE (SQL % and _ wildcards).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 
 namespace HistorianServer
@@ -29,6 +32,8 @@ namespace HistorianServer
             if (Name == "or") return Truth(Args[0].Evaluate(entity)) || Truth(Args[1].Evaluate(entity));
             if (Name == "not") return !Truth(Args[0].Evaluate(entity));
             object left = Args[0].Evaluate(entity), right = Args[1].Evaluate(entity);
+            if (Name == "like" || Name == "notlike")
+                return left != null && right != null && Like(left.ToString(), right.ToString()) == (Name == "like");
             if (left == null || right == null)
                 return Name == "eq" ? left == right : Name == "ne" ? left != right : false;
             int c = Compare(left, right);
@@ -55,6 +60,12 @@ namespace HistorianServer
                 case "endswith": return a[0] != null && a[1] != null && a[0].ToString().EndsWith(a[1].ToString(), StringComparison.Ordinal);
             }
             throw new FormatException("Unknown function '" + Name + "'.");
+        }
+
+        static bool Like(string value, string pattern)
+        {
+            var regex = "^" + string.Concat(pattern.Select(c => c == '%' ? ".*" : c == '_' ? "." : Regex.Escape(c.ToString()))) + "$";
+            return Regex.IsMatch(value, regex, RegexOptions.IgnoreCase | RegexOptions.Singleline);
         }
 
         static bool Truth(object value)
@@ -88,6 +99,7 @@ namespace HistorianServer
     static class Filter
     {
         static readonly string[] Comparisons = { "eq", "ne", "gt", "ge", "lt", "le" };
+        static bool quotedNames;
 
         public static DateTimeOffset ToTime(object o)
         {
@@ -96,8 +108,10 @@ namespace HistorianServer
             return DateTimeOffset.Parse(o.ToString(), CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal);
         }
 
-        public static Node Parse(string text)
+        // quoted: a quoted name left of a comparison is a property (the v1 event filter).
+        public static Node Parse(string text, bool quoted = false)
         {
+            quotedNames = quoted;
             var tokens = Tokenize(text);
             int pos = 0;
             var node = ParseOr(tokens, ref pos);
@@ -138,9 +152,17 @@ namespace HistorianServer
                 return not;
             }
             var left = ParsePrimary(t, ref pos);
-            if (pos < t.Count && Comparisons.Contains(t[pos]))
+            string op = pos < t.Count ? t[pos].ToLowerInvariant() : null;
+            if (op == "not" && pos + 1 < t.Count && t[pos + 1].ToLowerInvariant() == "like")
             {
-                var op = t[pos++];
+                op = "notlike";
+                pos++;
+            }
+            if (op != null && (Comparisons.Contains(op) || op == "like" || op == "notlike"))
+            {
+                pos++;
+                if (quotedNames && left.Kind == "literal" && left.Value is string)
+                    left = new Node { Kind = "property", Name = (string)left.Value };
                 return Op(op, left, ParsePrimary(t, ref pos));
             }
             return left;
@@ -167,6 +189,18 @@ namespace HistorianServer
                 if (double.TryParse(token, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
                     return new Node { Kind = "literal", Value = number };
                 return new Node { Kind = "literal", Value = ToTime(token) };
+            }
+            if (pos < t.Count && t[pos].StartsWith("'"))
+            {
+                var typed = t[pos++];
+                typed = typed.Substring(1, typed.Length - 2).Replace("''", "'");
+                switch (token.ToLowerInvariant())
+                {
+                    case "datetimeoffset":
+                    case "datetime": return new Node { Kind = "literal", Value = ToTime(typed) };
+                    case "guid": return new Node { Kind = "literal", Value = Guid.Parse(typed).ToString() };
+                }
+                throw new FormatException("Unknown literal type '" + token + "'.");
             }
             if (pos < t.Count && t[pos] == "(")
             {

@@ -1,6 +1,7 @@
 // Stands in for the historian's REST service that the historian client reads on premises: an
 // HttpListener on localhost answering OData v4 JSON under /Historian/v2/ for Tags, TagGroups (with a
-// group's Tags and Groups by key), ProcessValues and SystemParameters, from the data file it is given.
+// group's Tags and Groups by key), ProcessValues and SystemParameters, and under /Historian/v1/ the
+// $metadata, SystemParameters and Events (slimevent pages, Events.cs) the alarm grid reads, from the data file it is given.
 // Usage: HistorianServer port datafile [pagesize]. Data file format: see Sample.json and the README.
 using System;
 using System.Collections.Generic;
@@ -18,6 +19,7 @@ namespace HistorianServer
     static class Program
     {
         const string Root = "/Historian/v2/";
+        const string RootV1 = "/Historian/v1/";
         static JObject data;
         static int pageSize = 100;
 
@@ -43,10 +45,17 @@ namespace HistorianServer
             {
                 var context = listener.GetContext();
                 int status = 200;
-                JObject answer;
+                JObject answer = null;
+                byte[] bytes = null;
+                string contentType = "application/json; odata.metadata=minimal";
                 try
                 {
-                    answer = Answer(context.Request);
+                    string path;
+                    var options = Options(context.Request.RawUrl, out path);
+                    if (path.StartsWith(RootV1, StringComparison.OrdinalIgnoreCase))
+                        bytes = Events.Answer(path.Substring(RootV1.Length), options, data, pageSize, "http://" + context.Request.Url.Authority + RootV1, out contentType);
+                    else
+                        answer = Answer(context.Request, path, options);
                 }
                 catch (HttpStatus ex)
                 {
@@ -59,20 +68,23 @@ namespace HistorianServer
                     answer = new JObject { ["error"] = new JObject { ["code"] = status.ToString(CultureInfo.InvariantCulture), ["message"] = ex.Message } };
                 }
                 Console.WriteLine(status + " " + context.Request.RawUrl);
-                var bytes = Encoding.UTF8.GetBytes(answer.ToString(Formatting.None));
+                if (answer != null)
+                {
+                    bytes = Encoding.UTF8.GetBytes(answer.ToString(Formatting.None));
+                    contentType = "application/json; odata.metadata=minimal";
+                }
                 context.Response.StatusCode = status;
-                context.Response.ContentType = "application/json; odata.metadata=minimal";
+                context.Response.ContentType = contentType;
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
             }
         }
 
-        static JObject Answer(HttpListenerRequest request)
+        static Dictionary<string, string> Options(string raw, out string path)
         {
-            var raw = request.RawUrl;
             int q = raw.IndexOf('?');
-            var path = q < 0 ? raw : raw.Substring(0, q);
+            path = q < 0 ? raw : raw.Substring(0, q);
             var options = new Dictionary<string, string>();
             if (q >= 0)
                 foreach (var pair in raw.Substring(q + 1).Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
@@ -81,6 +93,11 @@ namespace HistorianServer
                     var name = Uri.UnescapeDataString(eq < 0 ? pair : pair.Substring(0, eq));
                     options[name] = eq < 0 ? "" : Uri.UnescapeDataString(pair.Substring(eq + 1).Replace('+', ' '));
                 }
+            return options;
+        }
+
+        static JObject Answer(HttpListenerRequest request, string path, Dictionary<string, string> options)
+        {
             if (!path.StartsWith(Root, StringComparison.OrdinalIgnoreCase))
                 throw new HttpStatus(404, "No resource at '" + path + "'.");
             var resource = path.Substring(Root.Length);
