@@ -175,11 +175,12 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             set { m_ShelveSignature = value; }
         }
 
+        /// <summary>The connection state the queries keep in the UI context (ContextKey.ConnectStatus).</summary>
         [Browsable(false)]
         public string ConnectStatus
         {
-            get { return m_ConnectStatus; }
-            set { m_ConnectStatus = value; }
+            get { return Convert.ToString(m_UIContext.GetParameter(ContextKey.ConnectStatus.ToString()) ?? m_ConnectStatus); }
+            set { m_UIContext.AddParameter(ContextKey.ConnectStatus.ToString(), value); }
         }
 
         /// <summary>The time format methods of the script object model (format and format kind).</summary>
