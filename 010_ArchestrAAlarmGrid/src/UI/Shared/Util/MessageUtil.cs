@@ -35,7 +35,20 @@ namespace ArchestrA.AlarmGrid.UI.Shared.Util
         public static void DisplayErrorMessage(string message)
         {
             LogErrorMessage(message);
-            MessageBox.Show(message, Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            OnWindowThread(delegate { MessageBox.Show(message, Caption, MessageBoxButtons.OK, MessageBoxIcon.Error); });
+        }
+
+        /// <summary>
+        /// The connection checks report from worker threads; Mono's windows all run on one thread, so the box is
+        /// opened there (the caller waits until it is closed).
+        /// </summary>
+        private static void OnWindowThread(MethodInvoker show)
+        {
+            Form main = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
+            if (main != null && main.InvokeRequired)
+                main.Invoke(show);
+            else
+                show();
         }
 
         public static void DisplayErrorDialog(string message)
