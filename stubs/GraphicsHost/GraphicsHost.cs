@@ -24,7 +24,7 @@ namespace GraphicsHost
     public class HostForm : Form
     {
         private const string Help =
-            "toolbox | config | page NAME | field NAME|LABEL|#N VALUE | click NAME | rightclick [ROW] | menu ITEM | undo | redo\n" +
+            "toolbox | config | page NAME | field NAME|LABEL|[NAME]#N VALUE | click NAME [ROW COLUMN] | cell NAME ROW COLUMN VALUE | rightclick [ROW] | menu ITEM | undo | redo\n" +
             "save FILE | load FILE (.xml: XML form, else binary) | runtime | design | hide | show | shutdown\n" +
             "owner NAME | set REFERENCE VALUE | wait MS | pause (script: until a line on standard input) | print rows|status|window|menu|xml|expressions|pages | quit\n" +
             "Object.Method ARGS (GridMgr, Ack, Shelve, Unshelve, Hide, Select, Toggle, Show, Favorite, TimeFormat)";
@@ -291,7 +291,13 @@ namespace GraphicsHost
                     SetField(FindControl(TopWindow(), args[0]), args[1]);
                     return;
                 case "click":
-                    Click(args[0]);
+                    if (args.Count == 3)
+                        ClickCell((DataGridView)FindControl(TopWindow(), args[0]), int.Parse(args[1]), int.Parse(args[2]));
+                    else
+                        Click(args[0]);
+                    return;
+                case "cell":
+                    SetCell((DataGridView)FindControl(TopWindow(), args[0]), args[1], int.Parse(args[2]), args[3]);
                     return;
                 case "rightclick":
                     RightClick(args.Count > 0 ? int.Parse(args[0]) : 0);
@@ -459,31 +465,40 @@ namespace GraphicsHost
 
         /// <summary>
         /// A visible field of the window by its name, its text (buttons, check boxes), or the text of the label
-        /// before it on the same line.
+        /// before it on the same line; "#n" is the n-th text or list field of the window, and "NAME#n" the n-th
+        /// field of that name (from the top left).
         /// </summary>
         private static Control FindControl(Control window, string name)
         {
-            List<Control> shown = All(window).Where(c => c.Visible && c.Parent.Visible).ToList();
-            if (name.StartsWith("#"))
+            int n = 1;
+            int hash = name.LastIndexOf('#');
+            if (hash >= 0 && hash < name.Length - 1 && name.Substring(hash + 1).All(char.IsDigit))
             {
-                // The n-th field of the window, from the top left.
-                List<Control> fields = shown.Where(c => c is TextBoxBase || c is ComboBox || c is NumericUpDown)
-                    .OrderBy(c => c.PointToScreen(Point.Empty).Y).ThenBy(c => c.PointToScreen(Point.Empty).X).ToList();
-                return fields[int.Parse(name.Substring(1)) - 1];
+                n = int.Parse(name.Substring(hash + 1));
+                name = name.Substring(0, hash);
             }
-            Control found = shown.FirstOrDefault(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase))
-                ?? shown.FirstOrDefault(c => !(c is Label) && !(c is TextBoxBase) && string.Equals(c.Text.Replace("&", ""), name, StringComparison.OrdinalIgnoreCase));
-            if (found != null)
-                return found;
-            Label label = (Label)shown.FirstOrDefault(c => c is Label && string.Equals(c.Text.Replace("&", "").TrimEnd(':', ' '), name, StringComparison.OrdinalIgnoreCase));
-            if (label != null)
+            List<Control> shown = All(window).Where(c => c.Visible && c.Parent.Visible)
+                .OrderBy(c => c.PointToScreen(Point.Empty).Y).ThenBy(c => c.PointToScreen(Point.Empty).X).ToList();
+            List<Control> found;
+            if (name.Length == 0)
+                found = shown.Where(c => c is TextBoxBase || c is ComboBox || c is NumericUpDown).ToList();
+            else
             {
-                found = shown.Where(c => !(c is Label) && c.Parent == label.Parent && c.Left > label.Left && Math.Abs(c.Top - label.Top) < 8)
-                    .OrderBy(c => c.Left).FirstOrDefault();
-                if (found != null)
-                    return found;
+                found = shown.Where(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
+                if (found.Count == 0)
+                    found = shown.Where(c => !(c is Label) && !(c is TextBoxBase) && string.Equals(c.Text.Replace("&", ""), name, StringComparison.OrdinalIgnoreCase)).ToList();
+                if (found.Count == 0)
+                    foreach (Control label in shown.Where(c => c is Label && string.Equals(c.Text.Replace("&", "").TrimEnd(':', ' '), name, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        Control field = shown.Where(c => !(c is Label) && c.Parent == label.Parent && c.Left > label.Left && Math.Abs(c.Top - label.Top) < 8)
+                            .OrderBy(c => c.Left).FirstOrDefault();
+                        if (field != null)
+                            found.Add(field);
+                    }
             }
-            throw new ArgumentException("no field '" + name + "' on " + window.Text);
+            if (found.Count < n)
+                throw new ArgumentException("no field '" + name + (n > 1 ? "#" + n : "") + "' on " + window.Text);
+            return found[n - 1];
         }
 
         /// <summary>Types or picks a value: text, check, list item (by text or number), number, or a colour box's colour.</summary>
@@ -508,6 +523,24 @@ namespace GraphicsHost
             {
                 ListBox box = (ListBox)c;
                 box.SelectedIndex = box.FindStringExact(value);
+            }
+            else if (c is DataGridView)
+            {
+                // The row whose first column reads the value.
+                DataGridView grid = (DataGridView)c;
+                foreach (DataGridViewRow row in grid.Rows)
+                    if (Convert.ToString(row.Cells[0].FormattedValue) == value)
+                    {
+                        grid.CurrentCell = row.Cells[0];
+                        row.Selected = true;
+                    }
+            }
+            else if (c is ListView)
+            {
+                // The item whose first column reads the value.
+                ListView list = (ListView)c;
+                foreach (ListViewItem item in list.Items)
+                    item.Selected = item.Text == value;
             }
             else if (c is NumericUpDown)
                 ((NumericUpDown)c).Value = decimal.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
@@ -546,6 +579,27 @@ namespace GraphicsHost
                 ((Button)target).PerformClick();
             else
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>Types or ticks a value in a cell of a table; the row by its number or by a text one of its cells shows.</summary>
+        private static void SetCell(DataGridView grid, string row, int column, string value)
+        {
+            int index;
+            DataGridViewRow target = int.TryParse(row, out index) ? grid.Rows[index]
+                : grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells.Cast<DataGridViewCell>().Any(c => Convert.ToString(c.FormattedValue) == row));
+            DataGridViewCell cell = target.Cells[column];
+            grid.CurrentCell = cell;
+            cell.Value = cell.Value is string || cell.ValueType == null || cell.ValueType == typeof(object) ? value
+                : Convert.ChangeType(value, cell.ValueType, System.Globalization.CultureInfo.InvariantCulture);
+            grid.EndEdit();
+        }
+
+        /// <summary>A click on a cell of a table (a button cell runs its action).</summary>
+        private static void ClickCell(DataGridView grid, int row, int column)
+        {
+            grid.CurrentCell = grid.Rows[row].Cells[column];
+            typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(column, row) });
         }
 
         private UltraGridBase Grid(Control parent)
@@ -675,7 +729,7 @@ namespace GraphicsHost
                 Print("text: " + message.GetValue(window));
             foreach (Control c in All(window))
             {
-                if (!c.Visible || (c.Parent != null && !c.Parent.Visible))
+                if (!c.Visible || (c.Parent != null && !c.Parent.Visible) || c == output || c == commandLine)
                     continue;
                 if (c is Label && c.Text.Length > 0)
                     Print("text: " + c.Text);
@@ -688,7 +742,7 @@ namespace GraphicsHost
                         Print("item: " + ((ListBox)c).GetItemText(item));
                 else if (c is ListView)
                     foreach (ListViewItem item in ((ListView)c).Items)
-                        Print("item: " + string.Join(" | ", item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray()));
+                        Print("item: " + c.Name + ": " + string.Join(" | ", item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray()));
                 else if (c is DataGridView)
                     foreach (DataGridViewRow row in ((DataGridView)c).Rows)
                         Print("item: " + string.Join(" | ", row.Cells.Cast<DataGridViewCell>().Select(s => Convert.ToString(s.FormattedValue)).ToArray()));
