@@ -82,6 +82,12 @@ namespace GraphicsHost
             TextRenderer.DrawText(e.Graphics, pages[e.Index].DisplayName, e.Font, new Point(e.Bounds.X + 22, e.Bounds.Y + 3), e.ForeColor);
         }
 
+        /// <summary>A page's error state changed: its icon is drawn again.</summary>
+        public void ErrorStateChanged()
+        {
+            list.Invalidate();
+        }
+
         /// <summary>Shows a page, by its index or its name; the page's control is made and initialized when first shown.</summary>
         public void ShowPage(int index)
         {

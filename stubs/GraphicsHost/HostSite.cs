@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
+using System.Xml;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 
 namespace GraphicsHost
@@ -329,6 +330,18 @@ namespace GraphicsHost
             }
         }
 
+        // The saved forms and kinds an expression has for the trend's pens (025); a reference here is a tag reference.
+        public aaExpressionType ExpectedExpressionType { get; set; }
+        public bool AllowEmptyExpressionString { get; set; }
+        public bool IsExpression { get { return false; } }
+        public bool IsConstant { get { return false; } }
+        public string ErrorString { get { return error ? "Not a reference: " + text : ""; } }
+        public IExpression Clone() { return (IExpression)MemberwiseClone(); }
+        public void Save(XmlDocument document, XmlNode node) { node.InnerText = text; }
+        public void Save(IBinaryWriter writer) { writer.Write(text); }
+        public void Load(XmlNode node) { ExpressionString = node.InnerText; Compile(null); }
+        public void Load(IBinaryReader reader) { ExpressionString = reader.ReadString(); Compile(null); }
+
         public double Double { get { return double.Parse(Text); } }
         public float Float { get { return float.Parse(Text); } }
         public int Integer { get { return int.Parse(Text); } }
@@ -354,6 +367,8 @@ namespace GraphicsHost
         public int ReadInt32() { return reader.ReadInt32(); }
         public string ReadString() { return reader.ReadString(); }
         public uint ReadUInt32() { return reader.ReadUInt32(); }
+        public long ReadInt64() { return reader.ReadInt64(); }
+        public decimal ReadDecimal() { return reader.ReadDecimal(); }
         public long GetCurrentStreamPosition() { return reader.BaseStream.Position; }
         public void SeekStream(long position) { reader.BaseStream.Seek(position, SeekOrigin.Begin); }
     }
@@ -372,6 +387,8 @@ namespace GraphicsHost
         public void Write(int value) { writer.Write(value); }
         public void Write(string value) { writer.Write(value ?? ""); }
         public void Write(uint value) { writer.Write(value); }
+        public void Write(long value) { writer.Write(value); }
+        public void Write(decimal value) { writer.Write(value); }
         public void Flush() { writer.Flush(); }
     }
 }
