@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using ArchestrA;
 using ArchestrA.Core;
 using ArchestrA.MessageExchange;
 
@@ -12,7 +13,7 @@ namespace RuntimeHost
 {
     class Site : IPrimitiveRuntimeSite2, IMxConnectionAccess, IMxSupervisoryConnection
     {
-        const short Good = 0xC0;
+        const short Good = (short)DataQuality.Good;
         // Type names of the settings file and of "write", by MxDataType value.
         static readonly string[] TypeNames = { "Empty", "Boolean", "Integer", "Float", "Double", "String", "Time", "ElapsedTime" };
 
