@@ -185,8 +185,7 @@ namespace Tests.SetupProgram
         [Fact]
         public void Upgrade_ReplacesTheOlderVersion()
         {
-            File.WriteAllText(Path.Combine(dir, "msi-store"), "[{5A0C2D31-7E44-4B1A-9C6E-2F3B8D4A1E10}]\nName=Sample Product Core\nVersion=1.5.0\nState=5\n"
-                + "Location=/opt/SampleProduct\nLanguage=1033\nUpgradeCode={5A0C2D31-7E44-4B1A-9C6E-2F3B8D4A1E91}\nFeature=Core;;3\nFeature=Tools;;3\n");
+            File.WriteAllText(Path.Combine(dir, "msi-store"), OlderCore);
             Process setup = Setup();
             Key(Page("WelcomeUpgradeForm"), "Return");
             Click(Page("ReadyToUpgradeForm"), NextX, ButtonY);
