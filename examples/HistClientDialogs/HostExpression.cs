@@ -1,9 +1,8 @@
-// Stands in for the graphics host's expressions and the saved graphic's binary streams, as far as the trend's
-// pens (025 aaPenItem) use them: an expression is a constant (a number or quoted text), a tag reference
+// Stands in for the graphics host's expressions, as far as the trend's pens (025 aaPenItem) use them (the saved
+// graphic's binary streams are the host stand-in's): an expression is a constant (a number or quoted text), a tag reference
 // (a name), or an expression over tags (anything with an operator); it is saved as its text.
 using System;
 using System.Globalization;
-using System.IO;
 using System.Xml;
 using ArchestrA.Visualization.GraphicLibraryPublic;
 
@@ -90,31 +89,5 @@ namespace HistClientDialogs
         public void Dispose()
         {
         }
-    }
-
-    class HostBinaryReader : IBinaryReader
-    {
-        readonly BinaryReader m_reader;
-        public HostBinaryReader(Stream stream) { m_reader = new BinaryReader(stream); }
-        public bool ReadBoolean() { return m_reader.ReadBoolean(); }
-        public byte[] ReadBytes(int count) { return m_reader.ReadBytes(count); }
-        public int ReadInt32() { return m_reader.ReadInt32(); }
-        public long ReadInt64() { return m_reader.ReadInt64(); }
-        public uint ReadUInt32() { return m_reader.ReadUInt32(); }
-        public decimal ReadDecimal() { return m_reader.ReadDecimal(); }
-        public string ReadString() { return m_reader.ReadString(); }
-    }
-
-    class HostBinaryWriter : IBinaryWriter
-    {
-        readonly BinaryWriter m_writer;
-        public HostBinaryWriter(Stream stream) { m_writer = new BinaryWriter(stream); }
-        public void Write(bool value) { m_writer.Write(value); }
-        public void Write(byte[] value) { m_writer.Write(value); }
-        public void Write(int value) { m_writer.Write(value); }
-        public void Write(long value) { m_writer.Write(value); }
-        public void Write(uint value) { m_writer.Write(value); }
-        public void Write(decimal value) { m_writer.Write(value); }
-        public void Write(string value) { m_writer.Write(value ?? string.Empty); }
     }
 }

@@ -6,6 +6,7 @@ using System.Xml;
 using ArchestrA.HistClient.UI;
 using ElleLix.HistClient.Database;
 using ElleLix.HistClient.UI;
+using GraphicsHost;
 
 namespace HistClientDialogs
 {
