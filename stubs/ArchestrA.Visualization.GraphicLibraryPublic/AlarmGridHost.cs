@@ -90,7 +90,7 @@ namespace ArchestrA.Visualization.GraphicLibraryPublic
     /// <summary>The quality of an expression's value; its name is what the control shows.</summary>
     public enum GraphicLibraryQuality { Bad, Good, Initializing, Uncertain, Unknown }
 
-    public enum aaDataType { aaNone, aaBoolean, aaInteger, aaFloat, aaDouble, aaString, aaDateTime, aaElapsedTime }
+    public enum aaDataType { aaInteger, aaFloat, aaDouble, aaString }
 
     public interface IData
     {
