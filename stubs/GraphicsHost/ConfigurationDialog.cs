@@ -120,15 +120,6 @@ namespace GraphicsHost
             return false;
         }
 
-        public IEnumerable<string> PageNames
-        {
-            get
-            {
-                foreach (ICustomConfigurationData page in pages)
-                    yield return page.DisplayName;
-            }
-        }
-
         /// <summary>Every opened page is checked; with no errors every opened page commits (one undo step), else the first page in error is shown.</summary>
         private void Ok()
         {

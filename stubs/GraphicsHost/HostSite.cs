@@ -56,9 +56,6 @@ namespace GraphicsHost
         private List<Entry> step;
         private bool undoing, redoing;
 
-        public int UndoCount { get { return undo.Count; } }
-        public int RedoCount { get { return redo.Count; } }
-
         public void AddUndoRedo(string property, object value, string description, IUndoRedo owner)
         {
             Entry entry = new Entry { Property = property, Value = value, Description = description, Owner = owner };
