@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 
 namespace ArchestrA.AlarmGrid.Common.Util
 {
@@ -19,24 +18,16 @@ namespace ArchestrA.AlarmGrid.Common.Util
             throw new NotSupportedException("Encrypted passwords are not supported.");
         }
 
-        /// <summary>Text from its bytes written as hexadecimal pairs, 2 bytes per character (UTF-16).</summary>
+        /// <summary>Text hidden in a saved setting (hexadecimal); the code hides it, and it is not decoded here.</summary>
         public static string FromBinaryToText(string binary)
         {
-            return Encoding.Unicode.GetString(FromHex(binary));
+            throw new NotSupportedException("Hidden texts are not decoded.");
         }
 
-        /// <summary>Text from its UTF-8 bytes written as hexadecimal pairs.</summary>
+        /// <summary>Text hidden in a saved setting (hexadecimal); the code hides it, and it is not decoded here.</summary>
         public static string FromHexToText(string hex)
         {
-            return Encoding.UTF8.GetString(FromHex(hex));
-        }
-
-        private static byte[] FromHex(string hex)
-        {
-            byte[] bytes = new byte[hex.Length / 2];
-            for (int i = 0; i < bytes.Length; i++)
-                bytes[i] = Convert.ToByte(hex.Substring(i * 2, 2), 16);
-            return bytes;
+            throw new NotSupportedException("Hidden texts are not decoded.");
         }
     }
 }
