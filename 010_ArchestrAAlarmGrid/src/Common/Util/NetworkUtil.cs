@@ -26,11 +26,11 @@ namespace ArchestrA.AlarmGrid.Common.Util
             return new Tuple<string, string>(name, ConstValues.RESTENDPOINT_DEFAULTPORT);
         }
 
-        private static string ConnectionString(string domain, string server, string dbName, string userName, string password, SQLServerAuthenticationMode authenticationMode)
+        private static string ConnectionString(string server, string userName, string password, SQLServerAuthenticationMode authenticationMode)
         {
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
             builder.DataSource = server;
-            builder.InitialCatalog = string.IsNullOrEmpty(dbName) ? "master" : dbName;
+            builder.InitialCatalog = "master";
             if (authenticationMode == SQLServerAuthenticationMode.SqlServerMode)
             {
                 builder.UserID = userName;
@@ -45,8 +45,8 @@ namespace ArchestrA.AlarmGrid.Common.Util
 
         /// <summary>
         /// Opens the database; true when the server answers. isDbExist: the database is there; sqlMode: Detailed
-        /// when the alarm view is there, else Error; historianPartner: the partner server named by the
-        /// historian's system parameters, if the database has them.
+        /// when the alarm view is there, else Error; historianPartner: none is read from the database, so it
+        /// stays empty.
         /// </summary>
         public static bool CheckSQLConnection(string domain, string server, string dbName, string userName, string password, SQLServerAuthenticationMode authenticationMode, out SQLMode sqlMode, out bool isDbExist, out string historianPartner)
         {
@@ -55,7 +55,7 @@ namespace ArchestrA.AlarmGrid.Common.Util
             historianPartner = string.Empty;
             try
             {
-                using (SqlConnection connection = new SqlConnection(ConnectionString(domain, server, "master", userName, password, authenticationMode)))
+                using (SqlConnection connection = new SqlConnection(ConnectionString(server, userName, password, authenticationMode)))
                 {
                     connection.Open();
                     SqlCommand command = new SqlCommand("select count(*) from sys.databases where name = @name", connection);
@@ -126,7 +126,7 @@ namespace ArchestrA.AlarmGrid.Common.Util
             List<string> names = new List<string>();
             try
             {
-                using (SqlConnection connection = new SqlConnection(ConnectionString(domainName, serverName, "master", userName, password, authenticationMode)))
+                using (SqlConnection connection = new SqlConnection(ConnectionString(serverName, userName, password, authenticationMode)))
                 {
                     connection.Open();
                     using (SqlDataReader reader = new SqlCommand("select name from sys.databases order by name", connection).ExecuteReader())
