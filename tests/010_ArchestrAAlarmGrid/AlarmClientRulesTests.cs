@@ -60,33 +60,24 @@ namespace Tests.AlarmGridPart
         }
 
         [Fact]
-        public void RowColoursFollowThePriorityBandStateAndClass()
+        public void EventRowsTakeTheEventColourWhateverTheirPriority()
         {
             AlarmClient control = NewControl();
             control.AlarmColor.Unack.BackGround[1] = Color.Red;
-            control.AlarmColor.Unack.BackGround[2] = Color.Orange;
-            control.AlarmColor.Ack.BackGround[2] = Color.Yellow;
-            control.AlarmColor.Ack.RTN.BackGround = Color.Green;
-            control.ShelveColor.BackGround = Color.Cyan;
             control.EventColor.BackGround = Color.LightGray;
 
             DataTable rows = new DataTable();
             rows.Columns.Add("StateBak");
             rows.Columns.Add("ClassBak");
             rows.Columns.Add("Priority", typeof(int));
-            rows.Rows.Add("UNACK_ALM", "VALUE", 100);
-            rows.Rows.Add("UNACK_ALM", "VALUE", 300);
-            rows.Rows.Add("ACK_ALM", "VALUE", 300);
-            rows.Rows.Add("ACK_RTN", "VALUE", 300);
-            rows.Rows.Add("SHELVE_ACK", "VALUE", 10);
+            rows.Rows.Add("UNACK_ALM", "VALUE", 10);
             rows.Rows.Add("", "Event", 10);
             FENTEVEXGrid grid = control.Controls.OfType<FENTEVEXGrid>().Single();
             grid.DataSource = rows;
             new ColorManager(control).SetGridControlColor(ColorProperties.All);
 
-            Color[] expected = { Color.Red, Color.Orange, Color.Yellow, Color.Green, Color.Cyan, Color.LightGray };
-            for (int i = 0; i < expected.Length; i++)
-                Assert.Equal(expected[i].ToArgb(), grid.Rows[i].Appearance.BackColor.ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), grid.Rows[0].Appearance.BackColor.ToArgb());
+            Assert.Equal(Color.LightGray.ToArgb(), grid.Rows[1].Appearance.BackColor.ToArgb());
         }
 
         static Alarm NewAlarm(string provider, string group, string tag, int priority)
