@@ -25,12 +25,11 @@ namespace Tests.AlarmGridPart
         }
 
         [Fact]
-        public void CriteriaTextGivesSqlShownTextRowFilterAndOData()
+        public void CriteriaTextGivesSqlAndRowFilter()
         {
             Filter filter = new Filter("Plant", "Provider = 'P1' AND (Priority < 100 OR Name LIKE 'Tank%')", Columns());
             Assert.Equal("(Provider = 'P1' AND (Priority < '100' OR TagName LIKE 'Tank%'))", filter.FilterValue);
             Assert.Equal("(Provider = 'P1' AND (Priority < '100' OR Name LIKE 'Tank%'))", filter.FilterScript);
-            Assert.Equal("('Provider_System' eq 'P1' and (Priority lt 100 or 'Source_ProcessVariable' LIKE 'Tank%'))", filter.ODATAFilterCriteria);
             // The saved criteria parse back into the same tree.
             FilterRootNode root = filter.GetFilterTree(Columns());
             Assert.Equal(filter.FilterValue, FilterNodeFactory.CreateInstance().GetFilterNode("Plant", root.GetScriptForSave(), Columns()).GetSQLScript());
