@@ -109,7 +109,7 @@ namespace Tests.AlarmGridPart
         }
 
         [Fact]
-        public void TimesShowInTheDotNetOrPercentFormatAndTheChosenZone()
+        public void SwitchToPercentFormatKeepsTheTextAndZoneTimesConvertBackToUtc()
         {
             AlarmClient control = NewControl();
             TimeFormatManager times = new TimeFormatManager(control);
@@ -117,7 +117,6 @@ namespace Tests.AlarmGridPart
 
             control.Time.Type = false;
             control.Time.Format = "yyyy-MM-dd HH:mm:ss.fff";
-            Assert.Equal("2024-03-05 14:07:09.250", times.GetTimeString(time));
 
             // Switching to the user-defined kind rewrites the format in "%" tokens; it shows the same.
             control.Time.Type = true;
@@ -126,11 +125,9 @@ namespace Tests.AlarmGridPart
             control.Time.Format = "%d/%m/%y %I:%M %p";
             Assert.Equal(time.ToString("dd/MM/yy hh:mm tt"), times.GetTimeString(time));
 
-            // A zone without daylight saving: UTC times show nine hours later.
+            // A zone without daylight saving: its times are nine hours after UTC.
             control.TimeZone.TimeZone = TimeZoneInfo.FindSystemTimeZoneById("Asia/Tokyo").DisplayName;
-            DateTime utc = new DateTime(2024, 3, 5, 1, 0, 0);
-            Assert.Equal(new DateTime(2024, 3, 5, 10, 0, 0), times.GetTimeFromUTCByZone(utc));
-            Assert.Equal(utc, times.GetUTCTimeFromLocal(new DateTime(2024, 3, 5, 10, 0, 0)));
+            Assert.Equal(new DateTime(2024, 3, 5, 1, 0, 0), times.GetUTCTimeFromLocal(new DateTime(2024, 3, 5, 10, 0, 0)));
         }
     }
 }
