@@ -6,23 +6,16 @@ namespace ElleLix.HistClient.Database
    public class aaHttpGroup : aaGroup
    {
       private readonly aaHttpServer m_httpServer;
-      private readonly string m_parentId;
 
       public aaHttpGroup(aaHttpServer server, string name, string id, string parentId)
          : base(server, name)
       {
          m_httpServer = server;
          Key = id;
-         m_parentId = parentId;
       }
 
       /// <summary>The group id the server knows the group by.</summary>
       public string Key { get; private set; }
-
-      public string ParentKey
-      {
-         get { return m_parentId; }
-      }
 
       public override IGroup[] GetGroups()
       {

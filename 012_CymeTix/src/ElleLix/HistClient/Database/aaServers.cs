@@ -17,7 +17,6 @@ namespace ElleLix.HistClient.Database
       private readonly List<IServerInterface> m_servers = new List<IServerInterface>();
       private readonly aaTimeZoneList m_timeZones = new aaTimeZoneList();
       private readonly bool m_persist;
-      private readonly bool m_enableHist;
 
       public aaServers()
       {
@@ -26,7 +25,6 @@ namespace ElleLix.HistClient.Database
       public aaServers(bool persist, bool enableHist)
       {
          m_persist = persist;
-         m_enableHist = enableHist;
          if (persist)
             Load();
       }
