@@ -15,7 +15,7 @@ namespace HistClient
     /// The address is the historian's REST address (http://host:port), or for the sql-* commands the SQL
     /// Server name. Commands: save [login password], load, logon, test, groups, count, tags, request
     /// [find=text | exact=name], tag name, data tag[,tag] start end, sql-test database [user password],
-    /// sql-query "sql" [async]. Tag list options: name=, description=, type=, exact=true, sort=asc|desc,
+    /// sql-query "sql" [async]. Tag list options: name=, description=, type=, exactmatch=true, sort=asc|desc,
     /// top=, skip=, group=. Data options: mode=, cycles=, resolution=, timedeadband=, valuedeadband=,
     /// rowlimit=, version=, movingaverage=. saved=true logs on with the server
     /// read back from the saved server list (save, load).
