@@ -1,37 +1,7 @@
-using System;
-using System.Drawing;
-using System.IO;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace ElleLix.HistClient.Util
 {
-   public static partial class aaUtilities
-   {
-      /// <summary>
-      /// The images of a strip bitmap embedded in the calling assembly, square (the bitmap's height), with the
-      /// colour of the bottom-left pixel transparent. The second name is the strip for high colour displays.
-      /// </summary>
-      [MethodImpl(MethodImplOptions.NoInlining)]
-      public static ImageList GetImageList(string resourceName, string highColorResourceName)
-      {
-         Assembly caller = Assembly.GetCallingAssembly();
-         ImageList list = new ImageList();
-         list.ColorDepth = ColorDepth.Depth24Bit;
-         using (Stream stream = caller.GetManifestResourceStream(highColorResourceName ?? resourceName))
-         {
-            if (stream == null)
-               return list;
-            Bitmap strip = new Bitmap(stream);
-            list.ImageSize = new Size(strip.Height, strip.Height);
-            list.TransparentColor = strip.GetPixel(0, strip.Height - 1);
-            list.Images.AddStrip(strip);
-         }
-         return list;
-      }
-   }
-
    /// <summary>Where a client's dialogs open.</summary>
    public static class WindowsFunction
    {

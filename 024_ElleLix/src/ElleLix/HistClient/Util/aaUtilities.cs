@@ -1,11 +1,15 @@
 using System;
+using System.Drawing;
 using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace ElleLix.HistClient.Util
 {
    /// <summary>Helpers the client's windows share.</summary>
-   public static partial class aaUtilities
+   public static class aaUtilities
    {
       /// <summary>The product's name, as message box captions show it.</summary>
       public static string GetNewProductName()
@@ -51,6 +55,28 @@ namespace ElleLix.HistClient.Util
          if (decimal.TryParse(numeric.Text, NumberStyles.Number, CultureInfo.CurrentCulture, out value)
             && value >= numeric.Minimum && value <= numeric.Maximum && value != numeric.Value)
             numeric.Value = value;
+      }
+
+      /// <summary>
+      /// The images of a strip bitmap embedded in the calling assembly, square (the bitmap's height), with the
+      /// colour of the bottom-left pixel transparent. The second name is the strip for high colour displays.
+      /// </summary>
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      public static ImageList GetImageList(string resourceName, string highColorResourceName)
+      {
+         Assembly caller = Assembly.GetCallingAssembly();
+         ImageList list = new ImageList();
+         list.ColorDepth = ColorDepth.Depth24Bit;
+         using (Stream stream = caller.GetManifestResourceStream(highColorResourceName ?? resourceName))
+         {
+            if (stream == null)
+               return list;
+            Bitmap strip = new Bitmap(stream);
+            list.ImageSize = new Size(strip.Height, strip.Height);
+            list.TransparentColor = strip.GetPixel(0, strip.Height - 1);
+            list.Images.AddStrip(strip);
+         }
+         return list;
       }
    }
 
