@@ -30,7 +30,7 @@ namespace Infragistics.Win.UltraWinGrid
         {
             this.grid = grid;
             Appearance = new Appearance();
-            Override = new UltraGridOverride(grid);
+            Override = new UltraGridOverride();
             GroupByBox = new GroupByBox();
             EmptyRowSettings = new EmptyRowSettings();
             Bands = new BandsCollection(grid);
@@ -65,11 +65,8 @@ namespace Infragistics.Win.UltraWinGrid
     /// <summary>Default settings of rows, cells and headers; a band's own override is read before the layout's.</summary>
     public class UltraGridOverride
     {
-        private readonly UltraGridBase grid;
-
-        internal UltraGridOverride(UltraGridBase grid)
+        internal UltraGridOverride()
         {
-            this.grid = grid;
             ActiveCellAppearance = new Appearance();
             ActiveRowAppearance = new Appearance();
             CardAreaAppearance = new Appearance();
@@ -149,7 +146,7 @@ namespace Infragistics.Win.UltraWinGrid
             this.grid = grid;
             Columns = new ColumnsCollection(grid);
             SortedColumns = new SortedColumnsCollection(this);
-            Override = new UltraGridOverride(grid);
+            Override = new UltraGridOverride();
             Header = new BandHeader(grid);
         }
 
