@@ -44,7 +44,7 @@ namespace ArchestrA.AlarmGrid.UI.CommonControl
         /// <summary>1: the page of the configuration dialog.</summary>
         public int ControlType { get; set; }
 
-        /// <summary>The columns offered (by display name; the sort keeps the column name).</summary>
+        /// <summary>The columns offered, by column name (the name the sort keeps).</summary>
         public List<Column> ColumnList
         {
             get { return m_ColumnList; }
