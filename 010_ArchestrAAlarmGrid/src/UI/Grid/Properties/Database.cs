@@ -9,8 +9,6 @@ namespace ArchestrA.AlarmGrid.UI.Grid.Properties
     [Serializable]
     public class Database
     {
-        [NonSerialized]
-        private AlarmClient m_ControlGrid;
         private string m_Authentication = "Windows Integrated";
         private string m_Name = "WWAlmDb";
         private string m_ServerName = "";
@@ -23,7 +21,6 @@ namespace ArchestrA.AlarmGrid.UI.Grid.Properties
 
         public Database(AlarmClient controlGrid)
         {
-            m_ControlGrid = controlGrid;
         }
 
         public string Authentication
