@@ -103,7 +103,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid.Methods
 			GridMgr.ShelveVisible(GetComment(comment));
 		}
 
-		private string GetComment(string comment)
+		internal static string GetComment(string comment)
 		{
 			if(string.IsNullOrEmpty(comment))
 			{
