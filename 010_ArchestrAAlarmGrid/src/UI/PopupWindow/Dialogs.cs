@@ -214,7 +214,7 @@ namespace ArchestrA.AlarmGrid.UI.PopupWindow
             DialogResult result = m_OpenDialog.ShowDialog(owner);
             if (result != DialogResult.OK)
                 return result;
-            switch (MessageBox.Show(owner, "Add the imported filters to the present ones (Yes) or replace them (No)?", "Import", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question))
+            switch (MessageUtil.DisplayYesNoCancelMessage(owner, "Add the imported filters to the present ones (Yes) or replace them (No)?", "Import"))
             {
                 case DialogResult.Yes:
                     m_ImportOption = FilterImportType.Append;
