@@ -151,7 +151,8 @@ namespace Tests.SQLDataRuntimePart
             Assert.NotEqual("NoPooling (String)", Attribute(run[1], "ConnectionStatus"));
             Assert.NotEqual(" (String)", Attribute(run[2], "CommandError"));
             Assert.NotEqual("NoPooling (String)", Attribute(run[2], "ConnectionStatus"));
-            Assert.Contains("Snix_Connect", Attribute(run[3], "CommandError"));
+            // The failed connection's error, or the queued command's when closing the connection drops it first.
+            Assert.Matches("Snix_Connect|Invalid Command Response", Attribute(run[3], "CommandError"));
             Assert.Equal("Error (String)", Attribute(run[3], "CommandStatus"));
         }
 
