@@ -366,9 +366,17 @@ namespace Infragistics.Win.UltraWinGrid
             Changed();
         }
 
+        /// <summary>
+        /// Repaints after a change. 010's colour settings announce changes from a timer's thread; Mono's controls may
+        /// only be touched from their own thread (two threads invalidating at once free the same region twice).
+        /// </summary>
         internal void Changed()
         {
-            if (updateCount == 0) Invalidate();
+            if (InvokeRequired)
+            {
+                if (IsHandleCreated) BeginInvoke((MethodInvoker)Changed);
+            }
+            else if (updateCount == 0) Invalidate();
         }
 
         private void AppearanceChanged(object sender, EventArgs e) { Changed(); }

@@ -55,8 +55,6 @@ namespace Tests.AlarmGridPart
             info.EnvironmentVariables["ALARM_LIST_FILE"] = AlarmFile;
             foreach (KeyValuePair<string, string> e in Environment)
                 info.EnvironmentVariables[e.Key] = e.Value;
-            string alarms = File.Exists(AlarmFile) ? File.ReadAllText(AlarmFile) : null;
-            for (int attempt = 1; ; attempt++)
             using (Process p = Process.Start(info))
             {
                 List<string> errors = new List<string>();
@@ -77,17 +75,9 @@ namespace Tests.AlarmGridPart
                 }
                 p.WaitForExit();
                 watchdog.Dispose();
-                // Mono's own runtime now and then crashes (SIGSEGV, exit 134) as the window closes: run once more.
-                if (p.ExitCode == 134 && attempt == 1 && Output.Concat(errors).Any(l => l.Contains("Native Crash Reporting")))
-                {
-                    Output.Clear();
-                    if (alarms != null)
-                        File.WriteAllText(AlarmFile, alarms);
-                    continue;
-                }
                 Assert.True(p.ExitCode == 0, "host ended with " + p.ExitCode + ":\n" + string.Join("\n", Output) + "\n" + string.Join("\n", errors));
-                return this;
             }
+            return this;
         }
 
         /// <summary>What the n-th run of the command printed.</summary>
