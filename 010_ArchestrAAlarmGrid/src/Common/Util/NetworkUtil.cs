@@ -26,11 +26,13 @@ namespace ArchestrA.AlarmGrid.Common.Util
             return new Tuple<string, string>(name, ConstValues.RESTENDPOINT_DEFAULTPORT);
         }
 
-        private static string ConnectionString(string server, string userName, string password, SQLServerAuthenticationMode authenticationMode)
+        /// <summary>The SQL Server connection string for the database; timeout in seconds.</summary>
+        internal static string ConnectionString(string server, string dbName, string userName, string password, SQLServerAuthenticationMode authenticationMode, int timeout)
         {
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
             builder.DataSource = server;
-            builder.InitialCatalog = "master";
+            builder.InitialCatalog = dbName;
+            builder.ConnectTimeout = timeout;
             if (authenticationMode == SQLServerAuthenticationMode.SqlServerMode)
             {
                 builder.UserID = userName;
@@ -55,7 +57,7 @@ namespace ArchestrA.AlarmGrid.Common.Util
             historianPartner = string.Empty;
             try
             {
-                using (SqlConnection connection = new SqlConnection(ConnectionString(server, userName, password, authenticationMode)))
+                using (SqlConnection connection = new SqlConnection(ConnectionString(server, "master", userName, password, authenticationMode, 15)))
                 {
                     connection.Open();
                     SqlCommand command = new SqlCommand("select count(*) from sys.databases where name = @name", connection);
@@ -126,7 +128,7 @@ namespace ArchestrA.AlarmGrid.Common.Util
             List<string> names = new List<string>();
             try
             {
-                using (SqlConnection connection = new SqlConnection(ConnectionString(serverName, userName, password, authenticationMode)))
+                using (SqlConnection connection = new SqlConnection(ConnectionString(serverName, "master", userName, password, authenticationMode, 15)))
                 {
                     connection.Open();
                     using (SqlDataReader reader = new SqlCommand("select name from sys.databases order by name", connection).ExecuteReader())

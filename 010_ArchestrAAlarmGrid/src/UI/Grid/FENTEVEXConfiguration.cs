@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using ArchestrA.AlarmGrid.Common.Constants;
+using ArchestrA.AlarmGrid.Common.Util;
 using ArchestrA.AlarmGrid.UI.Shared.Util;
 
 namespace ArchestrA.AlarmGrid.UI.Grid
@@ -56,24 +57,6 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             return server != null && Read().TryGetValue(server, out partner) ? partner : string.Empty;
         }
 
-        private static string ConnectionString(string server, string dbName, string userName, string password, SQLServerAuthenticationMode authenticationMode, int timeout)
-        {
-            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
-            builder.DataSource = server;
-            builder.InitialCatalog = dbName;
-            builder.ConnectTimeout = timeout;
-            if (authenticationMode == SQLServerAuthenticationMode.SqlServerMode)
-            {
-                builder.UserID = userName;
-                builder.Password = password;
-            }
-            else
-            {
-                builder.IntegratedSecurity = true;
-            }
-            return builder.ConnectionString;
-        }
-
         public bool TestConnection(string domain, string server, string dbName, string userName, string password, SQLServerAuthenticationMode authenticationMode)
         {
             return TestConnection(domain, server, dbName, userName, password, authenticationMode, 15);
@@ -84,7 +67,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         {
             try
             {
-                using (SqlConnection connection = new SqlConnection(ConnectionString(server, dbName, userName, password, authenticationMode, timeout)))
+                using (SqlConnection connection = new SqlConnection(NetworkUtil.ConnectionString(server, dbName, userName, password, authenticationMode, timeout)))
                     connection.Open();
                 return true;
             }
