@@ -58,10 +58,17 @@ namespace ElleLix.Diagnostics
         {
             if (level.Level < entryLevel)
                 return;
-            Trace.WriteLine(string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} [{1}:{2}] {3} {4}: {5}",
-                DateTime.Now, processId, Thread.CurrentThread.ManagedThreadId,
-                identityName, category, message));
-            Trace.Flush();
+            try
+            {
+                Trace.WriteLine(string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} [{1}:{2}] {3} {4}: {5}",
+                    DateTime.Now, processId, Thread.CurrentThread.ManagedThreadId,
+                    identityName, category, message));
+                Trace.Flush();
+            }
+            catch (Exception) when (Environment.HasShutdownStarted)
+            {
+                // A finalizer's entry after the listeners' streams were closed at exit is dropped.
+            }
         }
     }
 }

@@ -39,11 +39,16 @@ namespace Tests.SQLDataRuntimePart
             Directory.Delete(dir, true);
         }
 
-        string RunHost(string settings, string commands, out string errors)
+        static string HostFolder()
+        {
+            string build = TestPaths.Bin.Substring(Path.Combine(TestPaths.Root, "tests").Length).Trim('/');
+            return Path.Combine(TestPaths.Root, "stubs", "RuntimeHost", build);
+        }
+
+        string RunHost(string settings, string commands, out string errors, string hostFolder = null)
         {
             File.WriteAllText(Path.Combine(dir, "settings.txt"), settings);
-            string build = TestPaths.Bin.Substring(Path.Combine(TestPaths.Root, "tests").Length).Trim('/');
-            string host = Path.Combine(TestPaths.Root, "stubs", "RuntimeHost", build, "RuntimeHost.exe");
+            string host = Path.Combine(hostFolder ?? HostFolder(), "RuntimeHost.exe");
             var info = new ProcessStartInfo("mono", "\"" + host + "\" \"" + Path.Combine(dir, "settings.txt") + "\"")
             {
                 UseShellExecute = false,
@@ -92,6 +97,24 @@ namespace Tests.SQLDataRuntimePart
             Assert.Equal("0 (Integer)", Attribute(output, "RowCount"));
             Assert.Contains("Command Failure - ", errors);
             Assert.DoesNotContain("DllNotFoundException", errors);
+        }
+
+        [Fact]
+        public void HostLoggingAtVerboseEndsWithExitZero()
+        {
+            // The connection manager's finalizers log while the process exits, after standard error is closed.
+            string copy = Path.Combine(dir, "host");
+            Directory.CreateDirectory(copy);
+            foreach (string file in Directory.GetFiles(HostFolder()))
+                File.Copy(file, Path.Combine(copy, Path.GetFileName(file)));
+            string config = Path.Combine(copy, "RuntimeHost.exe.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("value=\"Warning\"", "value=\"Verbose\""));
+            for (int run = 0; run < 6; run++)
+            {
+                string errors;
+                RunHost(Settings, "scan\n", out errors, copy);
+                Assert.Contains("EntryExit:", errors);
+            }
         }
 
         [Fact]
