@@ -66,9 +66,7 @@ namespace ArchestrA.AlarmGrid.Common.Util
                     if (!isDbExist)
                         return true;
                     connection.ChangeDatabase(dbName);
-                    command = new SqlCommand("select count(*) from sys.views where name = @name", connection);
-                    command.Parameters.AddWithValue("@name", AlarmView);
-                    if (Convert.ToInt32(command.ExecuteScalar()) > 0)
+                    if (ViewExists(connection))
                         sqlMode = SQLMode.Detailed;
                 }
                 return true;
@@ -80,13 +78,35 @@ namespace ArchestrA.AlarmGrid.Common.Util
             }
         }
 
+        /// <summary>True when the connection's database has the alarm view.</summary>
+        private static bool ViewExists(SqlConnection connection)
+        {
+            SqlCommand command = new SqlCommand("select count(*) from sys.views where name = @name", connection);
+            command.Parameters.AddWithValue("@name", AlarmView);
+            return Convert.ToInt32(command.ExecuteScalar()) > 0;
+        }
+
         /// <summary>
-        /// Creates the alarm view. Its definition over the alarm database's tables is not part of this
-        /// source, so nothing is created and false is returned with the reason logged.
+        /// Opens the database; true when the alarm view is there. The view's definition over the alarm
+        /// database's tables is not part of this source, so a view that would have to be created is not:
+        /// false is returned with the reason logged.
         /// </summary>
         public static bool CreateInitView(string domain, string server, string dbName, string userName, string password, SQLServerAuthenticationMode authenticationMode, string message)
         {
-            MessageUtil.LogWarningMessage("CreateInitView: the definition of " + AlarmView + " is not available; " + message);
+            try
+            {
+                using (SqlConnection connection = new SqlConnection(ConnectionString(server, dbName, userName, password, authenticationMode, 15)))
+                {
+                    connection.Open();
+                    if (ViewExists(connection))
+                        return true;
+                }
+                MessageUtil.LogWarningMessage("CreateInitView: the definition of " + AlarmView + " is not available; " + message);
+            }
+            catch (System.Exception ex)
+            {
+                MessageUtil.LogWarningMessage("CreateInitView: " + ex.Message);
+            }
             return false;
         }
 
