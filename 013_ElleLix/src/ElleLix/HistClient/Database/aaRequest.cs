@@ -915,6 +915,8 @@ namespace ElleLix.HistClient.Database
 							System.Globalization.CultureInfo.InvariantCulture).StartsWith(
 							startsWith, System.StringComparison.OrdinalIgnoreCase);
 					}
+					// An exact find takes the whole name: a leading match as long as the name.
+					found = found && (!exactMatch || (m_filter.UseHierarchicalName ? GetTag(index).HierarchicalName : GetTag(index).Name).Length == startsWith.Length);
 
 					if (found)
 					{
