@@ -30,7 +30,7 @@ namespace HistClient
             foreach (string arg in args)
             {
                 int eq = arg.IndexOf('=');
-                if (eq > 0 && !arg.Contains(" "))
+                if (eq > 0 && !arg.Substring(0, eq).Contains(" "))
                     options[arg.Substring(0, eq)] = arg.Substring(eq + 1);
                 else
                     words.Add(arg);
