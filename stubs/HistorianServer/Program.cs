@@ -169,14 +169,15 @@ namespace HistorianServer
             return ((JArray)data[name] ?? new JArray()).Cast<JObject>().ToList();
         }
 
+        // Tags and tag groups in key order (FQN, GroupID), the order an OData service answers without $orderby.
         public static List<JObject> Tags()
         {
-            return List("Tags");
+            return Filter.OrderBy(List("Tags"), "FQN");
         }
 
         static List<JObject> Groups()
         {
-            return List("TagGroups");
+            return Filter.OrderBy(List("TagGroups"), "GroupID");
         }
 
         // A tag group as an entity: its own properties without the list of its tags.

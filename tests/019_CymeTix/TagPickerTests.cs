@@ -38,7 +38,7 @@ namespace Tests.TagPickerPart
                 string browser = s.Browser();
                 DialogsSession.Click(browser, 14, 51, 1, 2000);
                 DialogsSession.Click(browser, 83, 83, 1, 2000);
-                Assert.Equal("Pump1.Flow", Pick(s, browser, 110));
+                Assert.Equal("Pump1.Running", Pick(s, browser, 110));
             }
         }
 
@@ -49,7 +49,7 @@ namespace Tests.TagPickerPart
             {
                 string browser = s.Browser();
                 DialogsSession.Click(browser, 231, 53, 1, 2000);
-                Assert.Equal("Reactor1.Agitator", Pick(s, browser, 94));
+                Assert.Equal("Pump1.Running", Pick(s, browser, 94));
             }
         }
 
@@ -100,7 +100,7 @@ namespace Tests.TagPickerPart
                 string browser = s.Browser();
                 Filter(browser, 202, 82, "flow");
                 DialogsSession.Click(browser, 556, 111, 1, 2000);
-                Assert.Equal("Reactor1.Pressure", Pick(s, browser, 225));
+                Assert.Equal("Batch.Started", Pick(s, browser, 225));
             }
         }
 

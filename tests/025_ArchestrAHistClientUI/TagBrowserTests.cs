@@ -15,7 +15,7 @@ namespace Tests.HistClientUIPart
                 string browser = s.Browser();
                 DialogsSession.Click(browser, 169, 110);
                 DialogsSession.Click(browser, 561, 472);
-                Assert.Equal("Browse OK: tag=Reactor1.Pressure server=LOCALHOST type=aaSQLServer unc=", s.Line("Browse"));
+                Assert.Equal("Browse OK: tag=Batch.Started server=LOCALHOST type=aaSQLServer unc=", s.Line("Browse"));
             }
         }
 
