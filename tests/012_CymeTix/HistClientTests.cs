@@ -100,8 +100,10 @@ namespace Tests.HistClientPart
                 var page = run.Run(run.Address, "tags", "sort=desc", "skip=2", "top=3");
                 Assert.Equal("3", page.Value("Rows"));
                 Assert.Equal(new[] { "Feed.Flow", "Feed.Batch", "Boiler.Temp" }, page.Rows.Select(l => l.Split('|')[0]));
+                var ascending = run.Run(run.Address, "tags", "sort=asc", "skip=2", "top=3");
+                Assert.Equal(new[] { "Boiler.Temp", "Feed.Batch", "Feed.Flow" }, ascending.Rows.Select(l => l.Split('|')[0]));
 
-                var pumps = run.Run(run.Address, "tags", "group=Feed", "description=pump");
+                var pumps = run.Run(run.Address, "tags", "group=Feed", "description=feed pump");
                 Assert.Equal("Feed.Pump", pumps.Rows.Single().Split('|')[0]);
             }
         }
@@ -123,19 +125,20 @@ namespace Tests.HistClientPart
         }
 
         [Fact]
-        public void RequestPagesThroughTagsAndFindsByLeadingTextAndName()
+        public void RequestPagesThroughTagsAndFindsByLeadingTextOrWholeName()
         {
             using (var run = new HistClientRun())
             {
                 run.StartServer(HistClientRun.Plant);
                 var all = run.Run(run.Address, "request", "prefetch=3");
                 Assert.Equal("7", all.Value("Count"));
-                Assert.Equal(new[] { "0 Boiler.Temp Analog Linear", "1 Boiler.Pressure Analog SampleAndHold", "2 Boiler.Burner Discrete SampleAndHold",
-                    "3 Feed.Flow Analog ApplicationSetting", "4 Feed.Pump Discrete SampleAndHold", "5 Feed.Batch String SampleAndHold", "6 Stack.Temp Analog Linear" },
+                Assert.Equal(new[] { "0 Boiler.Burner Discrete SampleAndHold", "1 Boiler.Pressure Analog SampleAndHold", "2 Boiler.Temp Analog Linear",
+                    "3 Feed.Batch String SampleAndHold", "4 Feed.Flow Analog ApplicationSetting", "5 Feed.Pump Discrete SampleAndHold", "6 Stack.Temp Analog Linear" },
                     all.Lines.Where(l => char.IsDigit(l[0])));
 
                 Assert.Equal("3", run.Run(run.Address, "request", "prefetch=3", "find=feed").Value("Find"));
                 Assert.Equal("6", run.Run(run.Address, "request", "prefetch=3", "exact=Stack.Temp").Value("Exact"));
+                Assert.Equal("-1", run.Run(run.Address, "request", "prefetch=3", "exact=Stack").Value("Exact"));
                 Assert.Equal("-1", run.Run(run.Address, "request", "find=Turbine").Value("Find"));
             }
         }
