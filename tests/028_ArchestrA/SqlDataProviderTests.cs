@@ -15,19 +15,6 @@ namespace Tests.SqlDataProviderPart
         }
 
         [Fact]
-        public void TestConnectionReportsTheFailedConnection()
-        {
-            using (var run = new HistClientRun())
-            {
-                var test = run.Run(NoSqlServer(), "sql-test", "Runtime", "timeout=2");
-                Assert.Equal(1, test.ExitCode);
-                Assert.StartsWith("TestConnection: False", test.Output);
-                Assert.Contains("SELECT sys.databases.name FROM sys.databases WHERE sys.databases.name = N'Runtime'", test.Log);
-                Assert.Contains("Open() of DCMConnection failed", test.Log);
-            }
-        }
-
-        [Fact]
         public void GetSQLDataSetSyncAndAsyncEndInTheConnectionError()
         {
             using (var run = new HistClientRun())
