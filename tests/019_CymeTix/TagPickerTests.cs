@@ -105,6 +105,22 @@ namespace Tests.TagPickerPart
         }
 
         [Fact]
+        public void ServerThatFailsToLogOnListsNoTags()
+        {
+            string servers = DialogsSession.LocalServer.Replace("</Servers>", "<Server Name=\"DOWN\" BaseURLAddress=\"http://localhost:1\"><Historian /></Server></Servers>");
+            using (var s = new DialogsSession(servers).Open())
+            {
+                string browser = s.Browser();
+                DialogsSession.Click(browser, 60, 67);
+                DialogsSession.Window("Could not connect to DOWN");
+                DialogsSession.Key("Return");
+                DialogsSession.Click(browser, 169, 110);
+                DialogsSession.Click(browser, 561, 472);
+                Assert.Equal("Browse OK: tag= server=DOWN type=aaSQLServer unc=", s.Line("Browse OK: "));
+            }
+        }
+
+        [Fact]
         public void TypingInTheListSelectsTheFirstTagStartingSo()
         {
             using (var s = new DialogsSession(DialogsSession.LocalServer).Open())

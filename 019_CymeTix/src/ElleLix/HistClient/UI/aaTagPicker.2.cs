@@ -380,8 +380,8 @@ namespace ElleLix.HistClient.UI
             {
                 cboServers.SelectedIndex = cboServers.Items.IndexOf(server.Name);
                 txtServer.Text = server.Name;
-                if (LogOn(server))
-                    RefreshTagList();
+                LogOn(server);
+                RefreshTagList();
             }
             EnableDisableControls();
             if (serverChanged && OnServerChanged != null)
