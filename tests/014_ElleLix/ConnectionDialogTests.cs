@@ -9,7 +9,7 @@ namespace Tests.ServerConnectionPart
     /// </summary>
     public class ConnectionDialogTests
     {
-        const int DirectAccess = 66, OkX = 248, CancelX = 334, ButtonsY = 355;
+        const int DirectAccess = 66, SqlLogin = 171, OkX = 248, CancelX = 334, ButtonsY = 355;
 
         static string Dialog(DialogsSession s)
         {
@@ -36,7 +36,23 @@ namespace Tests.ServerConnectionPart
                 DialogsSession.Click(dialog, OkX, ButtonsY);
                 // Filled from the server: connection timeout 10, password kept, not remembered; the on-premise web
                 // address made the login Windows integrated.
-                Assert.Equal("Connection OK: HIST2: type=aaSQLServer trusted=True login=N/A password=secret remember=False timeout=10 query=30 domain= http=True url=" + Url(s) + " unc=", s.Line("Connection"));
+                Assert.Equal("Connection OK: HIST2: type=aaSQLServer trusted=True login=operator password=secret remember=False timeout=10 query=30 domain= http=True url=" + Url(s) + " unc=", s.Line("Connection"));
+            }
+        }
+
+        [Fact]
+        public void TypedLoginNameIsKeptThroughOk()
+        {
+            using (var s = new DialogsSession(DialogsSession.SqlLoginServer).Open())
+            {
+                string dialog = Dialog(s);
+                DialogsSession.Click(dialog, 26, DirectAccess);
+                DialogsSession.Click(dialog, 27, SqlLogin);
+                DialogsSession.Click(dialog, 254, SqlLogin);
+                DialogsSession.Key("End BackSpace BackSpace BackSpace BackSpace BackSpace BackSpace BackSpace BackSpace");
+                DialogsSession.Type("shiftlead");
+                DialogsSession.Click(dialog, OkX, ButtonsY);
+                Assert.StartsWith("Connection OK: HIST2: type=aaSQLServer trusted=False login=shiftlead password=secret ", s.Line("Connection"));
             }
         }
 
@@ -49,7 +65,7 @@ namespace Tests.ServerConnectionPart
                 DialogsSession.Click(dialog, 26, DirectAccess);
                 Timeout(dialog, 290, "30");
                 DialogsSession.Click(dialog, CancelX, ButtonsY);
-                Assert.Equal("Connection Cancel: HIST2: type=aaSQLServer trusted=False login=N/A password=secret remember=False timeout=10 query=60 domain= http=True url=" + Url(s) + " unc=", s.Line("Connection"));
+                Assert.Equal("Connection Cancel: HIST2: type=aaSQLServer trusted=False login=operator password=secret remember=False timeout=10 query=60 domain= http=True url=" + Url(s) + " unc=", s.Line("Connection"));
             }
         }
 

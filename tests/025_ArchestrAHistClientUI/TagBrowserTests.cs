@@ -52,8 +52,8 @@ namespace Tests.HistClientUIPart
                 string[] output = s.Command("servers");
                 // The XML keeps no credentials and no web address; the binary form keeps both.
                 Assert.Contains("<Server Name=\"HIST2\"><Historian QueryTimeout=\"60\" ConnectionTimeout=\"10\" RememberPassword=\"False\"><AuthenticationMode><SQLServer Username=\"\" Password=\"\" PasswordEncrypted=\"False\" /></AuthenticationMode></Historian></Server>", output[0]);
-                Assert.Equal("From XML: HIST2: type=aaSQLServer trusted=False login=N/A password= remember=False timeout=10 query=60 domain= http=True url=http://localhost:32569 unc=", output[1]);
-                Assert.StartsWith("From binary: HIST2: type=aaSQLServer trusted=False login=N/A password=secret remember=False timeout=10 query=60 domain= http=True url=http://localhost:", output[2]);
+                Assert.Equal("From XML: HIST2: type=aaSQLServer trusted=False login= password= remember=False timeout=10 query=60 domain= http=True url=http://localhost:32569 unc=", output[1]);
+                Assert.StartsWith("From binary: HIST2: type=aaSQLServer trusted=False login=operator password=secret remember=False timeout=10 query=60 domain= http=True url=http://localhost:", output[2]);
             }
         }
 

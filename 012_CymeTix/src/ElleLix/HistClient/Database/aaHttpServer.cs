@@ -409,7 +409,7 @@ namespace ElleLix.HistClient.Database
         /// <summary>
         /// Username to use for connecting to server if TrustedConnection turned off.
         /// </summary>
-        public string LoginID
+        public virtual string LoginID
         {
             get
             {
