@@ -40,6 +40,7 @@ namespace IxtaVan
             back.Click += MaintFeatureTreeFormBack_Click;
             next.Click += MaintFeatureTreeFormNext_Click;
             cancel.Click += MaintFeatureTreeFormCancel_Click;
+            FeatureTree.AfterCheck += FeatureTree_AfterCheck;
             Controls.Add(WWStripPic);
             Controls.Add(new Label { Text = "Check the features to keep or add; clear a feature to remove it.", Location = new Point(12, 70), Size = new Size(476, 20) });
             Controls.Add(FeatureTree);
@@ -71,16 +72,15 @@ namespace IxtaVan
                 node.Tag = fn;
                 node.ImageIndex = node.SelectedImageIndex = (int)(Installed(fn) ? TriStateTreeView.CheckBoxStates.Checked : TriStateTreeView.CheckBoxStates.Unchecked);
             }
-            SetParents(FeatureTree.Nodes);
+            FeatureTree.ExpandAll();
         }
 
-        private void SetParents(TreeNodeCollection nodes)
+        /// <summary>A sub-feature cleared leaves its installed parents checked, unless the user clears them.</summary>
+        private void FeatureTree_AfterCheck(object sender, TreeViewEventArgs e)
         {
-            foreach (TreeNode node in nodes)
-            {
-                SetParents(node.Nodes);
-                FeatureTree.SetParentChecked(node);
-            }
+            for (TreeNode parent = e.Node.Parent; parent != null; parent = parent.Parent)
+                if (parent.ImageIndex == (int)TriStateTreeView.CheckBoxStates.Unchecked && Installed(parent.Tag as FeatureNode))
+                    parent.ImageIndex = parent.SelectedImageIndex = (int)TriStateTreeView.CheckBoxStates.Checked;
         }
 
         private static bool Installed(FeatureNode fn)
