@@ -352,6 +352,7 @@ namespace IxtaVan
                 using (ConfirmUninstall cu = new ConfirmUninstall(somedata))
                 {
                     Hide();
+                    Helper.AskBeforeCancel(cu);
                     DialogResult dr = cu.ShowDialog();
                     // Retry means the user backed out of the confirmation. Setting None and
                     // showing the form again returns them to the choice instead of closing.
@@ -373,6 +374,7 @@ namespace IxtaVan
                     using (ConfirmRepair cr = new ConfirmRepair(somedata))
                     {
                         Hide();
+                        Helper.AskBeforeCancel(cr);
                         DialogResult dr = cr.ShowDialog();
                         if (dr == DialogResult.Retry)
                         {

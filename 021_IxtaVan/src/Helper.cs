@@ -71,5 +71,18 @@ namespace IxtaVan
 
             return silent;
         }
+
+        /// <summary>
+        /// Mono closes a modal form as soon as a button sets its result, before the button's Click
+        /// handler runs; the forms' Cancel handlers ask first and set Cancel themselves, so under
+        /// Mono their buttons give up the Cancel result.
+        /// </summary>
+        public static void AskBeforeCancel(Form form)
+        {
+            if (System.Type.GetType("Mono.Runtime") != null)
+                foreach (Control c in form.Controls)
+                    if (c is Button && ((Button)c).DialogResult == DialogResult.Cancel)
+                        ((Button)c).DialogResult = DialogResult.None;
+        }
     }
 }

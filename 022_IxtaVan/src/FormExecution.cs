@@ -309,6 +309,7 @@ namespace IxtaVan
 					Trace.WriteLine("Showing form " + ToRun.Name, TraceEventType.Information.ToString());
 					// A shown dialog ends any back-stepping over hidden forms.
 					CustomFormBack = false;
+					Helper.AskBeforeCancel(ToRun);
 					dr = ToRun.ShowDialog();
 				}
 				else
