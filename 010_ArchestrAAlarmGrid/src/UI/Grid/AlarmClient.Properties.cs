@@ -253,6 +253,14 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             get { return m_Font; }
             set { m_Font = value; }
         }
+
+        /// <summary>Scroll to a new alarm at run time (this control's, not ScrollableControl.AutoScroll).</summary>
+        [Browsable(false)]
+        public new bool AutoScroll
+        {
+            get { return m_AutoScroll; }
+            set { m_AutoScroll = value; }
+        }
         #endregion
 
         #region Run-time behaviour
