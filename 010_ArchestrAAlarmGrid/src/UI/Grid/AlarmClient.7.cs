@@ -188,6 +188,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                     m_timeFormatAndZoneEntity = new ArchestrA.AlarmGrid.UI.UnredoEntity.TimeFormatAndZoneEntity();
                 m_timeFormatAndZoneEntity.TimeZone = TimeZone.m_TimeZone;
                 m_timeFormatAndZoneEntity.TimeFormat = Time.Format; 
+                m_timeFormatAndZoneEntity.TimeFormatType = m_TimeFormatType;
                 return m_timeFormatAndZoneEntity;
             }
             set

@@ -561,9 +561,9 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         DateTime dtLastAlarmAccess;
 
         /// <summary>
-        /// Current time format type
+        /// Current time format type; a new control's is .NET, the kind of its default format
         /// </summary>
-        internal TimeFormatType m_TimeFormatType = TimeFormatType.CurrentTime;
+        internal TimeFormatType m_TimeFormatType = TimeFormatType.DotNet2;
 
         /// <summary>
         /// New alarm
