@@ -104,8 +104,8 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
             }
             BindColumnsList(existingList);
             this.ctlSorting.ColumnList = RemoveColumns4His(existingList);
-            this.ctlSorting.SortColumn = this.GridControl.SortColumn_Internal;
-            this.ctlSorting.SortOrder = this.GridControl.SortOrder;
+            this.ctlSorting.SortColumn = (SortColumn)this.GridControl.SortColumn_Internal.Clone();
+            this.ctlSorting.SortOrder = (Grid.Properties.SortOrder)this.GridControl.SortOrder.Clone();
             BindPreviewColumns();
             // Reapplies the sort keys to the preview, because rebinding the preview clears its
             // sort.
@@ -318,8 +318,8 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
             }
             BindColumnsList(columnList);
             this.ctlSorting.ColumnList = RemoveColumns4His(columnList);
-            this.ctlSorting.SortColumn = this.GridControl.SortColumn_Internal;
-            this.ctlSorting.SortOrder = this.GridControl.SortOrder;
+            this.ctlSorting.SortColumn = (SortColumn)this.GridControl.SortColumn_Internal.Clone();
+            this.ctlSorting.SortOrder = (Grid.Properties.SortOrder)this.GridControl.SortOrder.Clone();
             BindPreviewColumns();
             ctlSorting_DoSortChangedEvent();
 
@@ -452,6 +452,9 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
             columnsDetail.SortColumn = this.ctlSorting.SortColumn;
             columnsDetail.SortOrder = this.ctlSorting.SortOrder;
 
+            // The preview put the edited list in the context; the list the page started from goes
+            // back first, so the setter records it as the state before the edit.
+            this.GridControl.ColumnsManager.AddColumnListToContext(this.GridControl.LastSavedValues);
             this.GridControl.ColumnsDetailEntity = columnsDetail;
 
             this.GridControl.ColumnsManager.BindColumns();
