@@ -3,11 +3,12 @@
 // text alarm list file named by the environment variable ALARM_LIST_FILE, re-read on every poll, one alarm a line:
 //   id|tag|group|provider|priority|state|class|type|alarm time|ack time|return time|value|limit|description|comment|operator|ack operator
 // ('#' starts a comment line; times "yyyy-MM-dd HH:mm:ss" local, empty when not set; state an AlmSTATE name).
-// Acknowledge and shelve write the alarm's new state back to the file. Without ALARM_LIST_FILE a subscription fails.
+// Acknowledge, shelve and unshelve write the alarm's new state back to the file. Without ALARM_LIST_FILE a subscription fails.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace AlarmMgrDataProviderCOM
@@ -166,13 +167,19 @@ namespace AlarmMgrDataProviderCOM
             });
         }
 
-        /// <summary>Shelves the alarm; an alarm already shelved is unshelved (the grid's unshelve calls come here too).</summary>
+        /// <summary>Shelves the alarm, or unshelves it when the comment is the grid's shelve command with a duration of 0
+        /// ("Duration=0.00; Reason=\"...\";"); an alarm already so is left as it is.</summary>
         public bool AlarmShelveByGUID(Guid almGuid, string shelveComment, string shelveOprName, string shelveOprNode, string shelveOprDomain, string shelveOprfullName)
         {
+            Match command = Regex.Match(shelveComment ?? "", "^Duration=([^;]*);");
+            double duration;
+            bool unshelve = command.Success && double.TryParse(command.Groups[1].Value, out duration) && duration == 0;
             return Change(almGuid, delegate (string[] f)
             {
                 AlmSTATE state = ParseState(f[5]);
-                f[5] = ((int)state & 16) != 0 ? (state - 16).ToString() : (state + 16).ToString();
+                if ((((int)state & 16) != 0) != unshelve)
+                    return;
+                f[5] = (unshelve ? state - 16 : state + 16).ToString();
                 f[14] = Clean(shelveComment);
                 f[16] = Clean(shelveOprName);
             });

@@ -292,7 +292,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         public void UnshelveAll(string comment)
         {
             ShelveManager ackManager = new ShelveManager(m_AlarmControlGrid);
-            ackManager.ShelveAll(comment);
+            ackManager.ShelveAll(ShelveCommentForm.CommandString(0, comment));
         }
 
         /// <summary>
@@ -301,7 +301,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         public void UnshelveVisible(string comment)
         {
             ShelveManager ackManager = new ShelveManager(m_AlarmControlGrid);
-            ackManager.ShelveVisible(comment);
+            ackManager.ShelveVisible(ShelveCommentForm.CommandString(0, comment));
         }
 
         /// <summary>
@@ -310,7 +310,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         public void UnshelveSelected(string comment)
         {
             ShelveManager ackManager = new ShelveManager(m_AlarmControlGrid);
-            ackManager.ShelveSelected(comment);
+            ackManager.ShelveSelected(ShelveCommentForm.CommandString(0, comment));
         }
 
         /// <summary>
@@ -319,7 +319,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         public void UnshelveSelectedGroup(string comment)
         {
             ShelveManager ackManager = new ShelveManager(m_AlarmControlGrid);
-            ackManager.ShelveSelectedGroup(comment);
+            ackManager.ShelveSelectedGroup(ShelveCommentForm.CommandString(0, comment));
         }
 
         /// <summary>
@@ -328,7 +328,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         public void UnshelveSelectedPriority(string comment)
         {
             ShelveManager ackManager = new ShelveManager(m_AlarmControlGrid);
-            ackManager.ShelveSelectedPriority(comment);
+            ackManager.ShelveSelectedPriority(ShelveCommentForm.CommandString(0, comment));
         }
 
         /// <summary>
@@ -337,7 +337,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         public void UnshelveSelectedSeverity(string comment)
         {
             ShelveManager ackManager = new ShelveManager(m_AlarmControlGrid);
-            ackManager.ShelveSelectedSeverity(comment);
+            ackManager.ShelveSelectedSeverity(ShelveCommentForm.CommandString(0, comment));
         }
 
         /// <summary>
@@ -346,7 +346,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         public void UnshelveSelectedTag(string comment)
         {
             ShelveManager ackManager = new ShelveManager(m_AlarmControlGrid);
-            ackManager.ShelveSelectedTag(comment);
+            ackManager.ShelveSelectedTag(ShelveCommentForm.CommandString(0, comment));
         }
 
         /// <summary>
@@ -357,7 +357,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         public void UnshelveGroup(string providerName, string groupName, string comment)
         {
             ShelveManager ackManager = new ShelveManager(m_AlarmControlGrid);
-            ackManager.ShelveGroup(providerName, groupName, comment);
+            ackManager.ShelveGroup(providerName, groupName, ShelveCommentForm.CommandString(0, comment));
         }
 
         /// <summary>
@@ -375,7 +375,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             }
 
             ShelveManager ackManager = new ShelveManager(m_AlarmControlGrid);
-            ackManager.ShelvePriority(providerName, groupName, comment, fromPiority, toPiority);
+            ackManager.ShelvePriority(providerName, groupName, ShelveCommentForm.CommandString(0, comment), fromPiority, toPiority);
         }
 
         /// <summary>
@@ -387,7 +387,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         public void UnshelveSeverity(string providerName, string groupName, int severity, string comment)
         {
             ShelveManager ackManager = new ShelveManager(m_AlarmControlGrid);
-            ackManager.ShelveSeverity(providerName, groupName, severity, comment);
+            ackManager.ShelveSeverity(providerName, groupName, severity, ShelveCommentForm.CommandString(0, comment));
         }
 
         /// <summary>
@@ -406,7 +406,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             }
             
             ShelveManager ackManager = new ShelveManager(m_AlarmControlGrid);
-            ackManager.ShelveTag(providerName, groupName, tag, fromPiority, toPiority, comment);
+            ackManager.ShelveTag(providerName, groupName, tag, fromPiority, toPiority, ShelveCommentForm.CommandString(0, comment));
         }        
 
         internal AlarmClient AlarmClientControl

@@ -61,13 +61,18 @@ namespace ArchestrA.AlarmGrid.UI.PopupWindow
     {
       get
       {
+        return CommandString(Duration, Reason);
+      }
+    }
+
+    /// <summary>The shelve command the alarm manager reads from the comment; a duration of 0 unshelves.</summary>
+    internal static string CommandString(double duration, string reason)
+    {
         // "F" formats with the current culture's default decimals. Example: 4 becomes "4.00",
         // giving Duration=4.00; Reason="...";.
         return string.Format("Duration={0}; Reason=\"{1}\";",
-                        Duration.ToString("F"),
-                        Reason);
-
-      }
+                        duration.ToString("F"),
+                        reason);
     }
 
     object[] m_CertificateArray = null;
