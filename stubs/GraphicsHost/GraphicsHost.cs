@@ -23,7 +23,7 @@ namespace GraphicsHost
     public class HostForm : Form
     {
         private const string Help =
-            "toolbox | config | page NAME | field NAME|LABEL|[NAME]#N VALUE | click NAME [ROW COLUMN] | cell NAME ROW COLUMN VALUE | rightclick [ROW] | menu ITEM | undo | redo\n" +
+            "toolbox | config | page NAME | field NAME|LABEL|[NAME]#N VALUE | click NAME [ROW COLUMN] | cell NAME ROW COLUMN VALUE | rightclick [ROW] | menu ITEM (a submenu's: PARENT > ITEM) | undo | redo\n" +
             "save FILE | load FILE (.xml: XML form, else binary) | runtime | design | hide | show | shutdown\n" +
             "owner NAME | set REFERENCE VALUE | wait MS | pause (script: until a line on standard input) | print rows|status|window|menu|xml|expressions|pages | quit\n" +
             "Object.Method ARGS (GridMgr, Ack, Shelve, Unshelve, Hide, Select, Toggle, Show, Favorite, TimeFormat)";
@@ -642,16 +642,30 @@ namespace GraphicsHost
         private void ChooseMenuItem(string text)
         {
             ToolStripDropDown menu = OpenMenu();
-            foreach (ToolStripItem item in menu.Items)
-                if (item.Visible && string.Equals(item.Text.Replace("&", ""), text, StringComparison.OrdinalIgnoreCase))
+            foreach (KeyValuePair<string, ToolStripItem> item in MenuItems(menu.Items, ""))
+                if (string.Equals(item.Key, text, StringComparison.OrdinalIgnoreCase))
                 {
-                    if (!item.Enabled)
+                    if (!item.Value.Enabled)
                         throw new InvalidOperationException("menu item '" + text + "' is disabled");
                     menu.Close();
-                    item.PerformClick();
+                    item.Value.PerformClick();
                     return;
                 }
             throw new ArgumentException("no menu item '" + text + "'");
+        }
+
+        /// <summary>The items of a menu by their texts, a submenu's items after their parent's ("Parent > Item").</summary>
+        private static IEnumerable<KeyValuePair<string, ToolStripItem>> MenuItems(ToolStripItemCollection items, string parent)
+        {
+            foreach (ToolStripItem item in items)
+                if (item.Available && !(item is ToolStripSeparator))
+                {
+                    string text = parent + item.Text.Replace("&", "");
+                    yield return new KeyValuePair<string, ToolStripItem>(text, item);
+                    if (item is ToolStripMenuItem)
+                        foreach (KeyValuePair<string, ToolStripItem> sub in MenuItems(((ToolStripMenuItem)item).DropDownItems, text + " > "))
+                            yield return sub;
+                }
         }
 
         #endregion
@@ -674,10 +688,8 @@ namespace GraphicsHost
                     PrintWindow(TopWindow());
                     return;
                 case "menu":
-                    ToolStripDropDown menu = OpenMenu();
-                    foreach (ToolStripItem item in menu.Items)
-                        if (item.Available && !(item is ToolStripSeparator))
-                            Print("menu: " + item.Text.Replace("&", "") + (item.Enabled ? "" : " (disabled)"));
+                    foreach (KeyValuePair<string, ToolStripItem> item in MenuItems(OpenMenu().Items, ""))
+                        Print("menu: " + item.Key + (item.Value.Enabled ? "" : " (disabled)"));
                     return;
                 case "xml":
                     XmlDocument doc = new XmlDocument();

@@ -398,6 +398,9 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         {
             get
             {
+                // Current alarms are hidden by the hide rules' row filter: the rows it leaves out.
+                if (IsDistributeAlarm() && m_runtimetable != null)
+                    return m_runtimetable.Rows.Count - m_runtimetable.Select(HideRuleManager.GetRowFilter()).Length;
                 List<Alarm> hidden = m_UIContext.GetParameter(ContextKey.HiddenAlarm.ToString()) as List<Alarm>;
                 return hidden == null ? 0 : hidden.Count;
             }
