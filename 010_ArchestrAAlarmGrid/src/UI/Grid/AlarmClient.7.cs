@@ -281,7 +281,9 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                         MessageUtil.LogTraceMessage(DateUtil.GetLocalCurrentTime() + " after this.m_UndoService.AddUndoRedo(ConstValues.PROPERTY_NAME_QUERYFILTERS");
                     }
                     m_QueryFilters = value;
-                    if (IsDistributeAlarm())
+                    // In the editor the alarm query follows the default filter; at run time the chosen filter is
+                    // subscribed (GetQuery) and the configured alarm query stays.
+                    if (IsDistributeAlarm() && DesignTimeMode)
                     {
                         string convertQueryStr = GetConvertQuery();
                         // The converted query is applied only when it is non-blank and differs

@@ -74,29 +74,9 @@ namespace ArchestrA.AlarmGrid.UI.PopupWindow
                     }
                     else
                     {
-                        GridControl.m_FavoritesName = filter.FilterName;
                         GridControl.UIContext.AddParameter(ArchestrA.AlarmGrid.Common.Constants.ContextKey.IsFreeze.ToString(), false);
-                        string query = queryFilterConverter.ConvertFilter(filter).Trim();
-                        if (!string.IsNullOrEmpty(query))
-                        {                            
-                            // An unchanged query is assigned again only when the chosen filter's
-                            // shelve state differs from the current subscription. This way,
-                            // switching between shelved and unshelved filters with the same text
-                            // still reapplies the query.
-                            if (query.CompareTo(GridControl.AlarmQuery_Internal) != 0)
-                            {
-                                GridControl.AlarmQuery_Internal = query;
-                            }
-                            else
-                            {
-                                bool isShelveFilter = GridControl.QueryFilters.IsShelveFilter(GridControl.m_FavoritesName);
-                                if ((isShelveFilter && !GridControl.IsAlarmProviderSubscribedForShelvedAlarms) ||
-                                        (!isShelveFilter && GridControl.IsAlarmProviderSubscribedForShelvedAlarms))
-                                {
-                                    GridControl.AlarmQuery_Internal = query;
-                                }
-                            }                           
-                        }
+                        // As Favorite.Select does: the chosen filter's query is subscribed, the configured alarm query stays.
+                        GridControl.FavoritesName = filter.FilterName;
                     }
 
                 }
