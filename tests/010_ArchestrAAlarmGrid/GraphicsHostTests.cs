@@ -761,7 +761,7 @@ print rows
                 "00000000-0000-0000-0000-000000000013|Reactor2.Temp|Reactor2|\\Galaxy|100|UNACK_ALM|VALUE|HI|2026-12-14 08:02:00|||96|90|Reactor 2 hot||op1|\n" + Line1 + "\n";
             using (HostRun host = new HostRun(alarms).Run(script))
             {
-                Assert.Equal("columns: Timestamp | State | Priority | Name of the alarm group to be created | Group | Value | Current Value | Quality", host.Line("print rows", "columns: "));
+                Assert.Equal("columns: Timestamp | State | Priority | Name | Group | Value | Current Value | Quality", host.Line("print rows", "columns: "));
                 List<Row> reactor1 = host.Rows(1);
                 Assert.Equal(new[] { "Reactor1.Temp", "Reactor1.Press" }, reactor1.Select(r => r.Cells[3]).ToArray());
                 Assert.Equal(new[] { "97.5", "Good" }, reactor1[0].Cells.Skip(6).ToArray());

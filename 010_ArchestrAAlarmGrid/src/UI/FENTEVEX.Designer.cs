@@ -510,7 +510,7 @@ namespace ArchestrA.AlarmGrid.UI {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Name of the alarm group to be created.
+        ///   Looks up a localized string similar to Name.
         /// </summary>
         internal static string Name {
             get {
