@@ -752,7 +752,7 @@ namespace GraphicsHost
                 if (c is Label && c.Text.Length > 0)
                     Print("text: " + c.Text);
                 else if (c is TextBoxBase || c is ComboBox || c is NumericUpDown)
-                    Print("field: " + c.Name + " = " + c.Text);
+                    Print("field: " + c.Name + " = " + (c is TextBox && ((TextBox)c).PasswordChar != '\0' ? new string(((TextBox)c).PasswordChar, c.Text.Length) : c.Text));
                 else if (c is CheckBox || c is RadioButton)
                     Print("check: " + c.Text + " = " + (c is CheckBox ? ((CheckBox)c).Checked : ((RadioButton)c).Checked));
                 else if (c is ListBox)

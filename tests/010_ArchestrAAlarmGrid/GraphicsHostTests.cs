@@ -416,7 +416,7 @@ print rows
                 Assert.Equal("SHELVE_UNACK", shelved.Cells[1]);
                 Assert.Equal("Duration=4.00; Reason=\"pump under repair\";", shelved.Cells[10]);
                 Assert.Equal("UNACK", host.Rows(2).Single(r => r.Tag == "Pump1.Fault").Cells[1]);
-                Assert.Equal(new[] { "UNACK_ALM", "repaired" }, new[] { host.Alarms()["Pump1.Fault"][5], host.Alarms()["Pump1.Fault"][14] });
+                Assert.Equal(new[] { "UNACK_ALM", "Duration=0.00; Reason=\"repaired\";" }, new[] { host.Alarms()["Pump1.Fault"][5], host.Alarms()["Pump1.Fault"][14] });
             }
         }
 
