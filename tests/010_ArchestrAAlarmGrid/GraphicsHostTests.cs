@@ -498,6 +498,10 @@ click OK
 click dgQueryFilters 1 2
 field #2 ""Provider = 'InTouch' AND Group = 'Tanks'""
 click OK
+click Add
+field #1 Pumps
+field #2 ""Provider = 'InTouch' AND Group = 'Pumps'""
+click OK
 click OK
 runtime
 wait 3000
@@ -508,15 +512,24 @@ wait 2000
 print rows
 print status
 Favorite.Export . filters.xml
+Show.Favorite
+field dgQueryFilters Pumps
+click OK
+wait 2000
+print rows
 Favorite.Default
 wait 2000
 print rows
+print xml
 ";
             using (HostRun host = new HostRun(Alarms + Line4 + "\n").Run(define))
             {
                 Assert.Equal(new[] { "Tank1.Level", "Tank2.Level" }, Tags(host.Rows(1)));
                 Assert.Contains("| Tanks |", host.After("print status")[0]);
-                Assert.Equal(3, host.Rows(2).Count);
+                // Another filter chosen in the dialog; the configured alarm query stays.
+                Assert.Equal(new[] { "Pump1.Fault" }, Tags(host.Rows(2)));
+                Assert.Equal(3, host.Rows(3).Count);
+                Assert.Equal(@"\InTouch!Tanks \InTouch!Pumps", host.Xml().SelectSingleNode("//AlarmQuery").InnerText);
 
                 XmlDocument exported = new XmlDocument();
                 exported.Load(Path.Combine(host.Dir, "filters.xml"));

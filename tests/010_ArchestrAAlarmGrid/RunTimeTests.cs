@@ -7,7 +7,7 @@ namespace Tests.AlarmGridPart
 {
     /// <summary>
     /// The alarm grid at run time in the stand-in graphics host (HostRun), on alarm lists of shelved and unshelved alarms:
-    /// shelve and unshelve, hidden alarms, query filters chosen in their dialog, the signed dialogs.
+    /// shelve and unshelve, hidden alarms, the signed dialogs.
     /// </summary>
     public class RunTimeTests
     {
@@ -67,46 +67,6 @@ print status
                 Assert.Contains("menu: Hide Others > Unhide All", menu);
                 Assert.Equal(4, host.Rows().Count);
                 Assert.DoesNotContain("Suppress", host.After("print status", 2)[0]);
-            }
-        }
-
-        [Fact]
-        public void QueryFiltersChosenInTheDialogOneAfterAnotherLeaveTheAlarmQuery()
-        {
-            string script = @"config
-page ""Query Filters""
-click Add
-field #1 Tanks
-field #2 ""Provider = 'InTouch' AND Group = 'Tanks'""
-click OK
-click Add
-field #1 Pumps
-field #2 ""Provider = 'InTouch' AND Group = 'Pumps'""
-click OK
-click OK
-runtime
-wait 3000
-Show.Favorite
-field dgQueryFilters Tanks
-click OK
-wait 2000
-print rows
-Show.Favorite
-field dgQueryFilters Pumps
-click OK
-wait 2000
-print rows
-Favorite.Default
-wait 2000
-print rows
-print xml
-";
-            using (HostRun host = new HostRun(Alarms).Run(script))
-            {
-                Assert.Equal(new[] { "Tank1.Level", "Tank2.Level" }, host.Rows(1).Select(r => r.Tag).ToArray());
-                Assert.Equal(new[] { "Pump1.Fault" }, host.Rows(2).Select(r => r.Tag).ToArray());
-                Assert.Equal(4, host.Rows(3).Count);
-                Assert.Equal("\\InTouch!$System", host.Xml().SelectSingleNode("//AlarmQuery").InnerText);
             }
         }
 
