@@ -416,7 +416,7 @@ print rows
                 Assert.Equal("SHELVE_UNACK", shelved.Cells[1]);
                 Assert.Equal("Duration=4.00; Reason=\"pump under repair\";", shelved.Cells[10]);
                 Assert.Equal("UNACK", host.Rows(2).Single(r => r.Tag == "Pump1.Fault").Cells[1]);
-                Assert.Equal(new[] { "UNACK_ALM", "repaired" }, new[] { host.Alarms()["Pump1.Fault"][5], host.Alarms()["Pump1.Fault"][14] });
+                Assert.Equal(new[] { "UNACK_ALM", "Duration=0.00; Reason=\"repaired\";" }, new[] { host.Alarms()["Pump1.Fault"][5], host.Alarms()["Pump1.Fault"][14] });
             }
         }
 
@@ -498,6 +498,10 @@ click OK
 click dgQueryFilters 1 2
 field #2 ""Provider = 'InTouch' AND Group = 'Tanks'""
 click OK
+click Add
+field #1 Pumps
+field #2 ""Provider = 'InTouch' AND Group = 'Pumps'""
+click OK
 click OK
 runtime
 wait 3000
@@ -508,15 +512,24 @@ wait 2000
 print rows
 print status
 Favorite.Export . filters.xml
+Show.Favorite
+field dgQueryFilters Pumps
+click OK
+wait 2000
+print rows
 Favorite.Default
 wait 2000
 print rows
+print xml
 ";
             using (HostRun host = new HostRun(Alarms + Line4 + "\n").Run(define))
             {
                 Assert.Equal(new[] { "Tank1.Level", "Tank2.Level" }, Tags(host.Rows(1)));
                 Assert.Contains("| Tanks |", host.After("print status")[0]);
-                Assert.Equal(3, host.Rows(2).Count);
+                // Another filter chosen in the dialog; the configured alarm query stays.
+                Assert.Equal(new[] { "Pump1.Fault" }, Tags(host.Rows(2)));
+                Assert.Equal(3, host.Rows(3).Count);
+                Assert.Equal(@"\InTouch!Tanks \InTouch!Pumps", host.Xml().SelectSingleNode("//AlarmQuery").InnerText);
 
                 XmlDocument exported = new XmlDocument();
                 exported.Load(Path.Combine(host.Dir, "filters.xml"));
@@ -761,7 +774,7 @@ print rows
                 "00000000-0000-0000-0000-000000000013|Reactor2.Temp|Reactor2|\\Galaxy|100|UNACK_ALM|VALUE|HI|2026-12-14 08:02:00|||96|90|Reactor 2 hot||op1|\n" + Line1 + "\n";
             using (HostRun host = new HostRun(alarms).Run(script))
             {
-                Assert.Equal("columns: Timestamp | State | Priority | Name of the alarm group to be created | Group | Value | Current Value | Quality", host.Line("print rows", "columns: "));
+                Assert.Equal("columns: Timestamp | State | Priority | Name | Group | Value | Current Value | Quality", host.Line("print rows", "columns: "));
                 List<Row> reactor1 = host.Rows(1);
                 Assert.Equal(new[] { "Reactor1.Temp", "Reactor1.Press" }, reactor1.Select(r => r.Cells[3]).ToArray());
                 Assert.Equal(new[] { "97.5", "Good" }, reactor1[0].Cells.Skip(6).ToArray());
