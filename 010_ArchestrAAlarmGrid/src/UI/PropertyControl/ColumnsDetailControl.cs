@@ -1010,7 +1010,8 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
         }
         
         /// <summary>
-        /// The list gets the width left of the buttons. Any width beyond 238 is shared among the
+        /// The list gets the width left of the buttons, and the height above the sort chooser, which
+        /// sits over the preview at the bottom. Any width beyond 238 is shared among the
         /// four columns by tenths: 1, 3, 2 and 4. Example: a list 338 wide has 100 extra, giving
         /// 40, 130, 60 and 140.
         /// </summary>
@@ -1026,13 +1027,13 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
                 int iWidth3 = 100;
 
                 grdPreview.Width = this.Width - 6;
-                ctlSorting.Left = grdPreview.Width - ctlSorting.Width;
-                btnReset.Left = ctlSorting.Left - 66;
+                btnReset.Left = grdPreview.Width - btnReset.Width;
                 btnMoveDown.Left = btnReset.Left;
                 btnMoveUp.Left = btnMoveDown.Left;
                 dgColumns.Width = btnReset.Left - 6;
                 grdPreview.Top = this.Height - grdPreview.Height - 4;
-                dgColumns.Height = grdPreview.Top - dgColumns.Top - 4;
+                ctlSorting.Top = grdPreview.Top - ctlSorting.Height - 4;
+                dgColumns.Height = ctlSorting.Top - dgColumns.Top - 4;
 
                 if (dgColumns.Width > iColumnWidthMin)
                 {
