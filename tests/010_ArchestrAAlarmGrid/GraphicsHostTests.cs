@@ -615,7 +615,7 @@ print status
         {
             string script = @"config
 page ""Time Settings""
-field #2 JST
+field #2 Asia/Manila
 field ""User-defined format (%)"" true
 click OK
 runtime
@@ -632,9 +632,9 @@ print rows
                 host.Environment["TZ"] = "UTC";
                 host.Run(script);
                 Assert.Equal("GridMgr.GetTimeFormat = %m/%d/%Y %H:%M:%S", host.After("GridMgr.GetTimeFormat")[0]);
-                Assert.Equal("12/14/2026 17:00:00", host.Rows(1)[0].Cells[0]);
-                Assert.EndsWith("| JST", host.After("print status")[0]);
-                Assert.Equal("14.12.2026 17:10", host.Rows(2)[2].Cells[0]);
+                Assert.Equal("12/14/2026 16:00:00", host.Rows(1)[0].Cells[0]);
+                Assert.EndsWith("| PST", host.After("print status")[0]);
+                Assert.Equal("14.12.2026 16:10", host.Rows(2)[2].Cells[0]);
             }
         }
 

@@ -29,7 +29,7 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
             Controls.AddRange(new Control[] { m_NetFormat, m_UserFormat, m_Format, m_Preview, m_TimeZone });
             m_TimeZone.Items.Add("");
             foreach (TimeZoneInfo zone in TimeZoneInfo.GetSystemTimeZones())
-                m_TimeZone.Items.Add(zone.StandardName);
+                m_TimeZone.Items.Add(zone.Id);
             m_NetFormat.CheckedChanged += delegate { ChangeKind(); };
             m_Format.TextChanged += delegate { Validate(); };
             Size = new Size(420, 140);
