@@ -737,12 +737,13 @@ namespace GraphicsHost
             {
                 if (!c.Visible || (c.Parent != null && !c.Parent.Visible) || c == output || c == commandLine)
                     continue;
+                string cut = CutOff(c) ? " (cut off)" : "";
                 if (c is Label && c.Text.Length > 0)
-                    Print("text: " + c.Text);
+                    Print("text: " + c.Text + cut);
                 else if (c is TextBoxBase || c is ComboBox || c is NumericUpDown)
-                    Print("field: " + c.Name + " = " + c.Text);
+                    Print("field: " + c.Name + " = " + c.Text + cut);
                 else if (c is CheckBox || c is RadioButton)
-                    Print("check: " + c.Text + " = " + (c is CheckBox ? ((CheckBox)c).Checked : ((RadioButton)c).Checked));
+                    Print("check: " + c.Text + " = " + (c is CheckBox ? ((CheckBox)c).Checked : ((RadioButton)c).Checked) + cut);
                 else if (c is ListBox)
                     foreach (object item in ((ListBox)c).Items)
                         Print("item: " + ((ListBox)c).GetItemText(item));
@@ -750,13 +751,34 @@ namespace GraphicsHost
                     foreach (ListViewItem item in ((ListView)c).Items)
                         Print("item: " + c.Name + ": " + string.Join(" | ", item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray()));
                 else if (c is DataGridView)
+                {
+                    DataGridView grid = (DataGridView)c;
+                    // The columns seen whole from the left, beside the rows' headers and left of a vertical scroll bar.
+                    List<DataGridViewColumn> shown = grid.Columns.Cast<DataGridViewColumn>().Where(col => col.Visible).OrderBy(col => col.DisplayIndex).ToList();
+                    int right = grid.RowHeadersVisible ? grid.RowHeadersWidth : 0, seen = 0;
+                    int width = grid.ClientSize.Width - grid.Controls.OfType<VScrollBar>().Where(v => v.Visible).Sum(v => v.Width);
+                    foreach (DataGridViewColumn col in shown)
+                        if ((right += col.Width) <= width)
+                            seen++;
+                    Print("table: " + c.Name + " (" + string.Join(" | ", shown.Select(col => col.HeaderText).ToArray()) + "), " + seen + " of " + shown.Count + " columns seen whole" + cut);
                     foreach (DataGridViewRow row in ((DataGridView)c).Rows)
                         Print("item: " + string.Join(" | ", row.Cells.Cast<DataGridViewCell>().Select(s => Convert.ToString(s.FormattedValue)).ToArray()));
+                }
                 else if (c is UltraGridBase)
                     PrintRows((UltraGridBase)c);
                 else if (c is Button)
-                    Print("button: " + c.Text.Replace("&", "") + (c.Enabled ? "" : " (disabled)"));
+                    Print("button: " + c.Text.Replace("&", "") + (c.Enabled ? "" : " (disabled)") + cut);
             }
+        }
+
+        /// <summary>A control that a parent shows only in part or not at all; a scrolling parent reaches all of it.</summary>
+        private static bool CutOff(Control c)
+        {
+            Rectangle r = c.Parent.RectangleToScreen(c.Bounds);
+            for (Control p = c.Parent; p != null && !(p is Form) && !(p is ScrollableControl && ((ScrollableControl)p).AutoScroll); p = p.Parent)
+                if (!p.RectangleToScreen(p.ClientRectangle).Contains(r))
+                    return true;
+            return false;
         }
 
         #endregion
