@@ -600,12 +600,16 @@ namespace GraphicsHost
             grid.EndEdit();
         }
 
-        /// <summary>A click on a cell of a table (a button cell runs its action).</summary>
+        /// <summary>A click of the left mouse button in the middle of a cell of a table, once the cell is scrolled into
+        /// view: the table takes the focus, a button cell runs its action, a check box cell is ticked or cleared.</summary>
         private static void ClickCell(DataGridView grid, int row, int column)
         {
+            grid.Focus();
             grid.CurrentCell = grid.Rows[row].Cells[column];
-            typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(column, row) });
+            Rectangle cell = grid.GetCellDisplayRectangle(column, row, false);
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { e });
         }
 
         private UltraGridBase Grid(Control parent)

@@ -39,8 +39,47 @@ wait 500
                 Assert.Contains("field: Band 4 from = 750", host.After("print window", 3));
                 Assert.Contains("table: dgColumns (Visible | Display Name | Width | Original Display Name), 3 of 4 columns seen whole", host.After("print window", 4));
                 Assert.Contains("table: dgQueryFilters (Name | Filter Criteria | Details), 3 of 3 columns seen whole", host.After("print window", 6));
+                Assert.DoesNotContain("item: Ack All", host.After("print window", 7));
                 string[] fromNames = { "Page Name", "Errorsand", "Scrollto", "Width Name", "Updat ", "Data Grid View", "filterdetailcolumn" };
                 Assert.DoesNotContain(host.Output, l => fromNames.Any(l.Contains) || l == "text: 1" || l == "text: 2" || l == "text: 16");
+            }
+        }
+
+        [Fact]
+        public void ColumnDetailsBoxesClickedShowAndHideGridColumns()
+        {
+            string script = @"config
+page ""Column Details""
+click dgColumns 2 0
+click OK
+config
+page ""Column Details""
+print window
+click dgColumns 2 0
+click dgColumns 1 0
+click OK
+print rows
+";
+            using (HostRun host = new HostRun(Alarms).Run(script))
+            {
+                Assert.Contains("item: True | State | 100 | State | State", host.After("print window"));
+                Assert.Contains("item: False | Class | 100 | Class | Class", host.After("print window"));
+                Assert.Equal("configuration: committed", host.After("click OK", 2)[0]);
+                Assert.Equal("columns: Timestamp | Class | Type | Priority | Name | Group | Value | Limit | Operator | Alarm comment", host.After("print rows")[0]);
+            }
+        }
+
+        [Fact]
+        public void ColumnDetailsRefuseEveryBoxCleared()
+        {
+            string script = "config\npage \"Column Details\"\n"
+                + string.Concat(Enumerable.Range(0, 11).Select(row => "click dgColumns " + row + " 0\n"))
+                + "click OK\nclick dgColumns 2 0\nclick OK\nprint rows\n";
+            using (HostRun host = new HostRun(Alarms).Run(script))
+            {
+                Assert.Equal("configuration: errors on Column Details", host.After("click OK", 1)[0]);
+                Assert.Equal("configuration: committed", host.After("click OK", 2)[0]);
+                Assert.Equal("columns: Class", host.After("print rows")[0]);
             }
         }
 

@@ -35,12 +35,6 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
         private const string COLUMN_ORIGINAL_NAME = "OriginalName";
         private const string COLUMN_NAME = "ColumnName";
         private const int SORT_COLUMNS_COUNT = 3;
-        /// <summary>
-        /// The checkbox cells hold these strings, not bools, to match the TrueValue and FalseValue
-        /// set on the checkbox column in the designer.
-        /// </summary>
-        private const string TRUE_VALUE = "true";
-        private const string FALSE_VALUE = "false";
 
         /// <summary>
         /// While true, the CellValueChanged and CellValidating handlers do nothing, so a full
@@ -413,11 +407,11 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
                     WTSUtil.WriteLog(columnList[index].ColumnName + ":" + columnList[index].IsVisible.ToString());
                     if (columnList[index].IsVisible)
                     {
-                        this.dgColumns.Rows[index].Cells[CHECKBOX_CELL_INDEX].Value = TRUE_VALUE;
+                        this.dgColumns.Rows[index].Cells[CHECKBOX_CELL_INDEX].Value = true;
                     }
                     else
                     {
-                        this.dgColumns.Rows[index].Cells[CHECKBOX_CELL_INDEX].Value = FALSE_VALUE;
+                        this.dgColumns.Rows[index].Cells[CHECKBOX_CELL_INDEX].Value = false;
                     }
 
                     if (this.dgColumns.Rows[index].Cells[COLUMN_NAME_CELL_INDEX].Value.Equals("AlarmID"))
@@ -476,7 +470,9 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
 
                 if (dr.Cells[CHECKBOX_CELL_INDEX].Value != null)
                 {
-                    column.IsVisible = dr.Cells[CHECKBOX_CELL_INDEX].Value.ToString().Equals(TRUE_VALUE);
+                    // The checkbox cells hold bools, which both .NET and Mono draw; a click stores a bool under
+                    // Mono and the column's TrueValue or FalseValue string ("true", "false") under .NET.
+                    column.IsVisible = Convert.ToBoolean(dr.Cells[CHECKBOX_CELL_INDEX].Value);
                 }
                 else
                 {
@@ -782,7 +778,7 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
             {
                 if (row.Visible)
                 {
-                    if (row.Cells[CHECKBOX_CELL_INDEX].Value.ToString().Equals(TRUE_VALUE))
+                    if (Convert.ToBoolean(row.Cells[CHECKBOX_CELL_INDEX].Value))
                     {
                         return true;
                     }
