@@ -110,7 +110,8 @@ namespace Tests.DatabaseConnectionManagerPart
                 // bad SQL: the event carries the server's error
                 done.Reset();
                 cmd.CommandText = "select * from no_such_table_dcm";
-                cmd.ExecuteAsync();
+                // another thread's call is refused until the first callback has returned
+                Assert.True(SpinWait.SpinUntil(() => { try { cmd.ExecuteAsync(); return true; } catch (InvalidOperationException) { return false; } }, 20000));
                 Assert.True(done.WaitOne(20000));
                 Assert.Equal(DCMCommandStatus.Failed, cmd.CommandStatus);
                 Assert.Contains("no_such_table_dcm", received.Error.Message);
