@@ -229,25 +229,10 @@ namespace aaDBClient
                 }
             }
 
-            try
-            {
-                // issue the request execute the transaction        
-                m_dcmTransaction.ExecuteAsync();
-            }
-            catch (InvalidOperationException)
-            {
-                // thrown when the ExecuteAsync method is called again before the first request completes
-                return (int)ErrorCode.aadbAlreadyActive;                // now in that state
-            }
-            catch
-            {
-                // Any other exception is reported as aaFailure, and the transaction and command
-                // states stay unchanged.
-                return (int)ErrorCode.aaFailure;
-            }
-
-            // Commands are marked Queued only after ExecuteAsync has accepted the request, so a
-            // rejected request leaves their previous states intact.
+            // Commands are marked Queued before ExecuteAsync is issued, so a completion on the DCM
+            // thread is never overwritten; a rejected request puts their previous states back.
+            aaDBTransactionState prevTransState = m_transState;
+            Dictionary<aaDBCommand, aaDBCommandState> prevStates = new Dictionary<aaDBCommand, aaDBCommandState>();
             foreach (DCMCommand c in cmds)
             {
                 if (c != null && c.isValid)
@@ -259,14 +244,42 @@ namespace aaDBClient
                     aaDBCommand cmd = (aaDBCommand)c.Tag;
                     if ((cmd != null) && (!cmd.Disposed))
                     {
+                        prevStates[cmd] = cmd.m_commandState;
                         cmd.m_commandState = aaDBCommandState.Queued;
                     }
                 }
             }
             m_transState = aaDBTransactionState.Queued;
+
+            try
+            {
+                // issue the request execute the transaction        
+                m_dcmTransaction.ExecuteAsync();
+            }
+            catch (InvalidOperationException)
+            {
+                // thrown when the ExecuteAsync method is called again before the first request completes
+                RestoreStates(prevTransState, prevStates);
+                return (int)ErrorCode.aadbAlreadyActive;                // now in that state
+            }
+            catch
+            {
+                // Any other exception is reported as aaFailure, and the transaction and command
+                // states stay unchanged.
+                RestoreStates(prevTransState, prevStates);
+                return (int)ErrorCode.aaFailure;
+            }
             // 0 means accepted. Every other return value is an ErrorCode cast to int.
             return 0;
 
+        }
+
+        // put back the states saved before a rejected ExecuteAsync request
+        private void RestoreStates(aaDBTransactionState transState, Dictionary<aaDBCommand, aaDBCommandState> states)
+        {
+            foreach (KeyValuePair<aaDBCommand, aaDBCommandState> kv in states)
+                kv.Key.m_commandState = kv.Value;
+            m_transState = transState;
         }
 
         // cancel a transaction that is in progress
