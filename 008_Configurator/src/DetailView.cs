@@ -113,7 +113,7 @@ namespace Configurator
                 }
                 else
                 {
-                    index = index - 1;
+                    index = index == -1 ? CurrentListCollection.Count - 1 : index - 1;
                 }
 
                 CurrentMessageObject = CurrentListCollection[index];
