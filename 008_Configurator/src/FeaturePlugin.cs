@@ -109,8 +109,9 @@ namespace Configurator
 									IWWPluginInterfaces.CreateMessage cm = new IWWPluginInterfaces.CreateMessage(m_ProductName, m_MsiFeatureName);
 									string msg = cm.CreateXmlMessage(Environment.UserName, ex.StackTrace, DateTime.Now.ToString("yyyyMMddHHmmss"), ex.Message, "Constructor", "Error");
 									System.Diagnostics.Trace.WriteLine(msg, "log");
-									// The message box is shown even when running silent.
-									MessageBox.Show(ex.StackTrace, "Constructor " + ex.Message);
+									// The message box is shown only when not running silent.
+									if (!m_RunningSilent)
+										MessageBox.Show(ex.StackTrace, "Constructor " + ex.Message);
 								
 								}
 								
@@ -494,7 +495,7 @@ namespace Configurator
 						continue;
 					}
 
-					string[] split = line.Split(sep);
+					string[] split = line.Split(sep, 2);
 
 					// The key is trimmed but the value is not, so spaces after the '=' are kept in
 					// the property value.
@@ -932,7 +933,7 @@ namespace Configurator
 					switch (key)
 					{
 						case "loadfile":
-							string loadedfilecmdline = GetLoadFile(rawvalue);
+							string loadedfilecmdline = GetLoadFile(RemoveQuotes(rawvalue));
 							// Parsing restarts on the loaded file's contents, and the return skips
 							// any options after /loadfile, as well as the required-option checks
 							// further down in this call. The nested Parse call runs its own checks
