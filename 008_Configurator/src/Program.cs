@@ -82,7 +82,7 @@ namespace Configurator
             }
 
             //*****************Running with no command line arguments***********************************************
-            if (args.Length == 0 || ((LoadFileCmdLine != null) && LoadFileCmdLine.StartsWith("/InstallAction=") &&
+            if ((args.Length == 0 && String.IsNullOrEmpty(CmdInstallLine)) || ((LoadFileCmdLine != null) && LoadFileCmdLine.StartsWith("/InstallAction=") &&
                 (CmdInstallLine == null || CmdInstallLine == string.Empty)))
             {                
                        
