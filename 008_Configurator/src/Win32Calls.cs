@@ -107,7 +107,7 @@ namespace Configurator
             up.Y = p.dwCursorPosition.Y;
             // Moves up one row for every window width the current-directory prompt wrapped over,
             // to find where the prompt began.
-            while (totalCnt > p.srWindow.Right)
+            while (p.srWindow.Right > 0 && totalCnt > p.srWindow.Right)
             {
                 up.Y -= 1;
                 totalCnt -= p.srWindow.Right;
