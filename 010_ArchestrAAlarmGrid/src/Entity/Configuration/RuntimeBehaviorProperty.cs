@@ -220,10 +220,12 @@ namespace ArchestrA.AlarmGrid.Entity.Configuration
             p.ShowHeading = this.ShowHeading;
             p.ShowMessage = this.ShowMessage;
             p.ShowStatusBar = this.ShowStatusBar;
+            p.ShowRowHeader = this.ShowRowHeader;
             p.ContextMenu = this.CloneContextMenu(this.ContextMenu);
             // The signature flag is copied before the priorities so they pass validation in the
             // copy. If it were copied after them, the copy would always get 1 and 999.
             p.RequiresACKSignature = RequiresACKSignature;
+            p.RequiresShelveSignature = RequiresShelveSignature;
             p.FromPriority = FromPriority;
             p.ToPriority = ToPriority;
             // An inverted range, such as from 500 to 100, is reset to the full range 1 to 999 in
