@@ -64,7 +64,7 @@ namespace ArchestrA.AlarmGrid.Entity.Filter
             // condition that callers must expect.
             if ( string.Compare(column.ColumnName, "group", true) ==0)
                 return "";
-            return GetActualColumnName(column) + " " + m_NameDesc.Description + " '" + rightparam + "'";
+            return GetActualColumnName(column) + " " + m_NameDesc.Description + " '" + (rightparam ?? "").Replace("'", "''") + "'";
         }
 
         
