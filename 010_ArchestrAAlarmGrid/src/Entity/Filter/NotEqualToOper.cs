@@ -124,7 +124,7 @@ namespace ArchestrA.AlarmGrid.Entity.Filter
             }
             else if (string.Compare(column.ColumnName, "group", true) == 0)
                 return "";
-            return GetActualColumnName(column) + " <> '" + rightparam + "'";
+            return GetActualColumnName(column) + " <> '" + (rightparam ?? "").Replace("'", "''") + "'";
         }
 
         /// <summary>
