@@ -51,7 +51,7 @@ namespace ArchestrA.AlarmGrid.Entity.Filter
             // Group columns are left out of the filter, the same as for LIKE.
             if (string.Compare(column.ColumnName, "group", true) == 0)
                 return "";
-            return GetActualColumnName(column) + " Not Like '" + rightparam + "'";
+            return GetActualColumnName(column) + " Not Like '" + (rightparam ?? "").Replace("'", "''") + "'";
         }
 
         
