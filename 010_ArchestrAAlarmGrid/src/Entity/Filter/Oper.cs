@@ -153,10 +153,10 @@ namespace ArchestrA.AlarmGrid.Entity.Filter
                         return "'Alarm_Class' le '" + queryValue + "'";
                     case FilterOperator.LargeThan:
                         // The value sorts before "Event", so events count as greater and are OR-ed
-                        // in; ge does the same, so the value itself is matched only through gt.
+                        // in for gt and ge.
                         return "('Alarm_Class' gt '" + queryValue + "' or IsAlarm eq false)";
                     case FilterOperator.LargeOrEqualTo:
-                        return "('Alarm_Class' gt '" + queryValue + "' or IsAlarm eq false)";
+                        return "('Alarm_Class' ge '" + queryValue + "' or IsAlarm eq false)";
                     default:
                         return String.Empty;
                 }
