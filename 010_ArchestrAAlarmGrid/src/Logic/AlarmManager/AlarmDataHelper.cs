@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using AlarmMgrDataProviderCOM;
 using ArchestrA.AlarmGrid.Entity.Alarm;
 using System.Net;
+using System.Globalization;
 using ArchestrA.AlarmGrid.Common.Util;
 using ElleLix.Common.Util;
 using ArchestrA.AlarmGrid.Common.Exception;
@@ -228,8 +229,8 @@ namespace ArchestrA.AlarmGrid.Logic.AlarmManager
 
             // Goes through a string round trip, which throws if the text is not a decimal; the
             // list overload catches SystemException.
-            alarm.User1 = decimal.Parse(alarmRecord.ar_UserReal1.ToString());
-            alarm.User2 = decimal.Parse(alarmRecord.ar_UserReal2.ToString());
+            alarm.User1 = decimal.Parse(alarmRecord.ar_UserReal1.ToString(), NumberStyles.Float);
+            alarm.User2 = decimal.Parse(alarmRecord.ar_UserReal2.ToString(), NumberStyles.Float);
             alarm.User3 = alarmRecord.UserString;
 
             TimeSpan spant = alarm.LastChangedTime - alarm.OriginalAlarmTime;
