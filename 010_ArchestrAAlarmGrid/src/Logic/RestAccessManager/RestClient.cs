@@ -222,7 +222,7 @@ namespace ArchestrA.AlarmGrid.Logic.RestAccessManager
                     // Events without an origination time use the event time for TimeOAT.
                     if (timeInOrigination == null)
                     {
-                        timeInOrigination = logTime;
+                        timeInOrigination = DateTime.SpecifyKind(logTime, DateTimeKind.Utc);
                     }
                     SetColumnValue(eventRow, "EventTime", tfManager.GetTimeFromUTCByZone(logTime));
                     timestamp = GetPropertyValue(newSlimEvent.header, currentEvent, "Alarm_ShelveStartTime");
