@@ -644,7 +644,7 @@ namespace ArchestrA.AlarmGrid.UI.Action
            
             bool bUserLoginStatus = false;
 
-            if (null != GridControl.UIContext.GetParameter(ContextKey.LoginOperatorName.ToString()))
+            if (null != GridControl.UIContext.GetParameter(ContextKey.LoginOperator.ToString()))
             {
                 m_loginUserName = GridControl.UIContext.GetParameter(ContextKey.LoginOperator.ToString()).ToString();
 
