@@ -97,7 +97,7 @@ namespace ArchestrA.AlarmGrid.UI.CommonControl
                 //the number may have leading '+'/'-' sign
                 //the number may have leading '-' sign
                 if (m_Min > 0) bret = bret || keyChar == '+';
-                if (m_Max < 0) bret = bret || keyChar == '-';
+                if (m_Max < 0 || m_Min < 0) bret = bret || keyChar == '-';
                 if (m_Min < 0 && m_Max > 0) bret = (bret || keyChar == '-') || keyChar == '+';
             }
             return bret;
