@@ -36,7 +36,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         {
             foreach (ExpressionData data in m_ExpressionDataList)
             {
-                IExpression expression = (IExpression)(object)data;
+                IExpression expression = data.Expression as IExpression;
                 expression.Compile(compiledData);
             }
         }
