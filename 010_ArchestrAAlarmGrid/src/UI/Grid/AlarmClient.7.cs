@@ -224,10 +224,10 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             {
                 if (this.m_UndoService != null)
                 {
-                    // The trace reads the column at index 2 and assumes the list has at least
-                    // three columns; a shorter list throws here and in the trace after the
-                    // assignment.
-                    MessageUtil.LogTraceMessage("Column Add UndoRedo, before:" + ColumnsDetailEntity.ColumnList[2].ColumnName + ColumnsDetailEntity.ColumnList[2].Width.ToString());
+                    // The trace reads the column at index 2 and is written only when the list has
+                    // at least three columns, here and after the assignment.
+                    if (ColumnsDetailEntity.ColumnList.Count > 2)
+                        MessageUtil.LogTraceMessage("Column Add UndoRedo, before:" + ColumnsDetailEntity.ColumnList[2].ColumnName + ColumnsDetailEntity.ColumnList[2].Width.ToString());
                     this.m_UndoService.AddUndoRedo("ColumnsDetail",
                                                        this.ColumnsDetailEntity.Clone(),
                                                        FENTEVEX_Description.ColumnsDetail_Undo_Descrition, this);
@@ -235,7 +235,8 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 ColumnsManager.AddColumnListToContext(value.ColumnList);
                 SortColumn_Internal = value.SortColumn;
                 SortOrder = value.SortOrder;
-                MessageUtil.LogTraceMessage("Column Add UndoRedo, after:" + value.ColumnList[2].ColumnName + value.ColumnList[2].Width.ToString());
+                if (value.ColumnList.Count > 2)
+                    MessageUtil.LogTraceMessage("Column Add UndoRedo, after:" + value.ColumnList[2].ColumnName + value.ColumnList[2].Width.ToString());
             }
         }
 
