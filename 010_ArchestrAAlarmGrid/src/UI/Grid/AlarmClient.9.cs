@@ -66,18 +66,14 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             List<String> alarmIDList = null;
             int i = 0;
             int numSelectedRow = 0;
-            int numTotalRow = 0;
             try
             {
                 numSelectedRow = this.grdFENTEVEX.Selected.Rows.Count;
                 if (numSelectedRow > 0)
                 {
-                    numTotalRow = this.grdFENTEVEX.Rows.Count;
                     alarmIDList = new List<String>();
-                    UltraGridRow[] allRows = new UltraGridRow[numTotalRow];
                     string[] selectedAlarmIds = new string[numSelectedRow];
-                    this.grdFENTEVEX.Rows.CopyTo(allRows, 0);
-                    foreach (UltraGridRow row in allRows)
+                    foreach (UltraGridRow row in this.grdFENTEVEX.Selected.Rows)
                     {
                         if (row != null && row.Selected == true)
                         {
