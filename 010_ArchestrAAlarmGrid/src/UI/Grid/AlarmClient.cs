@@ -733,9 +733,10 @@ namespace ArchestrA.AlarmGrid.UI.Grid
 
         internal void CallOnChangeEvent()
         {
-            // Raises OnChange without a null check, so calling this with no subscriber throws
-            // NullReferenceException.
-            OnChange();
+            // Raises OnChange only when a handler is subscribed.
+            OnChangeDelegate handler = OnChange;
+            if (handler != null)
+                handler();
         }
 
         #endregion
