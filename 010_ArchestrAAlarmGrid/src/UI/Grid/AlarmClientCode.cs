@@ -556,16 +556,11 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             #region tempTable
             if (m_runtimetable != null)
             {
-                grdFENTEVEX.BeginUpdate();
-                string filter = m_runtimetable.DefaultView.RowFilter;
-                m_runtimetable.DefaultView.RowFilter = string.Empty;
-                // Copies every row, not only the ones that pass the user filter, by clearing the
-                // row filter, taking the copy and then putting the filter back. Without the reset
-                // the backup table would lose hidden alarms and they would never come back when
-                // the filter changes.
-                m_backupTable = m_runtimetable.DefaultView.ToTable();
-                m_runtimetable.DefaultView.RowFilter = filter;
-                grdFENTEVEX.EndUpdate();
+                // Copies every row, not only the ones that pass the user filter, through a
+                // separate unfiltered view, so the bound default view is left untouched. Without
+                // this the backup table would lose hidden alarms and they would never come back
+                // when the filter changes.
+                m_backupTable = new DataView(m_runtimetable).ToTable();
             }
             else
             {
