@@ -10,7 +10,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
     {
         protected override bool IsInputKey(Keys keyData)
         {
-            // Up is handled as Left and Down as Right; each queues a Left keystroke and returns
+            // Up is handled as Left and Down as Right; each queues the matching keystroke and returns
             // false so the grid does not take the arrow as input.
             switch (keyData)
             {
@@ -22,7 +22,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                 case Keys.Right:
                 case Keys.Down:
                     PerformAction(UltraGridAction.EnterEditMode);
-                    SendKeys.Send("{LEFT}");
+                    SendKeys.Send("{RIGHT}");
                     return false;
                 default:
                     return base.IsInputKey(keyData);
