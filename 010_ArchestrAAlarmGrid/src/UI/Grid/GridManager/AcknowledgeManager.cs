@@ -93,6 +93,8 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
             // 258 pixels. With 20-pixel rows that gives 12.9, whose fraction of 0.9 is at least
             // 0.7, so 13 rows count. At 12.5 only 12 rows count. The first row's height is taken
             // as the height of every row.
+            if (GridControl.GetGridFENTEVEX().ActiveRowScrollRegion.FirstRow == null)
+                return;
             double rowCross = (double)gridHeight / (double)GridControl.GetGridFENTEVEX().ActiveRowScrollRegion.FirstRow.Height;
             int showRowInt = (int)rowCross;
             
