@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using ArchestrA.AlarmGrid.UI.Grid.Properties;
 using System.Data;
 using Infragistics.Win.UltraWinGrid;
@@ -241,6 +242,20 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
         }
 
         /// <summary>
+        /// Collect data rows in display order, descending into group-by rows
+        /// </summary>
+        private static void CollectDataRows(RowsCollection rows, List<UltraGridRow> dataRows)
+        {
+            foreach (UltraGridRow gridrow in rows)
+            {
+                if (gridrow is UltraGridGroupByRow)
+                    CollectDataRows(((UltraGridGroupByRow)gridrow).Rows, dataRows);
+                else if (gridrow.IsDataRow)
+                    dataRows.Add(gridrow);
+            }
+        }
+
+        /// <summary>
         /// Set color for unackonwledged alarm
         /// the invisible alarm or event has set by filter
         /// </summary>
@@ -259,7 +274,9 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
                     return;
                 }
 
-                int rowCount = m_GridFENTEVEX.Rows.Count;
+                List<UltraGridRow> dataRows = new List<UltraGridRow>();
+                CollectDataRows(m_GridFENTEVEX.Rows, dataRows);
+                int rowCount = dataRows.Count;
                 int columnCount = m_GridFENTEVEX.DisplayLayout.Bands[0].Columns.Count;
 
                 // If the StateBak or Priority column is not found, its index stays 0 and the first
@@ -310,7 +327,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
                     {
                         if (i >= pos_start && i <= pos_end)
                         {
-                            UltraGridRow row = m_GridFENTEVEX.Rows[i];
+                            UltraGridRow row = dataRows[i];
                             string state = row.Cells[stateIndex].Text;
                             // Only rows whose displayed state text equals UNACK_ALM or UNACK
                             // exactly, case-sensitive, are recoloured; the other states are left
@@ -377,7 +394,9 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
                 }
 
                 int columnCount = m_GridFENTEVEX.DisplayLayout.Bands[0].Columns.Count;
-                int rowCount = m_GridFENTEVEX.Rows.Count;
+                List<UltraGridRow> dataRows = new List<UltraGridRow>();
+                CollectDataRows(m_GridFENTEVEX.Rows, dataRows);
+                int rowCount = dataRows.Count;
 
                 for (int i = 0; i < columnCount; i++)
                 {
@@ -418,7 +437,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
                     {
                         if (i >= pos_start && i <= pos_end)
                         {
-                            UltraGridRow row = m_GridFENTEVEX.Rows[i];
+                            UltraGridRow row = dataRows[i];
                             string state = row.Cells[stateIndex].Text;
                             if (state.Equals(state_ack) || state.Equals(state_unack))
                             {
