@@ -78,6 +78,9 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
 
             // Uses the first visible row's height for every row. For example, a region of 200
             // pixels with 26 taken off leaves 174, and 174 / 20 gives 8.7 rows.
+            if (GridControl.GetGridFENTEVEX().ActiveRowScrollRegion.FirstRow == null)
+                return;
+
             double diff = height / (double)GridControl.GetGridFENTEVEX().ActiveRowScrollRegion.FirstRow.Height;
             
             int iRet = (int)diff;
@@ -564,9 +567,9 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
                 string[] providers = providerName.Split(new string[] { "\\" }, StringSplitOptions.None);
                 if (providers.Length >= 2)
                 {
-                    // Only the second segment is kept, so any further backslash-separated parts
-                    // are dropped.
-                    providerName = providers[1] ;
+                    // Everything after the node segment is kept, including any further
+                    // backslash-separated parts.
+                    providerName = string.Join("\\", providers, 1, providers.Length - 1);
                 }
             }
             else if (scriptProvider.IndexOf("\\") == 0)
