@@ -153,6 +153,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
                     // Defaults to row 0 when there is no active row, so that row is deselected
                     // instead.
                     int currentActiveRowIndex = 0;
+                    UltraGridRow currentActiveRow = GridControl.GetGridFENTEVEX().ActiveRow;
                     if (GridControl.GetGridFENTEVEX().ActiveRow != null)
                     {
                         currentActiveRowIndex = GridControl.GetGridFENTEVEX().ActiveRow.Index;
@@ -160,9 +161,13 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
                     //Row selection, selection change to "No" 
                     GridControl.GetGridFENTEVEX().ActiveRow = null;
 
-                    // The index is read before ActiveRow is cleared, because clearing it loses the
-                    // row reference.
-                    if (currentActiveRowIndex >= 0 && GridControl.GetGridFENTEVEX().Rows.Count > 0)
+                    // The row and its index are read before ActiveRow is cleared, because clearing it
+                    // loses the row reference.
+                    if (currentActiveRow != null)
+                    {
+                        currentActiveRow.Selected = false;
+                    }
+                    else if (currentActiveRowIndex >= 0 && GridControl.GetGridFENTEVEX().Rows.Count > 0)
                     {
                         GridControl.GetGridFENTEVEX().Rows[currentActiveRowIndex].Selected = false;
                     }
