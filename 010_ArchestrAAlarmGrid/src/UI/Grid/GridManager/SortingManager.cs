@@ -306,8 +306,8 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
             }
             if (!string.IsNullOrEmpty(GridControl.SortColumn_Internal.Second))
             {
-                // The leading comma assumes First is set; if only Second is set, the result starts
-                // with ",", which Trim does not remove.
+                // The leading comma assumes First is set; if only Second is set, the leading ","
+                // is removed on return.
                 sortscript += "," + GetScriptName(GridControl.SortColumn_Internal.Second) + " ";
                 if (GridControl.SortOrder.Second)
                     sortscript += "Desc";
@@ -323,7 +323,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
                     sortscript += "Asc";
             }
 
-            return sortscript.Trim();
+            return sortscript.Trim().TrimStart(',');
         }
 
         /// <summary>
@@ -358,7 +358,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid.GridManager
                     sortscript += "Asc";
             }
 
-            return sortscript.Trim();
+            return sortscript.Trim().TrimStart(',');
         }
 
         /// <summary>
