@@ -48,6 +48,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid.Methods
 		public void ReadXml(XmlReader reader)
 		{
 			Format = reader["TimeFormat"];
+			reader.Skip();
 		}
 
 		public void WriteXml(XmlWriter writer)
