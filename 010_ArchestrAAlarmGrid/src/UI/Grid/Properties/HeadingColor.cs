@@ -99,6 +99,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid.Properties
         {
             m_ForeGround = reader["ForeGround"].ConvertRGBToColor();
             m_BackGround = reader["BackGround"].ConvertRGBToColor();
+            reader.Skip();
         }
 
         public void WriteXml(System.Xml.XmlWriter writer)
