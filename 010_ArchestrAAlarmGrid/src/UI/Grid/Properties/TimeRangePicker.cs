@@ -144,13 +144,13 @@ namespace ArchestrA.AlarmGrid.UI.Grid.Properties
             DateTime start;
             DateTime end;
             IFormatProvider dtfi = CultureInfo.CurrentUICulture;
-            if (DateTime.TryParse(startTime, out start))
+            if (DateTime.TryParse(startTime, dtfi, DateTimeStyles.None, out start))
             {
                 nParams++;
                 bStartTime = true;
                 start = DateTime.Parse(startTime, dtfi);
             }
-            if (DateTime.TryParse(endTime, out end))
+            if (DateTime.TryParse(endTime, dtfi, DateTimeStyles.None, out end))
             {
                 nParams++;
                 bEndTime = true;
