@@ -121,7 +121,7 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
             ChangeMode(type);
 
             AlarmModeEntity entity = new AlarmModeEntity(GridControl);
-            entity.ClientMode = this.cmbClientMode.SelectedIndex;
+            entity.ClientMode = (Int32)this.m_AlarmControlType;
             GridControl.UIContext.AddParameter(ContextKey.TempClientModeEntity.ToString(), entity);
             // Current and recent modes never use REST. If REST was on, the flag change makes
             // SaveData rebuild the column layout from the default list.
