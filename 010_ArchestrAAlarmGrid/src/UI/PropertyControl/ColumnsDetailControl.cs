@@ -404,8 +404,10 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
             {
                 if (index < columnList.Count)
                 {
-                    WTSUtil.WriteLog(columnList[index].ColumnName + ":" + columnList[index].IsVisible.ToString());
-                    if (columnList[index].IsVisible)
+                    string rowColumnName = this.dgColumns.Rows[index].Cells[COLUMN_NAME_CELL_INDEX].Value.ToString();
+                    Column rowColumn = columnList.Find(c => c.ColumnName.Equals(rowColumnName));
+                    WTSUtil.WriteLog(rowColumn.ColumnName + ":" + rowColumn.IsVisible.ToString());
+                    if (rowColumn.IsVisible)
                     {
                         this.dgColumns.Rows[index].Cells[CHECKBOX_CELL_INDEX].Value = true;
                     }
