@@ -656,6 +656,8 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
 
         private void cmbTableName_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (((ComboBox)sender).SelectedItem == null)
+                return;
             string selectedTableName = ((ComboBox)sender).SelectedItem.ToString();
             if (!string.IsNullOrEmpty(previousTableName) && !HistoryBlocksChangedWarning(selectedTableName))
             {
