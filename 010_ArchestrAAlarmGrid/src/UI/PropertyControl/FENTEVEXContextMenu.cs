@@ -305,6 +305,12 @@ namespace ArchestrA.AlarmGrid.UI.PropertyControl
             // reset all items - Visible              
             SetItem();                
 
+            if (ControlGrid == null || ControlGrid.ContextMenu == null || !ControlGrid.ShowContextMenu)
+            {
+                e.Cancel = true;
+                return;
+            }
+
             // reset all items - Enabled
             // reset 2nd level item's
             foreach (ToolStripMenuItem item in Items)
