@@ -1006,7 +1006,7 @@ namespace ElleLix.HistClient.Database
 
 			// Set up small cache of extra stuff
 			aaTag oldT = TagInCache(index);
-			if (oldT == null)
+			if (oldT == null && !m_cache.ContainsKey(index))
 			{
 				m_cache.Add(index, t);
 				m_lru.Add(index);
