@@ -627,10 +627,11 @@ namespace ElleLix.HistClient.Database
         //Changes for IC 10.2
         IServerInterface ic = server as IServerInterface;
         String query = String.Empty;
-        // Unlike the other paths, this one checks server for null. ServerVersion is not refreshed
-        // here, so the hierarchical fragments use whatever value was last set.
+        // Unlike the other paths, this one checks server for null. ServerVersion is refreshed
+        // here, before the hierarchical fragments read it.
         if (server != null && server.IsVersion10Pt2OrHigher)
         {
+          ServerVersion = server.ServerVersion;
           query = GetBasicTagInformationQuery("WHERE Tag.TagName IN (" + tagNameBuilder + ")"); 
         }
         else
@@ -937,12 +938,16 @@ namespace ElleLix.HistClient.Database
         IServerInterface iServerInterface = Server as IServerInterface;
         if (iServerInterface != null && iServerInterface.IsVersion10Pt2OrHigher)
         {
-          // This query runs without taking ConnectionLock, unlike the other queries in this class.
-          DataView results = iServerInterface.CreateDataViewNoLock(
+          // This query takes ConnectionLock, like the other queries in this class.
+          DataView results;
+          lock (iServerInterface.ConnectionLock)
+          {
+            results = iServerInterface.CreateDataViewNoLock(
               "SELECT ReplicationTagEntity.SourceTagName, ReplicationTagEntity.DestinationTagName, ReplicationServer.ReplicationServerName " +
               "from ReplicationTagEntity LEFT JOIN ReplicationServer ON ReplicationTagEntity.ReplicationServerKey=ReplicationServer.ReplicationServerKey " +
               "WHERE ReplicationTagEntity.SourceTagName IN (" + aaQueryBuilder.SingleQuote(Name) +
               ") order by ReplicationServer.ReplicationServerName,ReplicationTagEntity.DestinationTagName");
+          }
 
           foreach (DataRowView resultRow in results)
           {
