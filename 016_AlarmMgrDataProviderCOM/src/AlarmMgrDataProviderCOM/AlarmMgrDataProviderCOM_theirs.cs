@@ -509,7 +509,7 @@ namespace AlarmMgrDataProviderCOM
         /// Byte[] is a reference, not inline bytes, so Data4 does not hold the last eight GUID
         /// bytes.
         /// </summary>
-        [FieldOffset(8)]
+        [FieldOffset(16)]
         public System.Byte[] Data4;
     };
 
