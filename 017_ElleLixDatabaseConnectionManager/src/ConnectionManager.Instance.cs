@@ -92,6 +92,10 @@ namespace ElleLix.Database.ConnectionManager
         /// </summary>
         private static DCMConnectionMgr instance;
         /// <summary>
+        /// Guards creation of the shared manager in Instance().
+        /// </summary>
+        private static readonly object instanceLock = new object();
+        /// <summary>
         /// Holds one FIFO queue of pending work per connection. A key exists only while a worker
         /// thread is draining that connection's queue. The item at the head of the queue is the one
         /// currently executing, and it is removed only when it finishes.
@@ -220,14 +224,18 @@ namespace ElleLix.Database.ConnectionManager
         {
             // The instance is built and initialised on the first call only. Every later call
             // returns the same object.
-            if (instance == null)
+            lock (instanceLock)
             {
-                instance = new DCMConnectionMgr();
-                // Initialize() runs before the instance is returned, so the queues, connections
-                // and diagnostics exist before any caller can use them.
-                instance.Initialize();
+                if (instance == null)
+                {
+                    DCMConnectionMgr mgr = new DCMConnectionMgr();
+                    // Initialize() runs before the instance is returned, so the queues, connections
+                    // and diagnostics exist before any caller can use them.
+                    mgr.Initialize();
+                    instance = mgr;
+                }
+                return instance;
             }
-            return instance;
         }
 
         #endregion
@@ -681,15 +689,15 @@ namespace ElleLix.Database.ConnectionManager
                 {
                     // If username and password - string connection doesn't contain them already - need to place within connection string.
                     if (!string.IsNullOrEmpty(username))
-                        connectionString += String.Format("User ID = {0};", username);
+                        connectionString += FormatConnectionPair("User ID", username, provideType == DCMProviderType.DCM_DB_PROVIDER_ODBC);
                     // The pieces are appended with no separator in front. For example, "Data
-                    // Source=x;" plus user "u" gives "Data Source=x;User ID = u;". The incoming
+                    // Source=x;" plus user "u" gives "Data Source=x;User ID=u;". The incoming
                     // string therefore needs to end with ';' for the result to parse.
                     if (password != null)
                     {
                         string passwordStr = DCMConnection.SecureStringToString(password);
                         if (!string.IsNullOrEmpty(passwordStr))
-                            connectionString += String.Format("Password = {0};", passwordStr);
+                            connectionString += FormatConnectionPair("Password", passwordStr, provideType == DCMProviderType.DCM_DB_PROVIDER_ODBC);
                         // After the password is folded into the string it is dropped. The
                         // SecurePassword block below therefore runs only on the SqlCredential
                         // path.
@@ -815,6 +823,17 @@ namespace ElleLix.Database.ConnectionManager
                 m_LastException = e;
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Formats one key/value pair for a connection string, quoting the value as needed (with ODBC's
+        /// braces for an ODBC connection), followed by ';'.
+        /// </summary>
+        private static string FormatConnectionPair(string key, string value, bool useOdbcRules)
+        {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            DbConnectionStringBuilder.AppendKeyValuePair(sb, key, value, useOdbcRules);
+            return sb.ToString() + ";";
         }
 
         ///<summary>
