@@ -467,6 +467,7 @@ namespace ElleLix.Database.ConnectionManager
                 throw new System.InvalidOperationException(strMsg);
             }
 
+            m_bCancel = false;
             DCMConnectionMgr cm = DCMConnectionMgr.Instance();
             // The work item is created with the async flag false. The blocking behaviour promised
             // for Execute is left to the connection manager's queue; this method only queues the
@@ -927,10 +928,11 @@ namespace ElleLix.Database.ConnectionManager
                     {
                         m_CommandStatus = DCMCommandStatus.Executing;
                         dbAdapter.Update(dsChanged, sTable);
-                        // AcceptChanges is applied to the copy returned by GetChanges, not to
-                        // m_CommandDataSet, so the command's own dataset still holds its pending
-                        // changes afterwards.
+                        // AcceptChanges is applied to the copy returned by GetChanges and to the
+                        // matching table of m_CommandDataSet, so the written changes are not sent
+                        // again.
                         dsChanged.AcceptChanges();
+                        m_CommandDataSet.Tables[sTable].AcceptChanges();
                     }
                     catch (System.Data.Common.DbException e)
                     {
