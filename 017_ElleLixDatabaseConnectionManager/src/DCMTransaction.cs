@@ -500,6 +500,7 @@ namespace ElleLix.Database.ConnectionManager
 				m_TransactionStatus = DCMTransactionStatus.Failed;
                 if(m_TransactionException == null)
                     m_TransactionException = invalidOpE;
+				bRollback           = true;
 			}
 			catch(System.Exception expE)
 			{
