@@ -51,6 +51,7 @@ namespace ElleLix.HistClient.Database
 		private bool m_utcOffsetObtained;
 		private int m_utcOffset;
 		private bool m_timeZoneObtained;
+		private aaTimeZone m_timeZone;
 		private bool m_useHttp;
 		private QueryType m_queryType;
 		private int m_userKey;
@@ -222,7 +223,7 @@ namespace ElleLix.HistClient.Database
 					}
 				}
 
-				return (m_iServerIsCaseSensitive == 0) ? true : false;
+				return (m_iServerIsCaseSensitive == 1) ? true : false;
 			}
 		}
 
@@ -272,7 +273,12 @@ namespace ElleLix.HistClient.Database
 					}
 				}
 
-				return m_iMajorVersion >= 10 ? true : false;
+				if (m_iMajorVersion != 10)
+				{
+					return m_iMajorVersion > 10 ? true : false;
+				}
+				Version ver = this.ServerVersion;
+				return (ver != null) && (ver.Minor >= 2);
 			}
 		}
 
@@ -282,7 +288,14 @@ namespace ElleLix.HistClient.Database
 			{
 				if (m_ServerVersion == null)
 				{
-					m_ServerVersion = new System.Version(this.SystemVersion.Replace(",", "."));
+					try
+					{
+						m_ServerVersion = new System.Version(this.SystemVersion.Replace(",", "."));
+					}
+					catch (Exception e)
+					{
+						Logger.LogWarning(string.Format("Exception raised {0} in IServerDCM.get_ServerVersion of quaviTroDataAccess", e.Message));
+					}
 				}
 				return m_ServerVersion;
 			}
@@ -977,12 +990,13 @@ namespace ElleLix.HistClient.Database
 					}
 				}
 
-				if (e.Command.Connection != null)
-				{
-					e.Command.Connection.Dispose();
-				}
-				this.m_queryType = QueryType.None;
 			}
+
+			if (e.Command.Connection != null)
+			{
+				e.Command.Connection.Dispose();
+			}
+			this.m_queryType = QueryType.None;
 		}
 
 		#endregion
@@ -1199,9 +1213,10 @@ namespace ElleLix.HistClient.Database
 				}
 
 				m_timeZoneObtained = true;
+				m_timeZone = result;
 			}
 
-			return result;
+			return m_timeZone;
 		}
 
 		private string GetSystemParameter(string name)
@@ -1261,6 +1276,7 @@ namespace ElleLix.HistClient.Database
 						{
 							ds = cmd.CommandDataSet;
 						}
+						ReleaseDCMConnection(dcmConn);
 					}
 				}
 			}
@@ -1317,6 +1333,7 @@ namespace ElleLix.HistClient.Database
 						{
 							rowsaffected = cmd.RowsAffected;
 						}
+						ReleaseDCMConnection(dcmConn);
 					}
 				}
 			}
@@ -1378,6 +1395,7 @@ namespace ElleLix.HistClient.Database
 								ds.Dispose();
 							}
 						}
+						ReleaseDCMConnection(dcmConn);
 					}
 				}
 			}
@@ -1450,6 +1468,7 @@ namespace ElleLix.HistClient.Database
 								ds.Dispose();
 							}
 						}
+						ReleaseDCMConnection(dcmConn);
 					}
 				}
 			}
@@ -1531,6 +1550,7 @@ namespace ElleLix.HistClient.Database
 						{
 							ds = cmd.CommandDataSet;
 						}
+						ReleaseDCMConnection(dcmConn);
 					}
 				}
 				else
@@ -1591,6 +1611,7 @@ namespace ElleLix.HistClient.Database
 						{
 							ds = cmd.CommandDataSet;
 						}
+						ReleaseDCMConnection(dcmConn);
 					}
 				}
 				else
@@ -1671,6 +1692,12 @@ namespace ElleLix.HistClient.Database
 			}
 
 			return dcmConn;
+		}
+
+		private void ReleaseDCMConnection(DCMConnection dcmConn)
+		{
+			m_DCMConnectionList.Remove(dcmConn);
+			dcmConn.Dispose();
 		}
 
 		/// <summary>
