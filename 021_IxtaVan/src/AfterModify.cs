@@ -107,7 +107,7 @@ namespace IxtaVan
                             continue;
                         }
                         // Check if install state of msi is InstallState.Default or InstallState.Local
-                        InstallState state = Installer.QueryProductState(prog.ComponentGuid);
+                        InstallState state = Installer.QueryProductState(prog.ProductGuid);
                         if (state == InstallState.Default || state == InstallState.Local)
                         {
                             Trace.WriteLine("After Modify preparing to run  " + pth + " " + prog.CommandLine, TraceEventType.Information.ToString());
