@@ -251,9 +251,9 @@ namespace IxtaVan
                                 int action = (int)props[StateConstants.INSTALLACTION];
                                 InstallActionValue = action.ToString();
 
-                                // This adds no space before "/InstallAction=", unlike the removal
+                                // This adds a space before "/InstallAction=", like the removal
                                 // loop.
-                                strCommandline = currentProgram.CommandLine + "/InstallAction=" + InstallActionValue;
+                                strCommandline = currentProgram.CommandLine + " /InstallAction=" + InstallActionValue;
 
                                 progPath = strProgram;
                                 consolidatedCmdLine = consolidatedCmdLine + strCommandline + "&&";
