@@ -20,7 +20,7 @@ namespace IxtaVan
         {
             XmlAttributeCollection atts = xn.Attributes;
 
-            XmlAttribute attProc = atts["name"];
+            XmlAttribute attProc = atts == null ? null : atts["name"];
             // Entries without a name attribute are skipped silently.
             if (attProc == null)
             {
