@@ -88,7 +88,7 @@ namespace IxtaVan
                 XmlNode oName = oAttr.GetNamedItem("name");
                 if (oName != null)
                 {
-                    using (CheckBox chkOption = new CheckBox())
+                    CheckBox chkOption = new CheckBox();
                     {
                         chkOption.Text = oName.Value;
                         chkOption.Height = 16;
@@ -251,12 +251,15 @@ namespace IxtaVan
             {
                 if (!chkUninstallPrgms.GetItemChecked(j))
                 {
-                    if (UninstallPrgList.Contains(chk.Text))
+                    foreach (string key in new ArrayList(UninstallPrgList.Keys))
                     {
-                        UninstallPrgList.Remove(chk.Text);
+                        if (key.StartsWith(chk.Text + ":", StringComparison.Ordinal))
+                        {
+                            UninstallPrgList.Remove(key);
+                        }
                     }
-                    j++;
                 }
+                j++;
             }
 
             // An empty map is stored as null rather than as an empty table.
