@@ -46,7 +46,7 @@ namespace IxtaVan
                 // too.
                 if (result == 0 || result == 234 || totalEntries > 0)
                 {
-                    int tempBufferPointer = bufferPointer.ToInt32();
+                    long tempBufferPointer = bufferPointer.ToInt64();
                     WindowFunctions.SERVER_INFO_101 serverInfo;
 
                     // The count written into totalEntries is used to step through that many
