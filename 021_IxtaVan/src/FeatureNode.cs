@@ -357,12 +357,13 @@ namespace IxtaVan
         /// <returns>object</returns>
         object ICloneable.Clone()
         {
-            // MemberwiseClone shares the same Hashtable, so every key is already present and the
-            // loop below adds nothing; the clone and the original keep one shared table.
+            // MemberwiseClone shares the same Hashtable, so the clone is given its own table and
+            // the loop below copies the entries into it.
             FeatureNode retVal = (this.MemberwiseClone() as FeatureNode);
             // clone installfeaturesthatfollow... hashtable
             if (this.InstallFeaturesThatFollowThisOne != null)
             {
+                retVal.InstallFeaturesThatFollowThisOne = new Hashtable();
                 foreach (DictionaryEntry de in InstallFeaturesThatFollowThisOne)
                 {
                     if (!retVal.InstallFeaturesThatFollowThisOne.ContainsKey(de.Key))
@@ -440,8 +441,7 @@ namespace IxtaVan
         /// <returns></returns>
         public bool Equals(FeatureNode fnode1, FeatureNode fnode2)
         {
-            // Comparison ignores case, but GetHashCode below is case-sensitive, so names differing
-            // only by case can hash into different buckets and fail to match.
+            // Comparison ignores case, and GetHashCode below ignores case as well.
             return fnode1.FeatureName.Equals(fnode2.FeatureName, StringComparison.OrdinalIgnoreCase);
         }
 
@@ -452,7 +452,7 @@ namespace IxtaVan
         /// <returns></returns>
         public int GetHashCode(FeatureNode obj)
         {
-            return obj.FeatureName.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(obj.FeatureName);
         }
     }
 }
