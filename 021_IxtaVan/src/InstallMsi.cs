@@ -23,6 +23,7 @@ namespace IxtaVan
 		{
 			props = _state;
 			lss = props[StateConstants.LOCALIZECLASS] as LocalizedStrings;
+			SilentInstall = Helper.SilentRunning(props);
 		}
         private IntPtr ParentWindowHandle = IntPtr.Zero;
 
