@@ -169,11 +169,11 @@ namespace IxtaVan
                          */
                         brandDocument.Load(reader);
                         //get root node
-                        XmlNode msi = brandDocument.ChildNodes[1];
+                        XmlNode msi = brandDocument.DocumentElement;
                         //loop through Product nodes.
                         XmlNodeList msiNodes = msi.ChildNodes;
-                        // The root is taken as ChildNodes[1], which assumes exactly one node, such
-                        // as the XML declaration, comes before the root element.
+                        // The root is taken as the document element, whether or not an XML
+                        // declaration comes before it.
                         foreach (XmlNode msiNode in msiNodes)
                         {
                             // Only comments are skipped. Any other non-element child has null
@@ -212,6 +212,8 @@ namespace IxtaVan
                                         // The table name comes from the row node's first
                                         // attribute. Each child of the row node then becomes one
                                         // change entry.
+                                        if (modifiedRowNode.NodeType != XmlNodeType.Element)
+                                            continue;
                                         string strTableName = modifiedRowNode.Attributes[0].Value;
                                         foreach (XmlNode node in modifiedRowNode.ChildNodes)
                                         {
@@ -323,7 +325,7 @@ namespace IxtaVan
 
                             // For each element name, the value of its first non-empty attribute is
                             // kept. A repeated name keeps its first value.
-                            if ((attributes.Count > 0) && (attributes[0] != null) && (!String.IsNullOrEmpty(attributes[0].Value)) && (!m_BrandDetails.ContainsKey(node.Name)))
+                            if ((attributes != null) && (attributes.Count > 0) && (attributes[0] != null) && (!String.IsNullOrEmpty(attributes[0].Value)) && (!m_BrandDetails.ContainsKey(node.Name)))
                             {
                                 m_BrandDetails.Add(node.Name, attributes[0].Value);
                             }
