@@ -190,10 +190,8 @@ namespace IxtaVan
 
                             try
                             {
-                                using (XpsDocument doc = new XpsDocument(tabFileLocation, System.IO.FileAccess.Read))
-                                {
-                                    viewer2.Document = doc.GetFixedDocumentSequence();
-                                }
+                                XpsDocument doc = new XpsDocument(tabFileLocation, System.IO.FileAccess.Read);
+                                viewer2.Document = doc.GetFixedDocumentSequence();
                                 // The tab is added only after the document loads. A malformed file
                                 // is logged and gets no tab.
                                 DocumentViewerHost.Child = viewer2;
@@ -303,10 +301,8 @@ namespace IxtaVan
                     try
                     {
 
-                        using (XpsDocument doc = new XpsDocument(fileToRead, System.IO.FileAccess.Read))
-                        {
-                            viewer.Document = doc.GetFixedDocumentSequence();
-                        }
+                        XpsDocument doc = new XpsDocument(fileToRead, System.IO.FileAccess.Read);
+                        viewer.Document = doc.GetFixedDocumentSequence();
 
                     }
                     catch (FileFormatException fe)
