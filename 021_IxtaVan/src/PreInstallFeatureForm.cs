@@ -280,15 +280,15 @@ namespace IxtaVan
 
         /// <summary>
         /// Controls are disabled first, so bThreadCompleted is false and closing is refused. Under
-        /// a debugger the installs run inline. Otherwise they run on an STA thread, because the
-        /// media browse dialog is Windows Forms UI. A silent install joins that thread so the
-        /// caller waits for it to finish.
+        /// a debugger or for a silent install the installs run inline, so a silent caller waits
+        /// for them to finish. Otherwise they run on an STA thread, because the
+        /// media browse dialog is Windows Forms UI.
         /// </summary>
         private void PreInstallFeatureFormInstallComponents_Click(object sender, EventArgs e)
         {
             ShowButtons(false);
             PreInstallFeatureFormInstallComponents.Enabled = false;
-            if (Debugger.IsAttached)
+            if (Debugger.IsAttached || (bool)ParamList[StateConstants.SILENTINSTALL])
             {
                 this.startInstalls();
             }
@@ -298,10 +298,6 @@ namespace IxtaVan
                 Thread mythread = new Thread(mythreadstart);
                 mythread.SetApartmentState(ApartmentState.STA);
                 mythread.Start();
-                if ((bool)ParamList[StateConstants.SILENTINSTALL])
-                {
-                    mythread.Join();
-                }
             }
         }
 
