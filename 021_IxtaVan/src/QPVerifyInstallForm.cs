@@ -167,7 +167,7 @@ namespace IxtaVan
             FeatureNode featnode;
             foreach (FeatureNode QPnode in QFeats)
             {
-                featnode = Feats.GetFeatureNode(QPnode.FeatureName, QPnode.MSIProdGuid);
+                featnode = Feats.GetFeatureNode(QPnode.FeatureName, QPnode.MSIProdGuid) ?? QPnode;
                 if (QPnode.SelectedState == FeatureNode.SelectedStates.CheckedForInstall)
                 {
                     if (!string.IsNullOrEmpty(QPnode.FeatureParent))
@@ -181,11 +181,11 @@ namespace IxtaVan
 
                     // Find searches the whole tree by key, and a key is the feature name given
                     // when the node was added.
-                    TreeNode[] foundParentRoot = QPFeatureTree.Nodes.Find(QPnode.FeatureParent, true);
+                    TreeNode[] foundParentRoot = string.IsNullOrEmpty(QPnode.FeatureParent) ? new TreeNode[0] : QPFeatureTree.Nodes.Find(QPnode.FeatureParent, true);
                     int num = foundParentRoot.GetLength(0);
                     if (num == 0)
                     {
-                        if (QPnode.FeatureParent != null)
+                        if (!string.IsNullOrEmpty(QPnode.FeatureParent))
                         {
                             NextParent = QPFeatureTree.Nodes.Add(QPnode.FeatureParent, QPnode.FeatureParent);
                             TreeNode child = null;
