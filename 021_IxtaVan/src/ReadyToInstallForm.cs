@@ -68,7 +68,7 @@ namespace IxtaVan
                                 // A child attaches to the first node anywhere in the tree whose
                                 // key equals its parent name. That node can be a placeholder
                                 // parent or a top-level feature keyed by its own name.
-                                TreeNode[] tnodes = ReadyFormFeatureList.Nodes.Find(tempNode.FeatureParent, true);
+                                TreeNode[] tnodes = tempNode.FeatureParent == null ? new TreeNode[0] : ReadyFormFeatureList.Nodes.Find(tempNode.FeatureParent, true);
                                 int searchcount = tnodes.GetLength(0);
                                 if (searchcount == 0)
                                 {
