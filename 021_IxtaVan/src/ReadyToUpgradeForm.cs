@@ -69,7 +69,7 @@ namespace IxtaVan
                         {
                             if (!tempNode.ContainsFeatureState(FeatureNode.FeatureStates.HiddenInUI))
                             {
-                                TreeNode[] tnodes = ReadyUpgradeFeatureList.Nodes.Find(tempNode.FeatureParent, true);
+                                TreeNode[] tnodes = (tempNode.FeatureParent == null) ? new TreeNode[0] : ReadyUpgradeFeatureList.Nodes.Find(tempNode.FeatureParent, true);
                                 int searchcount = tnodes.GetLength(0);
                                 if (searchcount == 0)
                                 {
