@@ -191,6 +191,7 @@ namespace IxtaVan
 			while (mfi != null)
 			{
 				iMsiCount += 1;
+				bool bMsiCounted = false;
 				string sMsiPath = System.IO.Path.GetFullPath(mfi.PathTo);
 
 				using (Database db = new Database(sMsiPath, Database.OpenMode.ReadOnly))
@@ -260,7 +261,11 @@ namespace IxtaVan
 										Trace.WriteLine(installedProductName + " " + product_version + " installed features are " + aip.FeatureList + " and migrating feature states is " + willbeupgraded.ToString(), TraceEventType.Information.ToString());
 										if (!WillBeUpgraded.Contains(aip))
 											WillBeUpgraded.Add(aip);
-										iUpgradeMsiCount += 1;
+										if (!bMsiCounted)
+										{
+											bMsiCounted = true;
+											iUpgradeMsiCount += 1;
+										}
 									}
 									else
 									{
