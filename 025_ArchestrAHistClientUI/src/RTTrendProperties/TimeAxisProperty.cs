@@ -161,7 +161,13 @@ namespace ArchestrA.HistClient.UI.RTTrendProperties
 
         public object Clone()
         {
-            return new TimeAxisProperty(m_rttcontrol);
+            TimeAxisProperty clone = new TimeAxisProperty(m_rttcontrol);
+            clone.m_trendAppearance = m_trendAppearance;
+            clone.m_labelColor = m_labelColor;
+            clone.m_numGridPerValue = m_numGridPerValue;
+            clone.m_numValues = m_numValues;
+            clone.m_showCursors = m_showCursors;
+            return clone;
         }//Clone
     }//class TimeAxisProperty
 }//namespace ArchestrA.HistClient.UI.RTTrendProperties
