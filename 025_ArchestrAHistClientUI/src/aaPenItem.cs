@@ -596,9 +596,9 @@ namespace ArchestrA.HistClient.UI
                 MinimumLimitStr = src.MinimumLimitStr;
                 MaximumLimitStr = src.MaximumLimitStr;                
                 // This default is overwritten at once by the next line, so the pen ends up holding
-                // the source's style object itself, not a copy.
+                // its own copy of the source's style object.
                 PenStyle = new aaPenStyle(0, 0, 0, 0, 3, 2);
-                PenStyle = src.PenStyle;
+                PenStyle = (src.PenStyle != null) ? (aaPenStyle)src.PenStyle.Clone() : null;
                 HistServerType = src.HistServerType;
             }
             else
