@@ -42,7 +42,15 @@ namespace SequencerControl
             // Registration comes after the header box is built, because Add compares Name and Name
             // reads the box text; an index of -1 appends and drops a duplicate name, otherwise the
             // column is inserted at that index.
+            int countBefore = pc.m_OutputColumns.Count;
             pc.m_OutputColumns.Add(inx, this);
+            if (pc.m_OutputColumns.Count == countBefore)
+            {
+                pc.OutputList.Columns.Remove(m_entryCH);
+                pc.OutputList.Columns.Remove(m_exitCH);
+                pc.OutputListHeaderPanel.Controls.Remove(m_outname);
+                return;
+            }
             // Syncing is skipped while the program loads from file, so a bulk load does not resync
             // once per column.
             if(!pc.m_SeqPrg.m_bLoadingXMLFromFile)
