@@ -11,9 +11,9 @@ namespace SequencerControl
 
 		public TimerStruct(TimerStruct ts)
 		{
-			// The copy does not take the source's timer type, so a later CheckRange call on it
-			// falls to the default case and zeroes the time.
-			m_type = '-';
+			// The copy takes the source's timer type, so a later CheckRange call on it
+			// applies the same limits as on the source.
+			m_type = ts.m_type;
 			m_day    = ts.m_day;
 			m_hour   = ts.m_hour;
 			m_minute = ts.m_minute;
