@@ -180,6 +180,7 @@ namespace SequencerEditor
                 if (ContainsKey(oldname) && !ContainsKey(newname))
                 {
                     InOut io = this[oldname];
+                    string storedName = io.m_name;
 
                     // The key is the upper-cased name, so it must be removed and added again under
                     // the new name.
@@ -187,7 +188,7 @@ namespace SequencerEditor
                     io.m_name = newname;
                     m_InOuts.Add(newname.ToUpper(), io);
 
-                    int rowIndex = m_InOutKeyPos.IndexOf(oldname);
+                    int rowIndex = m_InOutKeyPos.IndexOf(storedName);
 
                     if (rowIndex >= 0)
                     {
