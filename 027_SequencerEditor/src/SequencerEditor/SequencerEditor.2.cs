@@ -452,9 +452,8 @@ namespace SequencerEditor
                 // becomes row 4.
                 while (inx > InOutList.Items.Count)
                 {
-                    // Only five texts are given, so padding rows have one fewer sub-item than real
-                    // rows.
-                    string[] strs = new string[5] { "", "", "", "", "" };
+                    // Six texts are given, so padding rows have as many sub-items as real rows.
+                    string[] strs = new string[6] { "", "", "", "", "", "" };
                     ListViewItem lvi = new ListViewItem(strs);
                     InOutList.Items.Add(lvi);
                 }
