@@ -114,7 +114,16 @@ namespace SequencerEditor
          // External entity and DTD references are not resolved while loading, so a sequencer file
          // cannot pull in other files or URLs.
          xmlDoc.XmlResolver = null;
-         xmlDoc.Load(filename);
+         try
+         {
+            xmlDoc.Load(filename);
+         }
+         catch
+         {
+            m_bLoadingXMLFromFile = false;
+            m_SeqEditor.m_SeqPinChart.ResumeLayout();
+            throw;
+         }
 
          ArrayList aliasTable = new ArrayList();
          if(bInOuts == true)
@@ -451,11 +460,12 @@ namespace SequencerEditor
       /// </summary>
       public void CreateInOut(string name, string attr)
       {
-         // An empty name still falls through to the ContainsKey check below after a generated
-         // output has been created.
+         // An empty name creates a generated output and returns without reaching the ContainsKey
+         // check below.
          if(name.Length == 0)
          {
             CreateNewOutput();
+            return;
          }
 
          if (m_InOuts.ContainsKey(name) == false)
