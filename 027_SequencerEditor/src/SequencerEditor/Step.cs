@@ -261,7 +261,7 @@ namespace SequencerEditor
 		{
 			try
 			{
-				return m_stepcondition.Substring(2,1);
+				return m_stepcondition.Substring(0,1);
 			}
 			catch
 			{
