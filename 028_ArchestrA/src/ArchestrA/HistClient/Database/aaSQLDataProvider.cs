@@ -101,7 +101,15 @@ namespace ArchestrA.HistClient.Database
       public string ServerName
       {
          get { return m_serverName; }
-         set { m_serverName = value; }
+         set
+         {
+            if (m_svrDCM != null && !String.Equals(m_serverName, value))
+            {
+               Dispose();
+               m_svrDCM = null;
+            }
+            m_serverName = value;
+         }
       }
       public string DBName
       {
@@ -156,8 +164,8 @@ namespace ArchestrA.HistClient.Database
 
       private void InitializeServer(string serverName)
       {
-         // The server object is created once and reused; serverName is only used on this first
-         // creation, so a later change to ServerName does not reach an existing instance.
+         // The server object is created once and reused; serverName is only used on this creation.
+         // Changing ServerName releases the instance, so the next call creates one for the new server.
          if (m_svrDCM == null) {
             System.Reflection.AssemblyName aName = new System.Reflection.AssemblyName("quaviTroDataAccess, Version=5.0.0.0, Culture=neutral, PublicKeyToken=7ebd82b507d9e10c");
             m_svrDCM = aaServerFactory.Create(aName, "ElleLix.HistClient.Database.quaviTroDataAccess", serverName) as IServerDCM2;
