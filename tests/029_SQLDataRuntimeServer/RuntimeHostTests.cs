@@ -83,10 +83,8 @@ namespace Tests.SQLDataRuntimePart
 
         [Theory]
         [InlineData("SQL")]
-        [InlineData("Platform")]
         public void ObjectStartsConnectsAndShutsDownWithTheUnreachableServerInItsStatus(string loginMode)
         {
-            File.WriteAllText(Path.Combine(dir, "admin-account"), "Domain=PLANT\nUser=svc_plant\nPassword=secret\n");
             string errors;
             string output = RunHost(Settings.Replace("LoginMode String SQL", "LoginMode String " + loginMode),
                 "wait me.ConnectionStatus NoPooling\nscan\nprint\n", out errors);
@@ -117,13 +115,17 @@ namespace Tests.SQLDataRuntimePart
             }
         }
 
-        [Fact]
-        public void ObjectStartsAndShutsDownWithAWindowsLogin()
+        [Theory]
+        [InlineData("Windows")]
+        [InlineData("Platform")]
+        public void ObjectStartsAndShutsDownWithAWindowsLogin(string loginMode)
         {
-            // The connection manager impersonates the Windows account; under Mono its account check can't load and
-            // the commands are dropped (part 017), so the connection stays in progress until the object shuts down.
+            // The connection manager impersonates the Windows account, or the platform's account; under Mono its account
+            // check can't load and the commands are dropped (part 017), so the connection stays in progress until the
+            // object shuts down.
+            File.WriteAllText(Path.Combine(dir, "admin-account"), "Domain=PLANT\nUser=svc_plant\nPassword=secret\n");
             string errors;
-            string output = RunHost(Settings.Replace("LoginMode String SQL", "LoginMode String Windows"), "scan 5\nprint\n", out errors);
+            string output = RunHost(Settings.Replace("LoginMode String SQL", "LoginMode String " + loginMode), "scan 5\nprint\n", out errors);
 
             Assert.Equal("InProgress (String)", Attribute(output, "ConnectionStatus"));
             Assert.Equal(" (String)", Attribute(output, "CommandError"));

@@ -513,7 +513,7 @@ namespace SQLDataRuntimeServer
       connection.ConnectionTimeout = DCMConnectionTimeout;
       connection.MaxConnections = this.MaxConnections;
 
-      if (mode == AuthenticationMode.Windows)
+      if (mode == AuthenticationMode.Windows || mode == AuthenticationMode.ArchestrA)
       {
         connection.Impersonate = true;
         connection.ImpersonateDomainName = domainName;
