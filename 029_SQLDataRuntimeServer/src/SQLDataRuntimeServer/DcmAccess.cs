@@ -163,7 +163,7 @@ namespace SQLDataRuntimeServer
             s.AppendLine(" ");
             s.Append("Insert into " + TableNameWithExplicitSchema(table, true) + " ");
             s.AppendLine("(QualityTableIdentity, ColumnName, Timestamp, Quality)");
-            s.AppendLine("Values (" + idColumnFormattedValue + ", '" + col.Name.Replace("'", "''") + "', '" + updateTimestamp + "', " + qual.Quality + ")");
+            s.AppendLine("Values (" + idColumnFormattedValue + ", '" + col.Name.Replace("'", "''") + "', '" + updateTimestamp.ToString("yyyy-MM-dd'T'HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture) + "', " + qual.Quality + ")");
           }
         }
       }
@@ -643,7 +643,7 @@ namespace SQLDataRuntimeServer
         qualityTableSql =
           "USE [" + EscapeBrackets(database) + "];" +
           Environment.NewLine +
-          "exec sp_columns @table_name = '" + tableNameNoSchema.Replace("'", "''") + "_aaQuality', @table_owner = '" + schemaName.Replace("'", "''") + "'";
+          "exec sp_columns @table_name = '" + tableNameNoSchema.Replace("'", "''") + "_aaQuality'" + (schemaName == "" ? "" : ", @table_owner = '" + schemaName.Replace("'", "''") + "'");
       }
 
       qualityTableCreationCommand = connection.CreateCommand(readonlyAccess ? DCMExecuteType.ExecuteReader : DCMExecuteType.ExecuteNonQuery);
@@ -757,7 +757,7 @@ namespace SQLDataRuntimeServer
       s.AppendLine("if (@MajorVer > 8)");
       s.AppendLine("  Set @tableName = (Select sys.schemas.name + '.' + sys.tables.name as 'Table' from sys.tables");
       s.AppendLine("    Join sys.schemas on sys.tables.schema_id = sys.schemas.schema_id");
-      s.AppendLine("    where sys.schemas.name = '<schemaName>' and sys.tables.name = '<tableName>')");
+      s.AppendLine("    where sys.schemas.name = <schemaName> and sys.tables.name = '<tableName>')");
       s.AppendLine("else");
       s.AppendLine("  Set @tableName = (SELECT name FROM dbo.sysobjects where xtype='U' and name = '<TTT>')");
       string schemaName;
@@ -766,7 +766,7 @@ namespace SQLDataRuntimeServer
       return s.ToString()
         .Replace("<DDD>", database)
         .Replace("<TTT>", tableNameNoSchema.Replace("'", "''"))
-        .Replace("<schemaName>", schemaName.Replace("'", "''"))
+        .Replace("<schemaName>", schemaName == "" ? "SCHEMA_NAME()" : "'" + schemaName.Replace("'", "''") + "'")
         .Replace("<tableName>", tableNameNoSchema.Replace("'", "''"));
     }
 
