@@ -299,11 +299,11 @@ namespace Tests.ConfiguratorPart
         {
             File.WriteAllText(Path.Combine(dir, "response.xml"),
                 "<responsefile><configurator><SampleProduct>\n" +
-                "SampleProduct.Server.ServerName=historian01\nMethod.SampleProduct.Server.EnableTracing\n" +
+                "SampleProduct.Server.ServerName=historian01;Port=32568\nMethod.SampleProduct.Server.EnableTracing\n" +
                 "</SampleProduct></configurator></responsefile>");
             string log = RunSilent("/silent=true /action=add /feature=SampleProduct:Server,SampleProduct:Client /response=response.xml");
-            Assert.Equal("ServerName=historian01\nTracing=on\n", File.ReadAllText(Path.Combine(settings, "server.cfg")));
-            Assert.Equal("Connect=historian01\n", File.ReadAllText(Path.Combine(settings, "client.cfg")));
+            Assert.Equal("ServerName=historian01;Port=32568\nTracing=on\n", File.ReadAllText(Path.Combine(settings, "server.cfg")));
+            Assert.Equal("Connect=historian01;Port=32568\n", File.ReadAllText(Path.Combine(settings, "client.cfg")));
             var messages = System.Xml.Linq.XDocument.Parse(log).Root.Elements("Message").ToList();
             Assert.Equal(new[] { "Sample server", "Sample client" }, messages.Select(m => (string)m.Element("Feature")));
             Assert.All(messages, m => Assert.Equal("Configure", (string)m.Element("Action")));
@@ -317,6 +317,17 @@ namespace Tests.ConfiguratorPart
         {
             File.WriteAllText(Path.Combine(dir, "cmd.txt"), "/silent=true /action=add /feature=SampleProduct:Server");
             RunSilent("/loadfile=cmd.txt /action=remove");
+            Assert.True(File.Exists(Path.Combine(settings, "server.cfg")));
+        }
+
+        [Fact]
+        public void StartWithoutArgumentsResumesTheCommandAnInstallStored()
+        {
+            string key = Path.Combine(dir, ".mono", "registry", "CurrentUser", "software", "galleto");
+            Directory.CreateDirectory(key);
+            File.WriteAllText(Path.Combine(key, "values.xml"), "<values>\n<value name=\"ConfiguratorCmd\"\ntype=\"string\">" +
+                "/silent=true /action=add /feature=SampleProduct:Server /InstallAction=install</value>\n</values>\n");
+            RunSilent("");
             Assert.True(File.Exists(Path.Combine(settings, "server.cfg")));
         }
 

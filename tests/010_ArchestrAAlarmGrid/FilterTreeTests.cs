@@ -36,6 +36,14 @@ namespace Tests.AlarmGridPart
         }
 
         [Fact]
+        public void ClassAtOrAboveAValueBeforeEventKeepsThatClassAndTheEventsInTheRestQuery()
+        {
+            Column column = new Column("Class", "Class", ColumnType.String, true, 100, 0);
+            Assert.Equal("('Alarm_Class' ge 'Discrete' or IsAlarm eq false)", new Oper(FilterOperator.LargeOrEqualTo).GetSaveODataScript(column, "Discrete"));
+            Assert.Equal("('Alarm_Class' gt 'Discrete' or IsAlarm eq false)", new Oper(FilterOperator.LargeThan).GetSaveODataScript(column, "Discrete"));
+        }
+
+        [Fact]
         public void AndBindsBeforeOr()
         {
             FilterRootNode root = FilterNodeFactory.CreateInstance().GetFilterNode("F", "Node = 'N1' OR Provider = 'P1' AND Group != 'G1'", Columns());

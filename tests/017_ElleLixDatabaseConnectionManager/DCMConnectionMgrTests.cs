@@ -84,6 +84,11 @@ namespace Tests.DatabaseConnectionManagerPart
                 Assert.Null(query.CommandException);
                 Assert.Equal("Pump", query.CommandDataSet.Tables[0].Rows.Cast<DataRow>().Single()["name"]);
 
+                // a command cancelled before runs when it is executed again
+                query.Cancel();
+                query.Execute();
+                Assert.Equal(DCMCommandStatus.Success, query.CommandStatus);
+
                 Run(conn, DCMExecuteType.NonQuery, "drop table " + table);
             }
         }

@@ -81,6 +81,11 @@ namespace Tests
                 files.Store(InstallerFiles.Product(OldB, "1.9.0", "Core;;3"));
                 Assert.Equal(CheckInstalledProducts.UpgradeType.SomeMsis, new CheckInstalledProducts(state).CheckForUpgrades());
                 Assert.Equal(OldB, ((ManageInstallProperties)state[StateConstants.INSTALLPROPERTYMANAGER]).GetInstallProperty("Install.UpgradeTargets"));
+
+                // Two installed products in a's range count a once: b still upgrades nothing.
+                state = State(Msi(A, files.Package("a", A, "2.0.0", "1.0.0\t1.2.0\t0"), 1), Msi(B, files.Package("b", B, "3.0.0", "1.6.0\t3.0.0\t0"), 2));
+                files.Store(InstallerFiles.Product(OldA, "1.1.0", "Core;;3"), InstallerFiles.Product(OldB, "1.1.0", "Core;;3"));
+                Assert.Equal(CheckInstalledProducts.UpgradeType.SomeMsis, new CheckInstalledProducts(state).CheckForUpgrades());
             }
         }
 
