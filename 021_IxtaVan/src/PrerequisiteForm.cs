@@ -265,10 +265,9 @@ namespace IxtaVan
                                                         {
                                                             //non localized architecture-neutral version
 
-                                                            strArchitectureSectionList = m_checkPreqs.GetAllSubSection(prereqsectn);
-                                                            // The subsections here come from the raw name, not
-                                                            // the mapped section, and are checked against the
-                                                            // default file.
+                                                            strArchitectureSectionList = m_checkPreqs.GetAllSubSection(ActualSectionToSearch);
+                                                            // The subsections are checked against the default
+                                                            // file.
                                                             foreach (string rsectn2 in strArchitectureSectionList)
                                                             {
                                                                 if (!String.IsNullOrEmpty(rsectn2))
@@ -311,7 +310,7 @@ namespace IxtaVan
                                                         {
                                                             //non localized architecture-neutral version
 
-                                                            strArchitectureSectionList = m_checkPreqs.GetAllSubSection(prereqsectn);
+                                                            strArchitectureSectionList = m_checkPreqs.GetAllSubSection(ActualSectionToSearch);
                                                             foreach (string rsectn2 in strArchitectureSectionList)
                                                             {
                                                                 if (!String.IsNullOrEmpty(rsectn2))
@@ -936,6 +935,10 @@ namespace IxtaVan
                     }
 
                 }
+                else
+                {
+                    currentDirectory = props[StateConstants.INSTALLFILESDIRECTORYPATH] as string;
+                }
             }
             
             strInstallCmd = GetCorrectPath(currentDirectory, strExe);
@@ -1004,7 +1007,7 @@ namespace IxtaVan
             //launch the Msi
             if (!System.IO.File.Exists(strInstallMsi))
             {
-                if (!CheckInNewLocation(strInstallMsi))
+                if (!CheckInNewLocation(strMsi))
                 {
                     props[StateConstants.INSTALLFILESDIRECTORYPATH] = string.Empty;
                     BrowseForMediaArgs bmsiMediaArgs = ConstructMainSIBrowseMediaArgs();
@@ -1020,6 +1023,10 @@ namespace IxtaVan
                         }
                     }
                 }
+                else
+                {
+                    currentDirectory = props[StateConstants.INSTALLFILESDIRECTORYPATH] as string;
+                }
             }
 
             strInstallMsi = GetCorrectPath(currentDirectory, strMsi);
@@ -1032,8 +1039,9 @@ namespace IxtaVan
 
         /// <summary>
         /// A relative name with a directory is combined and normalised. Example: "C:\Setup" and
-        /// "..\Redist\a.msi" give "C:\Redist\a.msi". Otherwise both are joined as plain text, which
-        /// returns the name unchanged when the directory is empty.
+        /// "..\Redist\a.msi" give "C:\Redist\a.msi". A full path is returned unchanged. Otherwise
+        /// both are joined as plain text, which returns the name unchanged when the directory is
+        /// empty.
         /// </summary>
         private string GetCorrectPath(string currentDirectory, string strInstallMsi)
         {
@@ -1044,7 +1052,7 @@ namespace IxtaVan
             }
             else
             {
-                _strInstallMsi = currentDirectory + strInstallMsi;
+                _strInstallMsi = Path.IsPathRooted(strInstallMsi) ? strInstallMsi : currentDirectory + strInstallMsi;
             }
             return _strInstallMsi;
         }
@@ -1155,7 +1163,7 @@ namespace IxtaVan
 
             if (res == System.Windows.Forms.DialogResult.OK)
             {
-                if (sRetFullPathFileName.EndsWith("exe"))
+                if (sRetFullPathFileName.EndsWith("exe", StringComparison.OrdinalIgnoreCase))
                 {
                     string CmdArgs = preq.CmdArgs;
                     // "{0}" in the arguments triggers install-property substitution before launch.
@@ -1165,7 +1173,7 @@ namespace IxtaVan
                     }
                     retcode = LaunchInstall(sRetFullPathFileName, false, CmdArgs, "");                   
                 }
-                else if (sRetFullPathFileName.EndsWith("msi"))
+                else if (sRetFullPathFileName.EndsWith("msi", StringComparison.OrdinalIgnoreCase))
                 {
                     string commandmsi = preq.CommandMsi;
                     if (commandmsi.Contains("{0}"))

@@ -326,6 +326,16 @@ namespace Tests.SequencerEditorPart
                 Assert.Equal(6, SavedXml(s, "PrgAliasConfig").SelectNodes("SEQ_PRG/ALIASES/ALIAS").Count);
                 Assert.Equal(ObjectEditorHost.ObjectFile.Load(Path.Combine(TestPaths.Root, "stubs", "ObjectEditorHost", "Sequencer1.xml")).Value("PrgStepProgram"),
                     ObjectEditorHost.ObjectFile.Load(s.FilePath).Value("PrgStepProgram"));
+
+                // The step menu's Insert, Append and Delete, off while locked, come back once the program is unlocked.
+                ContextMenu menu = EditorSession.Get<ContextMenu>(s.Chart, "contextMenuStep");
+                s.After(300, () => EditorSession.Call(menu, "Hide"));
+                EditorSession.ClickCell(Steps(s), 0, 1, MouseButtons.Right);
+                Assert.False(menu.MenuItems[1].Enabled);
+                s.Object.SetData("PrgStepProgram", "lock", "MxUnLocked");
+                s.After(300, () => EditorSession.Call(menu, "Hide"));
+                EditorSession.ClickCell(Steps(s), 0, 1, MouseButtons.Right);
+                Assert.True(menu.MenuItems[0].Enabled && menu.MenuItems[1].Enabled && menu.MenuItems[2].Enabled);
             }
         }
 

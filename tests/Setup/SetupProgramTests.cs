@@ -198,6 +198,17 @@ namespace Tests.SetupProgram
         }
 
         [Fact]
+        public void SilentInstall_InstallsAPrerequisiteMappedToAnArchitectureSectionFromAFullPathCommand()
+        {
+            // The map names an "Architecture" section, whose subsection is the viewer's; its command is a full path.
+            string xml = Path.Combine(media, "setup.xml"), ini = Path.Combine(media, "prerequisites.ini");
+            File.WriteAllText(xml, File.ReadAllText(xml).Replace("<English section=\"Viewer\"", "<English section=\"ViewerArchitecture\""));
+            File.WriteAllText(ini, File.ReadAllText(ini).Replace("SilentInstallCmd=Prereqs/", "SilentInstallCmd=" + media + "/Prereqs/") + "\n[ViewerArchitecture]\nx64=Viewer\n");
+            Assert.Equal(0, Exit(Setup("/silent " + Path.Combine(media, "response.xml"))));
+            Assert.Contains("Name=Sample Viewer", Store);
+        }
+
+        [Fact]
         public void SilentInstall_ThenMinGuiAddsAFeature_ThenRepairAndRemove()
         {
             Assert.Equal(0, Exit(Setup("/silent " + Path.Combine(media, "response.xml"))));

@@ -786,8 +786,9 @@ namespace SequencerControl
 		private void StepList_MouseUp(object sender, MouseEventArgs e)
 		{
 			// While the program is locked, only a right-click gets through. It opens the step menu
-			// with Insert, Append and Delete disabled and Edit Outputs left enabled. These
-			// positions follow the order the items are added in the constructor.
+			// with Insert, Append and Delete disabled and Edit Outputs left enabled; once unlocked
+			// they are enabled again. These positions follow the order the items are added in the
+			// constructor.
 			if(m_SeqEditor.IsStepPrgLocked())
 			{
 				if(e.Button == MouseButtons.Right)
@@ -797,6 +798,12 @@ namespace SequencerControl
 					this.contextMenuStep.MenuItems[2].Enabled = false;
 				}
 				else return;
+			}
+			else
+			{
+				this.contextMenuStep.MenuItems[0].Enabled = true;
+				this.contextMenuStep.MenuItems[1].Enabled = true;
+				this.contextMenuStep.MenuItems[2].Enabled = true;
 			}
 
 			// Cleared on every click, so only a step-name edit started below leaves an old name

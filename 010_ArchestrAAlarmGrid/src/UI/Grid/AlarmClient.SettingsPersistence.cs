@@ -5,6 +5,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Concurrent;
 
@@ -323,6 +324,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             {
                 MemoryStream ms = new MemoryStream(content);
                 BinaryFormatter bf = new BinaryFormatter();
+                bf.Binder = new SavedTypesBinder();
                 object obj = bf.Deserialize(ms);
 
                 if (obj != null)
@@ -434,6 +436,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
             byte[] content = reader.ReadBytes(size);
             MemoryStream ms = new MemoryStream(content);
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new SavedTypesBinder();
             object obj = bf.Deserialize(ms);
             
             List<Column> listColumns = new List<Column>();
@@ -789,5 +792,30 @@ namespace ArchestrA.AlarmGrid.UI.Grid
         }
 
         #endregion
+
+        /// <summary>
+        /// Lets the document streams create only the types that SaveColumnList and
+        /// SaveTimeRangePicker write; any other type in the stream stops the load.
+        /// </summary>
+        private sealed class SavedTypesBinder : SerializationBinder
+        {
+            private static readonly Type[] savedTypes = { typeof(SerializableList<Column>), typeof(Column), typeof(Column[]), typeof(ColumnType), typeof(TimeRangePicker1) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                // Documents saved by another version of this assembly name it in generic arguments.
+                foreach (Type type in savedTypes)
+                {
+                    if (WithoutVersion(type.FullName) == WithoutVersion(typeName))
+                        return type;
+                }
+                throw new SerializationException("Type " + typeName + " is not part of a saved grid document.");
+            }
+
+            private static string WithoutVersion(string typeName)
+            {
+                return System.Text.RegularExpressions.Regex.Replace(typeName, @", (Version|Culture|PublicKeyToken)=[^,\]]*", "");
+            }
+        }
     }
 }

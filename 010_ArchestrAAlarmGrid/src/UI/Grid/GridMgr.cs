@@ -618,7 +618,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                     {
                         // The display caption is mapped to the internal column key, because cells
                         // are indexed by ColumnName.
-                        return m_gridFENTEVEX.Rows[rowNumber].Cells[col.ColumnName].Value.ToString();
+                        return Convert.ToString(m_gridFENTEVEX.Rows[rowNumber].Cells[col.ColumnName].Value);
                     }
                 }
                 else
@@ -650,7 +650,7 @@ namespace ArchestrA.AlarmGrid.UI.Grid
                         return "";
                     else
                     {
-                        return m_gridFENTEVEX.Rows[rowNumber].Cells[col.ColumnName].Value.ToString();
+                        return Convert.ToString(m_gridFENTEVEX.Rows[rowNumber].Cells[col.ColumnName].Value);
                     }
                 }
                 else

@@ -53,6 +53,8 @@ namespace ElleLix.HistClient.Database
 		private bool m_timeZoneObtained;
 		private aaTimeZone m_timeZone;
 		private bool m_useHttp;
+		// Set as each asynchronous command completes, to the type it was issued with, so a query
+		// issued before an earlier one completes does not change how that one is reported.
 		private QueryType m_queryType;
 		private int m_userKey;
 		private int m_requestId;
@@ -1264,9 +1266,7 @@ namespace ElleLix.HistClient.Database
 
 					if (bAsync)
 					{
-						m_queryType = QueryType.GetDataSet;
-
-						cmd.ExecuteCompleted += new DCMCommandExecuteCompletedEventHandler(cmd_ExecuteCompleted);
+						cmd.ExecuteCompleted += delegate(object completedSender, DCMCommandExecuteCompletedEventArgs completedArgs) { m_queryType = QueryType.GetDataSet; cmd_ExecuteCompleted(completedSender, completedArgs); };
 						cmd.ExecuteAsync();
 					}
 					else
@@ -1321,9 +1321,7 @@ namespace ElleLix.HistClient.Database
 
 					if (bAsync)
 					{
-						m_queryType = QueryType.ExecuteNonQuery;
-
-						cmd.ExecuteCompleted += new DCMCommandExecuteCompletedEventHandler(cmd_ExecuteCompleted);
+						cmd.ExecuteCompleted += delegate(object completedSender, DCMCommandExecuteCompletedEventArgs completedArgs) { m_queryType = QueryType.ExecuteNonQuery; cmd_ExecuteCompleted(completedSender, completedArgs); };
 						cmd.ExecuteAsync();
 					}
 					else
@@ -1378,9 +1376,7 @@ namespace ElleLix.HistClient.Database
 
 					if (bAsync)
 					{
-						m_queryType = QueryType.ExecuteSingleIntValue;
-
-						cmd.ExecuteCompleted += new DCMCommandExecuteCompletedEventHandler(cmd_ExecuteCompleted);
+						cmd.ExecuteCompleted += delegate(object completedSender, DCMCommandExecuteCompletedEventArgs completedArgs) { m_queryType = QueryType.ExecuteSingleIntValue; cmd_ExecuteCompleted(completedSender, completedArgs); };
 						cmd.ExecuteAsync();
 					}
 					else
@@ -1442,9 +1438,7 @@ namespace ElleLix.HistClient.Database
 
 					if (bAsync)
 					{
-						m_queryType = QueryType.ExecuteSingleStringValue;
-
-						cmd.ExecuteCompleted += new DCMCommandExecuteCompletedEventHandler(cmd_ExecuteCompleted);
+						cmd.ExecuteCompleted += delegate(object completedSender, DCMCommandExecuteCompletedEventArgs completedArgs) { m_queryType = QueryType.ExecuteSingleStringValue; cmd_ExecuteCompleted(completedSender, completedArgs); };
 						cmd.ExecuteAsync();
 					}
 					else
@@ -1538,9 +1532,7 @@ namespace ElleLix.HistClient.Database
 
 					if (bAsync)
 					{
-						m_queryType = QueryType.GetHistorianData;
-
-						cmd.ExecuteCompleted += new DCMCommandExecuteCompletedEventHandler(cmd_ExecuteCompleted);
+						cmd.ExecuteCompleted += delegate(object completedSender, DCMCommandExecuteCompletedEventArgs completedArgs) { m_queryType = QueryType.GetHistorianData; cmd_ExecuteCompleted(completedSender, completedArgs); };
 						cmd.ExecuteAsync();
 					}
 					else
@@ -1599,9 +1591,7 @@ namespace ElleLix.HistClient.Database
 
 					if (bAsync)
 					{
-						m_queryType = QueryType.GetAnnotations;
-
-						cmd.ExecuteCompleted += new DCMCommandExecuteCompletedEventHandler(cmd_ExecuteCompleted);
+						cmd.ExecuteCompleted += delegate(object completedSender, DCMCommandExecuteCompletedEventArgs completedArgs) { m_queryType = QueryType.GetAnnotations; cmd_ExecuteCompleted(completedSender, completedArgs); };
 						cmd.ExecuteAsync();
 					}
 					else
